@@ -1,0 +1,7 @@
+namespace LidgrenServer
+{
+    public class APIKey
+    {
+        public static string Key = "YOUR_SECRET_KEY";
+    }
+}
