@@ -58,76 +58,76 @@ public sealed class MySerializer : TypeModel {
             default :
                 ProtoWriter.ThrowEnumException(b, a);
                 break;
-                case GameDataMessageType.HIGHLIGHTED :
+                case GameDataMessageType.InitPosition :
                     ProtoWriter.WriteInt32(1, b);
                 break;
-                case GameDataMessageType.SELECTED :
+                case GameDataMessageType.RollDice :
                     ProtoWriter.WriteInt32(2, b);
                 break;
-                case GameDataMessageType.PURCHASED :
+                case GameDataMessageType.BuyLand :
                     ProtoWriter.WriteInt32(3, b);
                 break;
-                case GameDataMessageType.SOLD :
+                case GameDataMessageType.Trade :
                     ProtoWriter.WriteInt32(4, b);
                 break;
-                case GameDataMessageType.EVENTRIGGERED :
+                case GameDataMessageType.TakeLoan :
                     ProtoWriter.WriteInt32(5, b);
                 break;
-                case GameDataMessageType.TKPINCREASE :
+                case GameDataMessageType.Reinvest :
                     ProtoWriter.WriteInt32(6, b);
                 break;
-                case GameDataMessageType.CARBONINCREASE :
+                case GameDataMessageType.EndTurn :
                     ProtoWriter.WriteInt32(7, b);
                 break;
-                case GameDataMessageType.BIODIVERSITYINCREASE :
+                case GameDataMessageType.MapInit :
                     ProtoWriter.WriteInt32(8, b);
                 break;
-                case GameDataMessageType.FOODSECURITYINCREASE :
+                case GameDataMessageType.SynchPlayer :
                     ProtoWriter.WriteInt32(9, b);
                 break;
-                case GameDataMessageType.INVEST :
+                case GameDataMessageType.StartGovTurn :
                     ProtoWriter.WriteInt32(10, b);
                 break;
-                case GameDataMessageType.INVESTINCREASE :
+                case GameDataMessageType.EndGovTurn :
                     ProtoWriter.WriteInt32(11, b);
                 break;
-                case GameDataMessageType.MORTGAGE :
+                case GameDataMessageType.GovAction :
                     ProtoWriter.WriteInt32(12, b);
                 break;
-                case GameDataMessageType.REINVEST :
+                case GameDataMessageType.GovFundMoney :
                     ProtoWriter.WriteInt32(13, b);
                 break;
-                case GameDataMessageType.REQUESTCOOLDOWN :
+                case GameDataMessageType.GovMakePay :
                     ProtoWriter.WriteInt32(14, b);
                 break;
-                case GameDataMessageType.PAYROLL :
+                case GameDataMessageType.RollPosition :
                     ProtoWriter.WriteInt32(15, b);
                 break;
-                case GameDataMessageType.ENDTURN :
+                case GameDataMessageType.AuctionStart :
                     ProtoWriter.WriteInt32(16, b);
                 break;
-                case GameDataMessageType.SPECIFICPATCHTYPE :
+                case GameDataMessageType.AuctionRaise :
                     ProtoWriter.WriteInt32(17, b);
                 break;
-                case GameDataMessageType.GOVBUY :
+                case GameDataMessageType.AuctionUpdate :
                     ProtoWriter.WriteInt32(18, b);
                 break;
-                case GameDataMessageType.RSA_PUBKEY :
+                case GameDataMessageType.AuctionSkip :
                     ProtoWriter.WriteInt32(19, b);
                 break;
-                case GameDataMessageType.RSA_HANDSHAKE :
+                case GameDataMessageType.MarketDynamicSync :
                     ProtoWriter.WriteInt32(20, b);
                 break;
-                case GameDataMessageType.AES_HANDSHAKE :
+                case GameDataMessageType.SuggestPolicy :
                     ProtoWriter.WriteInt32(21, b);
                 break;
-                case GameDataMessageType.AESCHECKSUMFAIL :
+                case GameDataMessageType.VoteToEnd :
                     ProtoWriter.WriteInt32(22, b);
                 break;
-                case GameDataMessageType.AES_CHECKSUM :
+                case GameDataMessageType.PlayerDisconnected :
                     ProtoWriter.WriteInt32(23, b);
                 break;
-                case GameDataMessageType.APIKEY :
+                case GameDataMessageType.PlayerReconnected :
                     ProtoWriter.WriteInt32(24, b);
                 break;
         }
@@ -144,77 +144,77 @@ public sealed class MySerializer : TypeModel {
             default :
                 b.ThrowEnumException(typeof(GameDataMessageType), d);
                 break;
-                case (int)GameDataMessageType.HIGHLIGHTED :
-                    c = GameDataMessageType.HIGHLIGHTED;
+                case (int)GameDataMessageType.InitPosition :
+                    c = GameDataMessageType.InitPosition;
                 break;
-                case (int)GameDataMessageType.SELECTED :
-                    c = GameDataMessageType.SELECTED;
+                case (int)GameDataMessageType.RollDice :
+                    c = GameDataMessageType.RollDice;
                 break;
-                case (int)GameDataMessageType.PURCHASED :
-                    c = GameDataMessageType.PURCHASED;
+                case (int)GameDataMessageType.BuyLand :
+                    c = GameDataMessageType.BuyLand;
                 break;
-                case (int)GameDataMessageType.SOLD :
-                    c = GameDataMessageType.SOLD;
+                case (int)GameDataMessageType.Trade :
+                    c = GameDataMessageType.Trade;
                 break;
-                case (int)GameDataMessageType.EVENTRIGGERED :
-                    c = GameDataMessageType.EVENTRIGGERED;
+                case (int)GameDataMessageType.TakeLoan :
+                    c = GameDataMessageType.TakeLoan;
                 break;
-                case (int)GameDataMessageType.TKPINCREASE :
-                    c = GameDataMessageType.TKPINCREASE;
+                case (int)GameDataMessageType.Reinvest :
+                    c = GameDataMessageType.Reinvest;
                 break;
-                case (int)GameDataMessageType.CARBONINCREASE :
-                    c = GameDataMessageType.CARBONINCREASE;
+                case (int)GameDataMessageType.EndTurn :
+                    c = GameDataMessageType.EndTurn;
                 break;
-                case (int)GameDataMessageType.BIODIVERSITYINCREASE :
-                    c = GameDataMessageType.BIODIVERSITYINCREASE;
+                case (int)GameDataMessageType.MapInit :
+                    c = GameDataMessageType.MapInit;
                 break;
-                case (int)GameDataMessageType.FOODSECURITYINCREASE :
-                    c = GameDataMessageType.FOODSECURITYINCREASE;
+                case (int)GameDataMessageType.SynchPlayer :
+                    c = GameDataMessageType.SynchPlayer;
                 break;
-                case (int)GameDataMessageType.INVEST :
-                    c = GameDataMessageType.INVEST;
+                case (int)GameDataMessageType.StartGovTurn :
+                    c = GameDataMessageType.StartGovTurn;
                 break;
-                case (int)GameDataMessageType.INVESTINCREASE :
-                    c = GameDataMessageType.INVESTINCREASE;
+                case (int)GameDataMessageType.EndGovTurn :
+                    c = GameDataMessageType.EndGovTurn;
                 break;
-                case (int)GameDataMessageType.MORTGAGE :
-                    c = GameDataMessageType.MORTGAGE;
+                case (int)GameDataMessageType.GovAction :
+                    c = GameDataMessageType.GovAction;
                 break;
-                case (int)GameDataMessageType.REINVEST :
-                    c = GameDataMessageType.REINVEST;
+                case (int)GameDataMessageType.GovFundMoney :
+                    c = GameDataMessageType.GovFundMoney;
                 break;
-                case (int)GameDataMessageType.REQUESTCOOLDOWN :
-                    c = GameDataMessageType.REQUESTCOOLDOWN;
+                case (int)GameDataMessageType.GovMakePay :
+                    c = GameDataMessageType.GovMakePay;
                 break;
-                case (int)GameDataMessageType.PAYROLL :
-                    c = GameDataMessageType.PAYROLL;
+                case (int)GameDataMessageType.RollPosition :
+                    c = GameDataMessageType.RollPosition;
                 break;
-                case (int)GameDataMessageType.ENDTURN :
-                    c = GameDataMessageType.ENDTURN;
+                case (int)GameDataMessageType.AuctionStart :
+                    c = GameDataMessageType.AuctionStart;
                 break;
-                case (int)GameDataMessageType.SPECIFICPATCHTYPE :
-                    c = GameDataMessageType.SPECIFICPATCHTYPE;
+                case (int)GameDataMessageType.AuctionRaise :
+                    c = GameDataMessageType.AuctionRaise;
                 break;
-                case (int)GameDataMessageType.GOVBUY :
-                    c = GameDataMessageType.GOVBUY;
+                case (int)GameDataMessageType.AuctionUpdate :
+                    c = GameDataMessageType.AuctionUpdate;
                 break;
-                case (int)GameDataMessageType.RSA_PUBKEY :
-                    c = GameDataMessageType.RSA_PUBKEY;
+                case (int)GameDataMessageType.AuctionSkip :
+                    c = GameDataMessageType.AuctionSkip;
                 break;
-                case (int)GameDataMessageType.RSA_HANDSHAKE :
-                    c = GameDataMessageType.RSA_HANDSHAKE;
+                case (int)GameDataMessageType.MarketDynamicSync :
+                    c = GameDataMessageType.MarketDynamicSync;
                 break;
-                case (int)GameDataMessageType.AES_HANDSHAKE :
-                    c = GameDataMessageType.AES_HANDSHAKE;
+                case (int)GameDataMessageType.SuggestPolicy :
+                    c = GameDataMessageType.SuggestPolicy;
                 break;
-                case (int)GameDataMessageType.AESCHECKSUMFAIL :
-                    c = GameDataMessageType.AESCHECKSUMFAIL;
+                case (int)GameDataMessageType.VoteToEnd :
+                    c = GameDataMessageType.VoteToEnd;
                 break;
-                case (int)GameDataMessageType.AES_CHECKSUM :
-                    c = GameDataMessageType.AES_CHECKSUM;
+                case (int)GameDataMessageType.PlayerDisconnected :
+                    c = GameDataMessageType.PlayerDisconnected;
                 break;
-                case (int)GameDataMessageType.APIKEY :
-                    c = GameDataMessageType.APIKEY;
+                case (int)GameDataMessageType.PlayerReconnected :
+                    c = GameDataMessageType.PlayerReconnected;
                 break;
         }
         return c;
@@ -239,82 +239,82 @@ public sealed class MySerializer : TypeModel {
         }
         // NULL is skipped here and never reaches the switch below. Any other unlisted value throws
         // after the field 2 header has been written.
-        if (a.Type != GameDataMessageType.NULL) {
+        if (a.Type != default(GameDataMessageType)) {
             ProtoWriter.WriteFieldHeader(2, WireType.Variant, b);
             switch (a.Type) {
                 default :
                     ProtoWriter.ThrowEnumException(b, a.Type);
                     break;
-                    case GameDataMessageType.HIGHLIGHTED :
+                    case GameDataMessageType.InitPosition :
                         ProtoWriter.WriteInt32(1, b);
                     break;
-                    case GameDataMessageType.SELECTED :
+                    case GameDataMessageType.RollDice :
                         ProtoWriter.WriteInt32(2, b);
                     break;
-                    case GameDataMessageType.PURCHASED :
+                    case GameDataMessageType.BuyLand :
                         ProtoWriter.WriteInt32(3, b);
                     break;
-                    case GameDataMessageType.SOLD :
+                    case GameDataMessageType.Trade :
                         ProtoWriter.WriteInt32(4, b);
                     break;
-                    case GameDataMessageType.EVENTRIGGERED :
+                    case GameDataMessageType.TakeLoan :
                         ProtoWriter.WriteInt32(5, b);
                     break;
-                    case GameDataMessageType.TKPINCREASE :
+                    case GameDataMessageType.Reinvest :
                         ProtoWriter.WriteInt32(6, b);
                     break;
-                    case GameDataMessageType.CARBONINCREASE :
+                    case GameDataMessageType.EndTurn :
                         ProtoWriter.WriteInt32(7, b);
                     break;
-                    case GameDataMessageType.BIODIVERSITYINCREASE :
+                    case GameDataMessageType.MapInit :
                         ProtoWriter.WriteInt32(8, b);
                     break;
-                    case GameDataMessageType.FOODSECURITYINCREASE :
+                    case GameDataMessageType.SynchPlayer :
                         ProtoWriter.WriteInt32(9, b);
                     break;
-                    case GameDataMessageType.INVEST :
+                    case GameDataMessageType.StartGovTurn :
                         ProtoWriter.WriteInt32(10, b);
                     break;
-                    case GameDataMessageType.INVESTINCREASE :
+                    case GameDataMessageType.EndGovTurn :
                         ProtoWriter.WriteInt32(11, b);
                     break;
-                    case GameDataMessageType.MORTGAGE :
+                    case GameDataMessageType.GovAction :
                         ProtoWriter.WriteInt32(12, b);
                     break;
-                    case GameDataMessageType.REINVEST :
+                    case GameDataMessageType.GovFundMoney :
                         ProtoWriter.WriteInt32(13, b);
                     break;
-                    case GameDataMessageType.REQUESTCOOLDOWN :
+                    case GameDataMessageType.GovMakePay :
                         ProtoWriter.WriteInt32(14, b);
                     break;
-                    case GameDataMessageType.PAYROLL :
+                    case GameDataMessageType.RollPosition :
                         ProtoWriter.WriteInt32(15, b);
                     break;
-                    case GameDataMessageType.ENDTURN :
+                    case GameDataMessageType.AuctionStart :
                         ProtoWriter.WriteInt32(16, b);
                     break;
-                    case GameDataMessageType.SPECIFICPATCHTYPE :
+                    case GameDataMessageType.AuctionRaise :
                         ProtoWriter.WriteInt32(17, b);
                     break;
-                    case GameDataMessageType.GOVBUY :
+                    case GameDataMessageType.AuctionUpdate :
                         ProtoWriter.WriteInt32(18, b);
                     break;
-                    case GameDataMessageType.RSA_PUBKEY :
+                    case GameDataMessageType.AuctionSkip :
                         ProtoWriter.WriteInt32(19, b);
                     break;
-                    case GameDataMessageType.RSA_HANDSHAKE :
+                    case GameDataMessageType.MarketDynamicSync :
                         ProtoWriter.WriteInt32(20, b);
                     break;
-                    case GameDataMessageType.AES_HANDSHAKE :
+                    case GameDataMessageType.SuggestPolicy :
                         ProtoWriter.WriteInt32(21, b);
                     break;
-                    case GameDataMessageType.AESCHECKSUMFAIL :
+                    case GameDataMessageType.VoteToEnd :
                         ProtoWriter.WriteInt32(22, b);
                     break;
-                    case GameDataMessageType.AES_CHECKSUM :
+                    case GameDataMessageType.PlayerDisconnected :
                         ProtoWriter.WriteInt32(23, b);
                     break;
-                    case GameDataMessageType.APIKEY :
+                    case GameDataMessageType.PlayerReconnected :
                         ProtoWriter.WriteInt32(24, b);
                     break;
             }
@@ -368,77 +368,77 @@ public sealed class MySerializer : TypeModel {
                     default :
                         b.ThrowEnumException(typeof(GameDataMessageType), f);
                         break;
-                        case (int)GameDataMessageType.HIGHLIGHTED :
-                            c = GameDataMessageType.HIGHLIGHTED;
+                        case (int)GameDataMessageType.InitPosition :
+                            c = GameDataMessageType.InitPosition;
                         break;
-                        case (int)GameDataMessageType.SELECTED :
-                            c = GameDataMessageType.SELECTED;
+                        case (int)GameDataMessageType.RollDice :
+                            c = GameDataMessageType.RollDice;
                         break;
-                        case (int)GameDataMessageType.PURCHASED :
-                            c = GameDataMessageType.PURCHASED;
+                        case (int)GameDataMessageType.BuyLand :
+                            c = GameDataMessageType.BuyLand;
                         break;
-                        case (int)GameDataMessageType.SOLD :
-                            c = GameDataMessageType.SOLD;
+                        case (int)GameDataMessageType.Trade :
+                            c = GameDataMessageType.Trade;
                         break;
-                        case (int)GameDataMessageType.EVENTRIGGERED :
-                            c = GameDataMessageType.EVENTRIGGERED;
+                        case (int)GameDataMessageType.TakeLoan :
+                            c = GameDataMessageType.TakeLoan;
                         break;
-                        case (int)GameDataMessageType.TKPINCREASE :
-                            c = GameDataMessageType.TKPINCREASE;
+                        case (int)GameDataMessageType.Reinvest :
+                            c = GameDataMessageType.Reinvest;
                         break;
-                        case (int)GameDataMessageType.CARBONINCREASE :
-                            c = GameDataMessageType.CARBONINCREASE;
+                        case (int)GameDataMessageType.EndTurn :
+                            c = GameDataMessageType.EndTurn;
                         break;
-                        case (int)GameDataMessageType.BIODIVERSITYINCREASE :
-                            c = GameDataMessageType.BIODIVERSITYINCREASE;
+                        case (int)GameDataMessageType.MapInit :
+                            c = GameDataMessageType.MapInit;
                         break;
-                        case (int)GameDataMessageType.FOODSECURITYINCREASE :
-                            c = GameDataMessageType.FOODSECURITYINCREASE;
+                        case (int)GameDataMessageType.SynchPlayer :
+                            c = GameDataMessageType.SynchPlayer;
                         break;
-                        case (int)GameDataMessageType.INVEST :
-                            c = GameDataMessageType.INVEST;
+                        case (int)GameDataMessageType.StartGovTurn :
+                            c = GameDataMessageType.StartGovTurn;
                         break;
-                        case (int)GameDataMessageType.INVESTINCREASE :
-                            c = GameDataMessageType.INVESTINCREASE;
+                        case (int)GameDataMessageType.EndGovTurn :
+                            c = GameDataMessageType.EndGovTurn;
                         break;
-                        case (int)GameDataMessageType.MORTGAGE :
-                            c = GameDataMessageType.MORTGAGE;
+                        case (int)GameDataMessageType.GovAction :
+                            c = GameDataMessageType.GovAction;
                         break;
-                        case (int)GameDataMessageType.REINVEST :
-                            c = GameDataMessageType.REINVEST;
+                        case (int)GameDataMessageType.GovFundMoney :
+                            c = GameDataMessageType.GovFundMoney;
                         break;
-                        case (int)GameDataMessageType.REQUESTCOOLDOWN :
-                            c = GameDataMessageType.REQUESTCOOLDOWN;
+                        case (int)GameDataMessageType.GovMakePay :
+                            c = GameDataMessageType.GovMakePay;
                         break;
-                        case (int)GameDataMessageType.PAYROLL :
-                            c = GameDataMessageType.PAYROLL;
+                        case (int)GameDataMessageType.RollPosition :
+                            c = GameDataMessageType.RollPosition;
                         break;
-                        case (int)GameDataMessageType.ENDTURN :
-                            c = GameDataMessageType.ENDTURN;
+                        case (int)GameDataMessageType.AuctionStart :
+                            c = GameDataMessageType.AuctionStart;
                         break;
-                        case (int)GameDataMessageType.SPECIFICPATCHTYPE :
-                            c = GameDataMessageType.SPECIFICPATCHTYPE;
+                        case (int)GameDataMessageType.AuctionRaise :
+                            c = GameDataMessageType.AuctionRaise;
                         break;
-                        case (int)GameDataMessageType.GOVBUY :
-                            c = GameDataMessageType.GOVBUY;
+                        case (int)GameDataMessageType.AuctionUpdate :
+                            c = GameDataMessageType.AuctionUpdate;
                         break;
-                        case (int)GameDataMessageType.RSA_PUBKEY :
-                            c = GameDataMessageType.RSA_PUBKEY;
+                        case (int)GameDataMessageType.AuctionSkip :
+                            c = GameDataMessageType.AuctionSkip;
                         break;
-                        case (int)GameDataMessageType.RSA_HANDSHAKE :
-                            c = GameDataMessageType.RSA_HANDSHAKE;
+                        case (int)GameDataMessageType.MarketDynamicSync :
+                            c = GameDataMessageType.MarketDynamicSync;
                         break;
-                        case (int)GameDataMessageType.AES_HANDSHAKE :
-                            c = GameDataMessageType.AES_HANDSHAKE;
+                        case (int)GameDataMessageType.SuggestPolicy :
+                            c = GameDataMessageType.SuggestPolicy;
                         break;
-                        case (int)GameDataMessageType.AESCHECKSUMFAIL :
-                            c = GameDataMessageType.AESCHECKSUMFAIL;
+                        case (int)GameDataMessageType.VoteToEnd :
+                            c = GameDataMessageType.VoteToEnd;
                         break;
-                        case (int)GameDataMessageType.AES_CHECKSUM :
-                            c = GameDataMessageType.AES_CHECKSUM;
+                        case (int)GameDataMessageType.PlayerDisconnected :
+                            c = GameDataMessageType.PlayerDisconnected;
                         break;
-                        case (int)GameDataMessageType.APIKEY :
-                            c = GameDataMessageType.APIKEY;
+                        case (int)GameDataMessageType.PlayerReconnected :
+                            c = GameDataMessageType.PlayerReconnected;
                         break;
                 }
                 a.Type = c;
@@ -496,76 +496,76 @@ public sealed class MySerializer : TypeModel {
             default :
                 ProtoWriter.ThrowEnumException(b, a);
                 break;
-                case GameMessageRequestType.CREATE :
+                case GameMessageRequestType.CreateUserRequest :
                     ProtoWriter.WriteInt32(0, b);
                 break;
-                case GameMessageRequestType.JOIN :
+                case GameMessageRequestType.AuthenticateUserRequest :
                     ProtoWriter.WriteInt32(1, b);
                 break;
-                case GameMessageRequestType.CONNECT :
+                case GameMessageRequestType.GuestEnterRequest :
                     ProtoWriter.WriteInt32(2, b);
                 break;
-                case GameMessageRequestType.DISCONNECT :
+                case GameMessageRequestType.CreateRoomRequest :
                     ProtoWriter.WriteInt32(3, b);
                 break;
-                case GameMessageRequestType.INITGAME :
+                case GameMessageRequestType.SearchRoomRequest :
                     ProtoWriter.WriteInt32(4, b);
                 break;
-                case GameMessageRequestType.CHAT :
+                case GameMessageRequestType.JoinRoomRequest :
                     ProtoWriter.WriteInt32(5, b);
                 break;
-                case GameMessageRequestType.NEXTCOLOR :
+                case GameMessageRequestType.LeaveRoomRequest :
                     ProtoWriter.WriteInt32(6, b);
                 break;
-                case GameMessageRequestType.PREVCOLOR :
+                case GameMessageRequestType.BroadcastRoomRequest :
                     ProtoWriter.WriteInt32(7, b);
                 break;
-                case GameMessageRequestType.GAMESCENE :
+                case GameMessageRequestType.ReconnectRoomRequest :
                     ProtoWriter.WriteInt32(8, b);
                 break;
-                case GameMessageRequestType.SETNAME :
+                case GameMessageRequestType.DisconnectRequest :
                     ProtoWriter.WriteInt32(9, b);
                 break;
-                case GameMessageRequestType.SETCOLOR :
+                case GameMessageRequestType.ReadyUpRequest :
                     ProtoWriter.WriteInt32(10, b);
                 break;
-                case GameMessageRequestType.GAMESETUP :
+                case GameMessageRequestType.StartRoomRequest :
                     ProtoWriter.WriteInt32(11, b);
                 break;
-                case GameMessageRequestType.LOGIN :
+                case GameMessageRequestType.LogOutRequest :
                     ProtoWriter.WriteInt32(12, b);
                 break;
-                case GameMessageRequestType.SEND_CHAT :
+                case GameMessageRequestType.BeginGamePhase1 :
                     ProtoWriter.WriteInt32(13, b);
                 break;
-                case GameMessageRequestType.JOIN_COLWELT :
+                case GameMessageRequestType.BeginGamePhase2 :
                     ProtoWriter.WriteInt32(14, b);
                 break;
-                case GameMessageRequestType.COLWELT_ADM :
+                case GameMessageRequestType.AuthenticateUserFBRequest :
                     ProtoWriter.WriteInt32(15, b);
                 break;
-                case GameMessageRequestType.COLWELT_CHECK :
+                case GameMessageRequestType.StatisticUpdate :
                     ProtoWriter.WriteInt32(16, b);
                 break;
-                case GameMessageRequestType.COLWELT_RESULT :
+                case GameMessageRequestType.ChangePositionRequest :
                     ProtoWriter.WriteInt32(17, b);
                 break;
-                case GameMessageRequestType.FB_LOGIN :
+                case GameMessageRequestType.RefreshRoomRequest :
                     ProtoWriter.WriteInt32(18, b);
                 break;
-                case GameMessageRequestType.FB_EVENT :
+                case GameMessageRequestType.AvatarChangeRequest :
                     ProtoWriter.WriteInt32(19, b);
                 break;
-                case GameMessageRequestType.INIT_REFERENCES :
+                case GameMessageRequestType.KickPlayerRequest :
                     ProtoWriter.WriteInt32(20, b);
                 break;
-                case GameMessageRequestType.GOTO_SANDBOX :
+                case GameMessageRequestType.PlayGovRequest :
                     ProtoWriter.WriteInt32(21, b);
                 break;
-                case GameMessageRequestType.IN_SANDBOX :
+                case GameMessageRequestType.AddAIRequest :
                     ProtoWriter.WriteInt32(22, b);
                 break;
-                case GameMessageRequestType.LEAVE_SANDBOX :
+                case GameMessageRequestType.RemAIRequest :
                     ProtoWriter.WriteInt32(23, b);
                 break;
         }
@@ -581,77 +581,77 @@ public sealed class MySerializer : TypeModel {
             default :
                 b.ThrowEnumException(typeof(GameMessageRequestType), d);
                 break;
-                case (int)GameMessageRequestType.CREATE :
-                    c = GameMessageRequestType.CREATE;
+                case (int)GameMessageRequestType.CreateUserRequest :
+                    c = GameMessageRequestType.CreateUserRequest;
                 break;
-                case (int)GameMessageRequestType.JOIN :
-                    c = GameMessageRequestType.JOIN;
+                case (int)GameMessageRequestType.AuthenticateUserRequest :
+                    c = GameMessageRequestType.AuthenticateUserRequest;
                 break;
-                case (int)GameMessageRequestType.CONNECT :
-                    c = GameMessageRequestType.CONNECT;
+                case (int)GameMessageRequestType.GuestEnterRequest :
+                    c = GameMessageRequestType.GuestEnterRequest;
                 break;
-                case (int)GameMessageRequestType.DISCONNECT :
-                    c = GameMessageRequestType.DISCONNECT;
+                case (int)GameMessageRequestType.CreateRoomRequest :
+                    c = GameMessageRequestType.CreateRoomRequest;
                 break;
-                case (int)GameMessageRequestType.INITGAME :
-                    c = GameMessageRequestType.INITGAME;
+                case (int)GameMessageRequestType.SearchRoomRequest :
+                    c = GameMessageRequestType.SearchRoomRequest;
                 break;
-                case (int)GameMessageRequestType.CHAT :
-                    c = GameMessageRequestType.CHAT;
+                case (int)GameMessageRequestType.JoinRoomRequest :
+                    c = GameMessageRequestType.JoinRoomRequest;
                 break;
-                case (int)GameMessageRequestType.NEXTCOLOR :
-                    c = GameMessageRequestType.NEXTCOLOR;
+                case (int)GameMessageRequestType.LeaveRoomRequest :
+                    c = GameMessageRequestType.LeaveRoomRequest;
                 break;
-                case (int)GameMessageRequestType.PREVCOLOR :
-                    c = GameMessageRequestType.PREVCOLOR;
+                case (int)GameMessageRequestType.BroadcastRoomRequest :
+                    c = GameMessageRequestType.BroadcastRoomRequest;
                 break;
-                case (int)GameMessageRequestType.GAMESCENE :
-                    c = GameMessageRequestType.GAMESCENE;
+                case (int)GameMessageRequestType.ReconnectRoomRequest :
+                    c = GameMessageRequestType.ReconnectRoomRequest;
                 break;
-                case (int)GameMessageRequestType.SETNAME :
-                    c = GameMessageRequestType.SETNAME;
+                case (int)GameMessageRequestType.DisconnectRequest :
+                    c = GameMessageRequestType.DisconnectRequest;
                 break;
-                case (int)GameMessageRequestType.SETCOLOR :
-                    c = GameMessageRequestType.SETCOLOR;
+                case (int)GameMessageRequestType.ReadyUpRequest :
+                    c = GameMessageRequestType.ReadyUpRequest;
                 break;
-                case (int)GameMessageRequestType.GAMESETUP :
-                    c = GameMessageRequestType.GAMESETUP;
+                case (int)GameMessageRequestType.StartRoomRequest :
+                    c = GameMessageRequestType.StartRoomRequest;
                 break;
-                case (int)GameMessageRequestType.LOGIN :
-                    c = GameMessageRequestType.LOGIN;
+                case (int)GameMessageRequestType.LogOutRequest :
+                    c = GameMessageRequestType.LogOutRequest;
                 break;
-                case (int)GameMessageRequestType.SEND_CHAT :
-                    c = GameMessageRequestType.SEND_CHAT;
+                case (int)GameMessageRequestType.BeginGamePhase1 :
+                    c = GameMessageRequestType.BeginGamePhase1;
                 break;
-                case (int)GameMessageRequestType.JOIN_COLWELT :
-                    c = GameMessageRequestType.JOIN_COLWELT;
+                case (int)GameMessageRequestType.BeginGamePhase2 :
+                    c = GameMessageRequestType.BeginGamePhase2;
                 break;
-                case (int)GameMessageRequestType.COLWELT_ADM :
-                    c = GameMessageRequestType.COLWELT_ADM;
+                case (int)GameMessageRequestType.AuthenticateUserFBRequest :
+                    c = GameMessageRequestType.AuthenticateUserFBRequest;
                 break;
-                case (int)GameMessageRequestType.COLWELT_CHECK :
-                    c = GameMessageRequestType.COLWELT_CHECK;
+                case (int)GameMessageRequestType.StatisticUpdate :
+                    c = GameMessageRequestType.StatisticUpdate;
                 break;
-                case (int)GameMessageRequestType.COLWELT_RESULT :
-                    c = GameMessageRequestType.COLWELT_RESULT;
+                case (int)GameMessageRequestType.ChangePositionRequest :
+                    c = GameMessageRequestType.ChangePositionRequest;
                 break;
-                case (int)GameMessageRequestType.FB_LOGIN :
-                    c = GameMessageRequestType.FB_LOGIN;
+                case (int)GameMessageRequestType.RefreshRoomRequest :
+                    c = GameMessageRequestType.RefreshRoomRequest;
                 break;
-                case (int)GameMessageRequestType.FB_EVENT :
-                    c = GameMessageRequestType.FB_EVENT;
+                case (int)GameMessageRequestType.AvatarChangeRequest :
+                    c = GameMessageRequestType.AvatarChangeRequest;
                 break;
-                case (int)GameMessageRequestType.INIT_REFERENCES :
-                    c = GameMessageRequestType.INIT_REFERENCES;
+                case (int)GameMessageRequestType.KickPlayerRequest :
+                    c = GameMessageRequestType.KickPlayerRequest;
                 break;
-                case (int)GameMessageRequestType.GOTO_SANDBOX :
-                    c = GameMessageRequestType.GOTO_SANDBOX;
+                case (int)GameMessageRequestType.PlayGovRequest :
+                    c = GameMessageRequestType.PlayGovRequest;
                 break;
-                case (int)GameMessageRequestType.IN_SANDBOX :
-                    c = GameMessageRequestType.IN_SANDBOX;
+                case (int)GameMessageRequestType.AddAIRequest :
+                    c = GameMessageRequestType.AddAIRequest;
                 break;
-                case (int)GameMessageRequestType.LEAVE_SANDBOX :
-                    c = GameMessageRequestType.LEAVE_SANDBOX;
+                case (int)GameMessageRequestType.RemAIRequest :
+                    c = GameMessageRequestType.RemAIRequest;
                 break;
         }
         return c;
@@ -667,82 +667,82 @@ public sealed class MySerializer : TypeModel {
         // CREATE counts as the default and is left out, so a CREATE request with no other fields
         // serializes to zero bytes. The reader then keeps the constructor's RequestType, which
         // must be CREATE for the request to read back as CREATE.
-        if (a.RequestType != GameMessageRequestType.CREATE) {
+        if (a.RequestType != GameMessageRequestType.CreateUserRequest) {
             ProtoWriter.WriteFieldHeader(1, WireType.Variant, b);
             switch (a.RequestType) {
                 default :
                     ProtoWriter.ThrowEnumException(b, a.RequestType);
                     break;
-                    case GameMessageRequestType.CREATE :
+                    case GameMessageRequestType.CreateUserRequest :
                         ProtoWriter.WriteInt32(0, b);
                     break;
-                    case GameMessageRequestType.JOIN :
+                    case GameMessageRequestType.AuthenticateUserRequest :
                         ProtoWriter.WriteInt32(1, b);
                     break;
-                    case GameMessageRequestType.CONNECT :
+                    case GameMessageRequestType.GuestEnterRequest :
                         ProtoWriter.WriteInt32(2, b);
                     break;
-                    case GameMessageRequestType.DISCONNECT :
+                    case GameMessageRequestType.CreateRoomRequest :
                         ProtoWriter.WriteInt32(3, b);
                     break;
-                    case GameMessageRequestType.INITGAME :
+                    case GameMessageRequestType.SearchRoomRequest :
                         ProtoWriter.WriteInt32(4, b);
                     break;
-                    case GameMessageRequestType.CHAT :
+                    case GameMessageRequestType.JoinRoomRequest :
                         ProtoWriter.WriteInt32(5, b);
                     break;
-                    case GameMessageRequestType.NEXTCOLOR :
+                    case GameMessageRequestType.LeaveRoomRequest :
                         ProtoWriter.WriteInt32(6, b);
                     break;
-                    case GameMessageRequestType.PREVCOLOR :
+                    case GameMessageRequestType.BroadcastRoomRequest :
                         ProtoWriter.WriteInt32(7, b);
                     break;
-                    case GameMessageRequestType.GAMESCENE :
+                    case GameMessageRequestType.ReconnectRoomRequest :
                         ProtoWriter.WriteInt32(8, b);
                     break;
-                    case GameMessageRequestType.SETNAME :
+                    case GameMessageRequestType.DisconnectRequest :
                         ProtoWriter.WriteInt32(9, b);
                     break;
-                    case GameMessageRequestType.SETCOLOR :
+                    case GameMessageRequestType.ReadyUpRequest :
                         ProtoWriter.WriteInt32(10, b);
                     break;
-                    case GameMessageRequestType.GAMESETUP :
+                    case GameMessageRequestType.StartRoomRequest :
                         ProtoWriter.WriteInt32(11, b);
                     break;
-                    case GameMessageRequestType.LOGIN :
+                    case GameMessageRequestType.LogOutRequest :
                         ProtoWriter.WriteInt32(12, b);
                     break;
-                    case GameMessageRequestType.SEND_CHAT :
+                    case GameMessageRequestType.BeginGamePhase1 :
                         ProtoWriter.WriteInt32(13, b);
                     break;
-                    case GameMessageRequestType.JOIN_COLWELT :
+                    case GameMessageRequestType.BeginGamePhase2 :
                         ProtoWriter.WriteInt32(14, b);
                     break;
-                    case GameMessageRequestType.COLWELT_ADM :
+                    case GameMessageRequestType.AuthenticateUserFBRequest :
                         ProtoWriter.WriteInt32(15, b);
                     break;
-                    case GameMessageRequestType.COLWELT_CHECK :
+                    case GameMessageRequestType.StatisticUpdate :
                         ProtoWriter.WriteInt32(16, b);
                     break;
-                    case GameMessageRequestType.COLWELT_RESULT :
+                    case GameMessageRequestType.ChangePositionRequest :
                         ProtoWriter.WriteInt32(17, b);
                     break;
-                    case GameMessageRequestType.FB_LOGIN :
+                    case GameMessageRequestType.RefreshRoomRequest :
                         ProtoWriter.WriteInt32(18, b);
                     break;
-                    case GameMessageRequestType.FB_EVENT :
+                    case GameMessageRequestType.AvatarChangeRequest :
                         ProtoWriter.WriteInt32(19, b);
                     break;
-                    case GameMessageRequestType.INIT_REFERENCES :
+                    case GameMessageRequestType.KickPlayerRequest :
                         ProtoWriter.WriteInt32(20, b);
                     break;
-                    case GameMessageRequestType.GOTO_SANDBOX :
+                    case GameMessageRequestType.PlayGovRequest :
                         ProtoWriter.WriteInt32(21, b);
                     break;
-                    case GameMessageRequestType.IN_SANDBOX :
+                    case GameMessageRequestType.AddAIRequest :
                         ProtoWriter.WriteInt32(22, b);
                     break;
-                    case GameMessageRequestType.LEAVE_SANDBOX :
+                    case GameMessageRequestType.RemAIRequest :
                         ProtoWriter.WriteInt32(23, b);
                     break;
             }
@@ -785,77 +785,77 @@ public sealed class MySerializer : TypeModel {
                     default :
                         b.ThrowEnumException(typeof(GameMessageRequestType), g);
                         break;
-                        case (int)GameMessageRequestType.CREATE :
-                            c = GameMessageRequestType.CREATE;
+                        case (int)GameMessageRequestType.CreateUserRequest :
+                            c = GameMessageRequestType.CreateUserRequest;
                         break;
-                        case (int)GameMessageRequestType.JOIN :
-                            c = GameMessageRequestType.JOIN;
+                        case (int)GameMessageRequestType.AuthenticateUserRequest :
+                            c = GameMessageRequestType.AuthenticateUserRequest;
                         break;
-                        case (int)GameMessageRequestType.CONNECT :
-                            c = GameMessageRequestType.CONNECT;
+                        case (int)GameMessageRequestType.GuestEnterRequest :
+                            c = GameMessageRequestType.GuestEnterRequest;
                         break;
-                        case (int)GameMessageRequestType.DISCONNECT :
-                            c = GameMessageRequestType.DISCONNECT;
+                        case (int)GameMessageRequestType.CreateRoomRequest :
+                            c = GameMessageRequestType.CreateRoomRequest;
                         break;
-                        case (int)GameMessageRequestType.INITGAME :
-                            c = GameMessageRequestType.INITGAME;
+                        case (int)GameMessageRequestType.SearchRoomRequest :
+                            c = GameMessageRequestType.SearchRoomRequest;
                         break;
-                        case (int)GameMessageRequestType.CHAT :
-                            c = GameMessageRequestType.CHAT;
+                        case (int)GameMessageRequestType.JoinRoomRequest :
+                            c = GameMessageRequestType.JoinRoomRequest;
                         break;
-                        case (int)GameMessageRequestType.NEXTCOLOR :
-                            c = GameMessageRequestType.NEXTCOLOR;
+                        case (int)GameMessageRequestType.LeaveRoomRequest :
+                            c = GameMessageRequestType.LeaveRoomRequest;
                         break;
-                        case (int)GameMessageRequestType.PREVCOLOR :
-                            c = GameMessageRequestType.PREVCOLOR;
+                        case (int)GameMessageRequestType.BroadcastRoomRequest :
+                            c = GameMessageRequestType.BroadcastRoomRequest;
                         break;
-                        case (int)GameMessageRequestType.GAMESCENE :
-                            c = GameMessageRequestType.GAMESCENE;
+                        case (int)GameMessageRequestType.ReconnectRoomRequest :
+                            c = GameMessageRequestType.ReconnectRoomRequest;
                         break;
-                        case (int)GameMessageRequestType.SETNAME :
-                            c = GameMessageRequestType.SETNAME;
+                        case (int)GameMessageRequestType.DisconnectRequest :
+                            c = GameMessageRequestType.DisconnectRequest;
                         break;
-                        case (int)GameMessageRequestType.SETCOLOR :
-                            c = GameMessageRequestType.SETCOLOR;
+                        case (int)GameMessageRequestType.ReadyUpRequest :
+                            c = GameMessageRequestType.ReadyUpRequest;
                         break;
-                        case (int)GameMessageRequestType.GAMESETUP :
-                            c = GameMessageRequestType.GAMESETUP;
+                        case (int)GameMessageRequestType.StartRoomRequest :
+                            c = GameMessageRequestType.StartRoomRequest;
                         break;
-                        case (int)GameMessageRequestType.LOGIN :
-                            c = GameMessageRequestType.LOGIN;
+                        case (int)GameMessageRequestType.LogOutRequest :
+                            c = GameMessageRequestType.LogOutRequest;
                         break;
-                        case (int)GameMessageRequestType.SEND_CHAT :
-                            c = GameMessageRequestType.SEND_CHAT;
+                        case (int)GameMessageRequestType.BeginGamePhase1 :
+                            c = GameMessageRequestType.BeginGamePhase1;
                         break;
-                        case (int)GameMessageRequestType.JOIN_COLWELT :
-                            c = GameMessageRequestType.JOIN_COLWELT;
+                        case (int)GameMessageRequestType.BeginGamePhase2 :
+                            c = GameMessageRequestType.BeginGamePhase2;
                         break;
-                        case (int)GameMessageRequestType.COLWELT_ADM :
-                            c = GameMessageRequestType.COLWELT_ADM;
+                        case (int)GameMessageRequestType.AuthenticateUserFBRequest :
+                            c = GameMessageRequestType.AuthenticateUserFBRequest;
                         break;
-                        case (int)GameMessageRequestType.COLWELT_CHECK :
-                            c = GameMessageRequestType.COLWELT_CHECK;
+                        case (int)GameMessageRequestType.StatisticUpdate :
+                            c = GameMessageRequestType.StatisticUpdate;
                         break;
-                        case (int)GameMessageRequestType.COLWELT_RESULT :
-                            c = GameMessageRequestType.COLWELT_RESULT;
+                        case (int)GameMessageRequestType.ChangePositionRequest :
+                            c = GameMessageRequestType.ChangePositionRequest;
                         break;
-                        case (int)GameMessageRequestType.FB_LOGIN :
-                            c = GameMessageRequestType.FB_LOGIN;
+                        case (int)GameMessageRequestType.RefreshRoomRequest :
+                            c = GameMessageRequestType.RefreshRoomRequest;
                         break;
-                        case (int)GameMessageRequestType.FB_EVENT :
-                            c = GameMessageRequestType.FB_EVENT;
+                        case (int)GameMessageRequestType.AvatarChangeRequest :
+                            c = GameMessageRequestType.AvatarChangeRequest;
                         break;
-                        case (int)GameMessageRequestType.INIT_REFERENCES :
-                            c = GameMessageRequestType.INIT_REFERENCES;
+                        case (int)GameMessageRequestType.KickPlayerRequest :
+                            c = GameMessageRequestType.KickPlayerRequest;
                         break;
-                        case (int)GameMessageRequestType.GOTO_SANDBOX :
-                            c = GameMessageRequestType.GOTO_SANDBOX;
+                        case (int)GameMessageRequestType.PlayGovRequest :
+                            c = GameMessageRequestType.PlayGovRequest;
                         break;
-                        case (int)GameMessageRequestType.IN_SANDBOX :
-                            c = GameMessageRequestType.IN_SANDBOX;
+                        case (int)GameMessageRequestType.AddAIRequest :
+                            c = GameMessageRequestType.AddAIRequest;
                         break;
-                        case (int)GameMessageRequestType.LEAVE_SANDBOX :
-                            c = GameMessageRequestType.LEAVE_SANDBOX;
+                        case (int)GameMessageRequestType.RemAIRequest :
+                            c = GameMessageRequestType.RemAIRequest;
                         break;
                 }
                 a.RequestType = c;
@@ -924,79 +924,79 @@ public sealed class MySerializer : TypeModel {
             default :
                 ProtoWriter.ThrowEnumException(b, a);
                 break;
-                case GameMessageRespondType.CREATE :
+                case GameMessageRespondType.CreateUserRespond :
                     ProtoWriter.WriteInt32(0, b);
                 break;
-                case GameMessageRespondType.JOIN :
+                case GameMessageRespondType.AuthenticateUserRespond :
                     ProtoWriter.WriteInt32(1, b);
                 break;
-                case GameMessageRespondType.CONNECTED :
+                case GameMessageRespondType.GuestEnterRespond :
                     ProtoWriter.WriteInt32(2, b);
                 break;
-                case GameMessageRespondType.DISCONNECTED :
+                case GameMessageRespondType.CreateRoomRespond :
                     ProtoWriter.WriteInt32(3, b);
                 break;
-                case GameMessageRespondType.CHAT :
+                case GameMessageRespondType.SearchRoomRespond :
                     ProtoWriter.WriteInt32(4, b);
                 break;
-                case GameMessageRespondType.REQCOLOR :
+                case GameMessageRespondType.JoinRoomRespond :
                     ProtoWriter.WriteInt32(5, b);
                 break;
-                case GameMessageRespondType.GAMESCENECHANGE :
+                case GameMessageRespondType.LeaveRoomRespond :
                     ProtoWriter.WriteInt32(6, b);
                 break;
-                case GameMessageRespondType.PLAYERLIST :
+                case GameMessageRespondType.BroadcastRoomRespond :
                     ProtoWriter.WriteInt32(7, b);
                 break;
-                case GameMessageRespondType.GAMEDATA :
+                case GameMessageRespondType.BroadcastRoom :
                     ProtoWriter.WriteInt32(8, b);
                 break;
-                case GameMessageRespondType.SETCOLOR :
+                case GameMessageRespondType.ReconnectRoomRespond :
                     ProtoWriter.WriteInt32(9, b);
                 break;
-                case GameMessageRespondType.ROOMDATA :
+                case GameMessageRespondType.UpdateRoomInfo :
                     ProtoWriter.WriteInt32(10, b);
                 break;
-                case GameMessageRespondType.GAMESETUP :
+                case GameMessageRespondType.ReadyUpResponse :
                     ProtoWriter.WriteInt32(11, b);
                 break;
-                case GameMessageRespondType.LOGIN :
+                case GameMessageRespondType.StartRoomRespond :
                     ProtoWriter.WriteInt32(12, b);
                 break;
-                case GameMessageRespondType.SEND_CHAT :
+                case GameMessageRespondType.LogOutRespond :
                     ProtoWriter.WriteInt32(13, b);
                 break;
-                case GameMessageRespondType.JOIN_COLWELT :
+                case GameMessageRespondType.ReconnectInformation :
                     ProtoWriter.WriteInt32(14, b);
                 break;
-                case GameMessageRespondType.LIST_COLWELT :
+                case GameMessageRespondType.BeginGamePhase1 :
                     ProtoWriter.WriteInt32(15, b);
                 break;
-                case GameMessageRespondType.COLWELT_ADM :
+                case GameMessageRespondType.BeginGamePhase2 :
                     ProtoWriter.WriteInt32(16, b);
                 break;
-                case GameMessageRespondType.COLWELT_CHECK :
+                case GameMessageRespondType.StatisticUpdate :
                     ProtoWriter.WriteInt32(17, b);
                 break;
-                case GameMessageRespondType.COLWELT_RESULT :
+                case GameMessageRespondType.ChangePositionRespond :
                     ProtoWriter.WriteInt32(18, b);
                 break;
-                case GameMessageRespondType.FB_LOGIN :
+                case GameMessageRespondType.RefreshRoomRespond :
                     ProtoWriter.WriteInt32(19, b);
                 break;
-                case GameMessageRespondType.FB_EVENT :
+                case GameMessageRespondType.AvatarChangedRespond :
                     ProtoWriter.WriteInt32(20, b);
                 break;
-                case GameMessageRespondType.INIT_REFERENCES :
+                case GameMessageRespondType.KickPlayerRespond :
                     ProtoWriter.WriteInt32(21, b);
                 break;
-                case GameMessageRespondType.GOTO_SANDBOX :
+                case GameMessageRespondType.PlayGovRespond :
                     ProtoWriter.WriteInt32(22, b);
                 break;
-                case GameMessageRespondType.IN_SANDBOX :
+                case GameMessageRespondType.AddAIRespond :
                     ProtoWriter.WriteInt32(23, b);
                 break;
-                case GameMessageRespondType.LEAVE_SANDBOX :
+                case GameMessageRespondType.RemAIRespond :
                     ProtoWriter.WriteInt32(24, b);
                 break;
         }
@@ -1012,80 +1012,80 @@ public sealed class MySerializer : TypeModel {
             default :
                 b.ThrowEnumException(typeof(GameMessageRespondType), d);
                 break;
-                case (int)GameMessageRespondType.CREATE :
-                    c = GameMessageRespondType.CREATE;
+                case (int)GameMessageRespondType.CreateUserRespond :
+                    c = GameMessageRespondType.CreateUserRespond;
                 break;
-                case (int)GameMessageRespondType.JOIN :
-                    c = GameMessageRespondType.JOIN;
+                case (int)GameMessageRespondType.AuthenticateUserRespond :
+                    c = GameMessageRespondType.AuthenticateUserRespond;
                 break;
-                case (int)GameMessageRespondType.CONNECTED :
-                    c = GameMessageRespondType.CONNECTED;
+                case (int)GameMessageRespondType.GuestEnterRespond :
+                    c = GameMessageRespondType.GuestEnterRespond;
                 break;
-                case (int)GameMessageRespondType.DISCONNECTED :
-                    c = GameMessageRespondType.DISCONNECTED;
+                case (int)GameMessageRespondType.CreateRoomRespond :
+                    c = GameMessageRespondType.CreateRoomRespond;
                 break;
-                case (int)GameMessageRespondType.CHAT :
-                    c = GameMessageRespondType.CHAT;
+                case (int)GameMessageRespondType.SearchRoomRespond :
+                    c = GameMessageRespondType.SearchRoomRespond;
                 break;
-                case (int)GameMessageRespondType.REQCOLOR :
-                    c = GameMessageRespondType.REQCOLOR;
+                case (int)GameMessageRespondType.JoinRoomRespond :
+                    c = GameMessageRespondType.JoinRoomRespond;
                 break;
-                case (int)GameMessageRespondType.GAMESCENECHANGE :
-                    c = GameMessageRespondType.GAMESCENECHANGE;
+                case (int)GameMessageRespondType.LeaveRoomRespond :
+                    c = GameMessageRespondType.LeaveRoomRespond;
                 break;
-                case (int)GameMessageRespondType.PLAYERLIST :
-                    c = GameMessageRespondType.PLAYERLIST;
+                case (int)GameMessageRespondType.BroadcastRoomRespond :
+                    c = GameMessageRespondType.BroadcastRoomRespond;
                 break;
-                case (int)GameMessageRespondType.GAMEDATA :
-                    c = GameMessageRespondType.GAMEDATA;
+                case (int)GameMessageRespondType.BroadcastRoom :
+                    c = GameMessageRespondType.BroadcastRoom;
                 break;
-                case (int)GameMessageRespondType.SETCOLOR :
-                    c = GameMessageRespondType.SETCOLOR;
+                case (int)GameMessageRespondType.ReconnectRoomRespond :
+                    c = GameMessageRespondType.ReconnectRoomRespond;
                 break;
-                case (int)GameMessageRespondType.ROOMDATA :
-                    c = GameMessageRespondType.ROOMDATA;
+                case (int)GameMessageRespondType.UpdateRoomInfo :
+                    c = GameMessageRespondType.UpdateRoomInfo;
                 break;
-                case (int)GameMessageRespondType.GAMESETUP :
-                    c = GameMessageRespondType.GAMESETUP;
+                case (int)GameMessageRespondType.ReadyUpResponse :
+                    c = GameMessageRespondType.ReadyUpResponse;
                 break;
-                case (int)GameMessageRespondType.LOGIN :
-                    c = GameMessageRespondType.LOGIN;
+                case (int)GameMessageRespondType.StartRoomRespond :
+                    c = GameMessageRespondType.StartRoomRespond;
                 break;
-                case (int)GameMessageRespondType.SEND_CHAT :
-                    c = GameMessageRespondType.SEND_CHAT;
+                case (int)GameMessageRespondType.LogOutRespond :
+                    c = GameMessageRespondType.LogOutRespond;
                 break;
-                case (int)GameMessageRespondType.JOIN_COLWELT :
-                    c = GameMessageRespondType.JOIN_COLWELT;
+                case (int)GameMessageRespondType.ReconnectInformation :
+                    c = GameMessageRespondType.ReconnectInformation;
                 break;
-                case (int)GameMessageRespondType.LIST_COLWELT :
-                    c = GameMessageRespondType.LIST_COLWELT;
+                case (int)GameMessageRespondType.BeginGamePhase1 :
+                    c = GameMessageRespondType.BeginGamePhase1;
                 break;
-                case (int)GameMessageRespondType.COLWELT_ADM :
-                    c = GameMessageRespondType.COLWELT_ADM;
+                case (int)GameMessageRespondType.BeginGamePhase2 :
+                    c = GameMessageRespondType.BeginGamePhase2;
                 break;
-                case (int)GameMessageRespondType.COLWELT_CHECK :
-                    c = GameMessageRespondType.COLWELT_CHECK;
+                case (int)GameMessageRespondType.StatisticUpdate :
+                    c = GameMessageRespondType.StatisticUpdate;
                 break;
-                case (int)GameMessageRespondType.COLWELT_RESULT :
-                    c = GameMessageRespondType.COLWELT_RESULT;
+                case (int)GameMessageRespondType.ChangePositionRespond :
+                    c = GameMessageRespondType.ChangePositionRespond;
                 break;
-                case (int)GameMessageRespondType.FB_LOGIN :
-                    c = GameMessageRespondType.FB_LOGIN;
+                case (int)GameMessageRespondType.RefreshRoomRespond :
+                    c = GameMessageRespondType.RefreshRoomRespond;
                 break;
-                case (int)GameMessageRespondType.FB_EVENT :
-                    c = GameMessageRespondType.FB_EVENT;
+                case (int)GameMessageRespondType.AvatarChangedRespond :
+                    c = GameMessageRespondType.AvatarChangedRespond;
                 break;
-                case (int)GameMessageRespondType.INIT_REFERENCES :
-                    c = GameMessageRespondType.INIT_REFERENCES;
+                case (int)GameMessageRespondType.KickPlayerRespond :
+                    c = GameMessageRespondType.KickPlayerRespond;
                 break;
-                case (int)GameMessageRespondType.GOTO_SANDBOX :
-                    c = GameMessageRespondType.GOTO_SANDBOX;
+                case (int)GameMessageRespondType.PlayGovRespond :
+                    c = GameMessageRespondType.PlayGovRespond;
                 break;
-                case (int)GameMessageRespondType.IN_SANDBOX :
-                    c = GameMessageRespondType.IN_SANDBOX;
+                case (int)GameMessageRespondType.AddAIRespond :
+                    c = GameMessageRespondType.AddAIRespond;
                 break;
-                case (int)GameMessageRespondType.LEAVE_SANDBOX :
-                    c = GameMessageRespondType.LEAVE_SANDBOX;
+                case (int)GameMessageRespondType.RemAIRespond :
+                    c = GameMessageRespondType.RemAIRespond;
                 break;
         }
         return c;
@@ -1101,85 +1101,85 @@ public sealed class MySerializer : TypeModel {
         }
         // CREATE is the default and is skipped, as in the request. The reader keeps the
         // constructor's RespondType in that case.
-        if (a.RespondType != GameMessageRespondType.CREATE) {
+        if (a.RespondType != GameMessageRespondType.CreateUserRespond) {
             ProtoWriter.WriteFieldHeader(1, WireType.Variant, b);
             switch (a.RespondType) {
                 default :
                     ProtoWriter.ThrowEnumException(b, a.RespondType);
                     break;
-                    case GameMessageRespondType.CREATE :
+                    case GameMessageRespondType.CreateUserRespond :
                         ProtoWriter.WriteInt32(0, b);
                     break;
-                    case GameMessageRespondType.JOIN :
+                    case GameMessageRespondType.AuthenticateUserRespond :
                         ProtoWriter.WriteInt32(1, b);
                     break;
-                    case GameMessageRespondType.CONNECTED :
+                    case GameMessageRespondType.GuestEnterRespond :
                         ProtoWriter.WriteInt32(2, b);
                     break;
-                    case GameMessageRespondType.DISCONNECTED :
+                    case GameMessageRespondType.CreateRoomRespond :
                         ProtoWriter.WriteInt32(3, b);
                     break;
-                    case GameMessageRespondType.CHAT :
+                    case GameMessageRespondType.SearchRoomRespond :
                         ProtoWriter.WriteInt32(4, b);
                     break;
-                    case GameMessageRespondType.REQCOLOR :
+                    case GameMessageRespondType.JoinRoomRespond :
                         ProtoWriter.WriteInt32(5, b);
                     break;
-                    case GameMessageRespondType.GAMESCENECHANGE :
+                    case GameMessageRespondType.LeaveRoomRespond :
                         ProtoWriter.WriteInt32(6, b);
                     break;
-                    case GameMessageRespondType.PLAYERLIST :
+                    case GameMessageRespondType.BroadcastRoomRespond :
                         ProtoWriter.WriteInt32(7, b);
                     break;
-                    case GameMessageRespondType.GAMEDATA :
+                    case GameMessageRespondType.BroadcastRoom :
                         ProtoWriter.WriteInt32(8, b);
                     break;
-                    case GameMessageRespondType.SETCOLOR :
+                    case GameMessageRespondType.ReconnectRoomRespond :
                         ProtoWriter.WriteInt32(9, b);
                     break;
-                    case GameMessageRespondType.ROOMDATA :
+                    case GameMessageRespondType.UpdateRoomInfo :
                         ProtoWriter.WriteInt32(10, b);
                     break;
-                    case GameMessageRespondType.GAMESETUP :
+                    case GameMessageRespondType.ReadyUpResponse :
                         ProtoWriter.WriteInt32(11, b);
                     break;
-                    case GameMessageRespondType.LOGIN :
+                    case GameMessageRespondType.StartRoomRespond :
                         ProtoWriter.WriteInt32(12, b);
                     break;
-                    case GameMessageRespondType.SEND_CHAT :
+                    case GameMessageRespondType.LogOutRespond :
                         ProtoWriter.WriteInt32(13, b);
                     break;
-                    case GameMessageRespondType.JOIN_COLWELT :
+                    case GameMessageRespondType.ReconnectInformation :
                         ProtoWriter.WriteInt32(14, b);
                     break;
-                    case GameMessageRespondType.LIST_COLWELT :
+                    case GameMessageRespondType.BeginGamePhase1 :
                         ProtoWriter.WriteInt32(15, b);
                     break;
-                    case GameMessageRespondType.COLWELT_ADM :
+                    case GameMessageRespondType.BeginGamePhase2 :
                         ProtoWriter.WriteInt32(16, b);
                     break;
-                    case GameMessageRespondType.COLWELT_CHECK :
+                    case GameMessageRespondType.StatisticUpdate :
                         ProtoWriter.WriteInt32(17, b);
                     break;
-                    case GameMessageRespondType.COLWELT_RESULT :
+                    case GameMessageRespondType.ChangePositionRespond :
                         ProtoWriter.WriteInt32(18, b);
                     break;
-                    case GameMessageRespondType.FB_LOGIN :
+                    case GameMessageRespondType.RefreshRoomRespond :
                         ProtoWriter.WriteInt32(19, b);
                     break;
-                    case GameMessageRespondType.FB_EVENT :
+                    case GameMessageRespondType.AvatarChangedRespond :
                         ProtoWriter.WriteInt32(20, b);
                     break;
-                    case GameMessageRespondType.INIT_REFERENCES :
+                    case GameMessageRespondType.KickPlayerRespond :
                         ProtoWriter.WriteInt32(21, b);
                     break;
-                    case GameMessageRespondType.GOTO_SANDBOX :
+                    case GameMessageRespondType.PlayGovRespond :
                         ProtoWriter.WriteInt32(22, b);
                     break;
-                    case GameMessageRespondType.IN_SANDBOX :
+                    case GameMessageRespondType.AddAIRespond :
                         ProtoWriter.WriteInt32(23, b);
                     break;
-                    case GameMessageRespondType.LEAVE_SANDBOX :
+                    case GameMessageRespondType.RemAIRespond :
                         ProtoWriter.WriteInt32(24, b);
                     break;
             }
@@ -1223,80 +1223,80 @@ public sealed class MySerializer : TypeModel {
                     default :
                         b.ThrowEnumException(typeof(GameMessageRespondType), e);
                         break;
-                        case (int)GameMessageRespondType.CREATE :
-                            c = GameMessageRespondType.CREATE;
+                        case (int)GameMessageRespondType.CreateUserRespond :
+                            c = GameMessageRespondType.CreateUserRespond;
                         break;
-                        case (int)GameMessageRespondType.JOIN :
-                            c = GameMessageRespondType.JOIN;
+                        case (int)GameMessageRespondType.AuthenticateUserRespond :
+                            c = GameMessageRespondType.AuthenticateUserRespond;
                         break;
-                        case (int)GameMessageRespondType.CONNECTED :
-                            c = GameMessageRespondType.CONNECTED;
+                        case (int)GameMessageRespondType.GuestEnterRespond :
+                            c = GameMessageRespondType.GuestEnterRespond;
                         break;
-                        case (int)GameMessageRespondType.DISCONNECTED :
-                            c = GameMessageRespondType.DISCONNECTED;
+                        case (int)GameMessageRespondType.CreateRoomRespond :
+                            c = GameMessageRespondType.CreateRoomRespond;
                         break;
-                        case (int)GameMessageRespondType.CHAT :
-                            c = GameMessageRespondType.CHAT;
+                        case (int)GameMessageRespondType.SearchRoomRespond :
+                            c = GameMessageRespondType.SearchRoomRespond;
                         break;
-                        case (int)GameMessageRespondType.REQCOLOR :
-                            c = GameMessageRespondType.REQCOLOR;
+                        case (int)GameMessageRespondType.JoinRoomRespond :
+                            c = GameMessageRespondType.JoinRoomRespond;
                         break;
-                        case (int)GameMessageRespondType.GAMESCENECHANGE :
-                            c = GameMessageRespondType.GAMESCENECHANGE;
+                        case (int)GameMessageRespondType.LeaveRoomRespond :
+                            c = GameMessageRespondType.LeaveRoomRespond;
                         break;
-                        case (int)GameMessageRespondType.PLAYERLIST :
-                            c = GameMessageRespondType.PLAYERLIST;
+                        case (int)GameMessageRespondType.BroadcastRoomRespond :
+                            c = GameMessageRespondType.BroadcastRoomRespond;
                         break;
-                        case (int)GameMessageRespondType.GAMEDATA :
-                            c = GameMessageRespondType.GAMEDATA;
+                        case (int)GameMessageRespondType.BroadcastRoom :
+                            c = GameMessageRespondType.BroadcastRoom;
                         break;
-                        case (int)GameMessageRespondType.SETCOLOR :
-                            c = GameMessageRespondType.SETCOLOR;
+                        case (int)GameMessageRespondType.ReconnectRoomRespond :
+                            c = GameMessageRespondType.ReconnectRoomRespond;
                         break;
-                        case (int)GameMessageRespondType.ROOMDATA :
-                            c = GameMessageRespondType.ROOMDATA;
+                        case (int)GameMessageRespondType.UpdateRoomInfo :
+                            c = GameMessageRespondType.UpdateRoomInfo;
                         break;
-                        case (int)GameMessageRespondType.GAMESETUP :
-                            c = GameMessageRespondType.GAMESETUP;
+                        case (int)GameMessageRespondType.ReadyUpResponse :
+                            c = GameMessageRespondType.ReadyUpResponse;
                         break;
-                        case (int)GameMessageRespondType.LOGIN :
-                            c = GameMessageRespondType.LOGIN;
+                        case (int)GameMessageRespondType.StartRoomRespond :
+                            c = GameMessageRespondType.StartRoomRespond;
                         break;
-                        case (int)GameMessageRespondType.SEND_CHAT :
-                            c = GameMessageRespondType.SEND_CHAT;
+                        case (int)GameMessageRespondType.LogOutRespond :
+                            c = GameMessageRespondType.LogOutRespond;
                         break;
-                        case (int)GameMessageRespondType.JOIN_COLWELT :
-                            c = GameMessageRespondType.JOIN_COLWELT;
+                        case (int)GameMessageRespondType.ReconnectInformation :
+                            c = GameMessageRespondType.ReconnectInformation;
                         break;
-                        case (int)GameMessageRespondType.LIST_COLWELT :
-                            c = GameMessageRespondType.LIST_COLWELT;
+                        case (int)GameMessageRespondType.BeginGamePhase1 :
+                            c = GameMessageRespondType.BeginGamePhase1;
                         break;
-                        case (int)GameMessageRespondType.COLWELT_ADM :
-                            c = GameMessageRespondType.COLWELT_ADM;
+                        case (int)GameMessageRespondType.BeginGamePhase2 :
+                            c = GameMessageRespondType.BeginGamePhase2;
                         break;
-                        case (int)GameMessageRespondType.COLWELT_CHECK :
-                            c = GameMessageRespondType.COLWELT_CHECK;
+                        case (int)GameMessageRespondType.StatisticUpdate :
+                            c = GameMessageRespondType.StatisticUpdate;
                         break;
-                        case (int)GameMessageRespondType.COLWELT_RESULT :
-                            c = GameMessageRespondType.COLWELT_RESULT;
+                        case (int)GameMessageRespondType.ChangePositionRespond :
+                            c = GameMessageRespondType.ChangePositionRespond;
                         break;
-                        case (int)GameMessageRespondType.FB_LOGIN :
-                            c = GameMessageRespondType.FB_LOGIN;
+                        case (int)GameMessageRespondType.RefreshRoomRespond :
+                            c = GameMessageRespondType.RefreshRoomRespond;
                         break;
-                        case (int)GameMessageRespondType.FB_EVENT :
-                            c = GameMessageRespondType.FB_EVENT;
+                        case (int)GameMessageRespondType.AvatarChangedRespond :
+                            c = GameMessageRespondType.AvatarChangedRespond;
                         break;
-                        case (int)GameMessageRespondType.INIT_REFERENCES :
-                            c = GameMessageRespondType.INIT_REFERENCES;
+                        case (int)GameMessageRespondType.KickPlayerRespond :
+                            c = GameMessageRespondType.KickPlayerRespond;
                         break;
-                        case (int)GameMessageRespondType.GOTO_SANDBOX :
-                            c = GameMessageRespondType.GOTO_SANDBOX;
+                        case (int)GameMessageRespondType.PlayGovRespond :
+                            c = GameMessageRespondType.PlayGovRespond;
                         break;
-                        case (int)GameMessageRespondType.IN_SANDBOX :
-                            c = GameMessageRespondType.IN_SANDBOX;
+                        case (int)GameMessageRespondType.AddAIRespond :
+                            c = GameMessageRespondType.AddAIRespond;
                         break;
-                        case (int)GameMessageRespondType.LEAVE_SANDBOX :
-                            c = GameMessageRespondType.LEAVE_SANDBOX;
+                        case (int)GameMessageRespondType.RemAIRespond :
+                            c = GameMessageRespondType.RemAIRespond;
                         break;
                 }
                 a.RespondType = c;
@@ -1988,13 +1988,13 @@ public sealed class MySerializer : TypeModel {
             default :
                 ProtoWriter.ThrowEnumException(b, a);
                 break;
-                case GovType.NOTSELECTED :
+                case GovType.none :
                     ProtoWriter.WriteInt32(0, b);
                 break;
-                case GovType.STATEGOV :
+                case GovType.human :
                     ProtoWriter.WriteInt32(1, b);
                 break;
-                case GovType.COMMUNITY :
+                case GovType.computer :
                     ProtoWriter.WriteInt32(2, b);
                 break;
         }
@@ -2009,14 +2009,14 @@ public sealed class MySerializer : TypeModel {
             default :
                 b.ThrowEnumException(typeof(GovType), d);
                 break;
-                case (int)GovType.NOTSELECTED :
-                    c = GovType.NOTSELECTED;
+                case (int)GovType.none :
+                    c = GovType.none;
                 break;
-                case (int)GovType.STATEGOV :
-                    c = GovType.STATEGOV;
+                case (int)GovType.human :
+                    c = GovType.human;
                 break;
-                case (int)GovType.COMMUNITY :
-                    c = GovType.COMMUNITY;
+                case (int)GovType.computer :
+                    c = GovType.computer;
                 break;
         }
         return c;
@@ -2030,13 +2030,13 @@ public sealed class MySerializer : TypeModel {
             default :
                 ProtoWriter.ThrowEnumException(b, a);
                 break;
-                case GovGoal.NOTSELECTED :
+                case GovGoal.easy :
                     ProtoWriter.WriteInt32(0, b);
                 break;
-                case GovGoal.STABLE :
+                case GovGoal.hard :
                     ProtoWriter.WriteInt32(1, b);
                 break;
-                case GovGoal.CHALLENGE :
+                case GovGoal.custom :
                     ProtoWriter.WriteInt32(2, b);
                 break;
         }
@@ -2051,14 +2051,14 @@ public sealed class MySerializer : TypeModel {
             default :
                 b.ThrowEnumException(typeof(GovGoal), d);
                 break;
-                case (int)GovGoal.NOTSELECTED :
-                    c = GovGoal.NOTSELECTED;
+                case (int)GovGoal.easy :
+                    c = GovGoal.easy;
                 break;
-                case (int)GovGoal.STABLE :
-                    c = GovGoal.STABLE;
+                case (int)GovGoal.hard :
+                    c = GovGoal.hard;
                 break;
-                case (int)GovGoal.CHALLENGE :
-                    c = GovGoal.CHALLENGE;
+                case (int)GovGoal.custom :
+                    c = GovGoal.custom;
                 break;
         }
         return c;
@@ -2143,37 +2143,37 @@ public sealed class MySerializer : TypeModel {
         }
         // NOTSELECTED is treated as unset and skipped, and the reader then leaves govtype as
         // constructed. Any other unlisted value throws.
-        if (a.govtype != GovType.NOTSELECTED) {
+        if (a.govtype != GovType.none) {
             ProtoWriter.WriteFieldHeader(12, WireType.Variant, b);
             switch (a.govtype) {
                 default :
                     ProtoWriter.ThrowEnumException(b, a.govtype);
                     break;
-                    case GovType.NOTSELECTED :
+                    case GovType.none :
                         ProtoWriter.WriteInt32(0, b);
                     break;
-                    case GovType.STATEGOV :
+                    case GovType.human :
                         ProtoWriter.WriteInt32(1, b);
                     break;
-                    case GovType.COMMUNITY :
+                    case GovType.computer :
                         ProtoWriter.WriteInt32(2, b);
                     break;
             }
         }
         // Same rule as govtype: NOTSELECTED is skipped and unlisted values throw.
-        if (a.govgoal != GovGoal.NOTSELECTED) {
+        if (a.govgoal != GovGoal.easy) {
             ProtoWriter.WriteFieldHeader(13, WireType.Variant, b);
             switch (a.govgoal) {
                 default :
                     ProtoWriter.ThrowEnumException(b, a.govgoal);
                     break;
-                    case GovGoal.NOTSELECTED :
+                    case GovGoal.easy :
                         ProtoWriter.WriteInt32(0, b);
                     break;
-                    case GovGoal.STABLE :
+                    case GovGoal.hard :
                         ProtoWriter.WriteInt32(1, b);
                     break;
-                    case GovGoal.CHALLENGE :
+                    case GovGoal.custom :
                         ProtoWriter.WriteInt32(2, b);
                     break;
             }
@@ -2359,14 +2359,14 @@ public sealed class MySerializer : TypeModel {
                     default :
                         b.ThrowEnumException(typeof(GovType), j);
                         break;
-                        case (int)GovType.NOTSELECTED :
-                            p = GovType.NOTSELECTED;
+                        case (int)GovType.none :
+                            p = GovType.none;
                         break;
-                        case (int)GovType.STATEGOV :
-                            p = GovType.STATEGOV;
+                        case (int)GovType.human :
+                            p = GovType.human;
                         break;
-                        case (int)GovType.COMMUNITY :
-                            p = GovType.COMMUNITY;
+                        case (int)GovType.computer :
+                            p = GovType.computer;
                         break;
                 }
                 a.govtype = p;
@@ -2383,14 +2383,14 @@ public sealed class MySerializer : TypeModel {
                     default :
                         b.ThrowEnumException(typeof(GovGoal), k);
                         break;
-                        case (int)GovGoal.NOTSELECTED :
-                            q = GovGoal.NOTSELECTED;
+                        case (int)GovGoal.easy :
+                            q = GovGoal.easy;
                         break;
-                        case (int)GovGoal.STABLE :
-                            q = GovGoal.STABLE;
+                        case (int)GovGoal.hard :
+                            q = GovGoal.hard;
                         break;
-                        case (int)GovGoal.CHALLENGE :
-                            q = GovGoal.CHALLENGE;
+                        case (int)GovGoal.custom :
+                            q = GovGoal.custom;
                         break;
                 }
                 a.govgoal = q;

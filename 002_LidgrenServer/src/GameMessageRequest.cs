@@ -3,33 +3,6 @@ using ProtoBuf;
 
 namespace LidgrenServer
 {
-    public enum GameMessageRequestType
-    {
-        CreateUserRequest,
-        AuthenticateUserRequest,
-        GuestEnterRequest,
-        CreateRoomRequest,
-        SearchRoomRequest,
-        JoinRoomRequest,
-        LeaveRoomRequest,
-        BroadcastRoomRequest,
-        ReconnectRoomRequest,
-        DisconnectRequest,
-        ReadyUpRequest,
-        StartRoomRequest,
-        LogOutRequest,
-        BeginGamePhase1,
-        BeginGamePhase2,
-        AuthenticateUserFBRequest,
-        StatisticUpdate,
-        ChangePositionRequest,
-        RefreshRoomRequest,
-        AvatarChangeRequest,
-        KickPlayerRequest,
-        PlayGovRequest,
-        AddAIRequest,
-        RemAIRequest
-    }
     [ProtoContract]
     public class GameMessageRequest
     {
@@ -43,34 +16,6 @@ namespace LidgrenServer
         public string CheckSum {get;set;}
     }
 
-    public enum GameMessageRespondType
-    {
-        CreateUserRespond,
-        AuthenticateUserRespond,
-        GuestEnterRespond,
-        CreateRoomRespond,
-        SearchRoomRespond,
-        JoinRoomRespond,
-        LeaveRoomRespond,
-        BroadcastRoomRespond,
-        BroadcastRoom,
-        ReconnectRoomRespond,
-        UpdateRoomInfo,
-        ReadyUpResponse,
-        StartRoomRespond,
-        LogOutRespond,
-        ReconnectInformation,
-        BeginGamePhase1,
-        BeginGamePhase2,
-        StatisticUpdate,
-        ChangePositionRespond,
-        RefreshRoomRespond,
-        AvatarChangedRespond,
-        KickPlayerRespond,
-        PlayGovRespond,
-        AddAIRespond,
-        RemAIRespond
-    }
     [ProtoContract]
     public class GameMessageRespond
     {

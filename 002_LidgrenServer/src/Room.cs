@@ -6,14 +6,6 @@ using System.Linq.Expressions;
 using ProtoBuf;
 
 namespace LidgrenServer {
-    public enum GovType : byte {
-        none, human, computer
-    }
-
-    public enum GovGoal : byte {
-        easy, hard, custom
-    }
-
     [ProtoContract()]
     public class Room {
 

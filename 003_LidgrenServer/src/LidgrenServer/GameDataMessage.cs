@@ -49,7 +49,7 @@ namespace LidgrenServer
         }
 
         //deserialize game request data
-        public static T GetMessage<T>(GameDataMessage obj)
+        public static T GetMessage<T>(this GameDataMessage obj)
         {
             T result;
             using (var m = new MemoryStream(obj.MsgObject))

@@ -63,7 +63,7 @@ namespace LidgrenServer
         }
 
         //deserialize game message data
-        public static T GetMessage<T>(GameMessageRespond obj)
+        public static T GetMessage<T>(this GameMessageRespond obj)
         {
             T result;
             using (var m = new MemoryStream(AesEncryption.Decrypt(obj.MsgObject)))
