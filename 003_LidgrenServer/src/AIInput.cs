@@ -141,7 +141,7 @@ public class AIInput : BasePlayerInput
 
 		// For now, if current patch is investable, AI chose to buy
 		Patch patch = BoardManager.instance.landscape.patches[player.currentPatch];
-		if(patch.asset.type == AssetData.AssetType.INVESTMENT) {
+		if(patch.asset.type == AssetData.AssetType.EMPTY) {
 			if(patch.isInvestable) {
 				int maxCost = 0;
 				int maxIdx = -1;

@@ -80,7 +80,7 @@ public class BuyModule : MonoBehaviour {
         for (int i = 0; i < temp_length; ++i) {
             // The result arrays share one index, which is also the list index of uiPatchList and
             // the index sent over the network.
-            if (temp[i].type != AssetData.AssetType.None && temp[i].patchType == patch.type) {
+            if (temp[i].type != AssetData.AssetType.EMPTY && temp[i].patchType == patch.type) {
                 AssetOnPolicy opa = AssetOnPolicy.Calculate(temp[i], player);
                 available.Add(temp[i]);
                 isAvailableToCommunity.Add(opa.isToCommunity);

@@ -168,7 +168,7 @@ public class FundDataManager : MonoBehaviour
 
 					// AssetType.Count acts as a wildcard for every owned patch. In collective mode
 					// it overwrites the running total rather than adding to it.
-					if(data.investReq[j] == AssetData.AssetType.Count)
+					if(data.investReq[j] == AssetData.AssetType.COUNT)
 					{
 						playerCount = player.ownedPatch.Count;
 					}

@@ -65,9 +65,9 @@ public class GUIGovActivePolicy : MonoBehaviour
     {
         // CheckNewPolicy is added before Refresh, but it waits a frame, so its open-or-close
         // choice runs after Refresh has filled the items.
-        BoardManager.instance.onEnterEventTrigger[(int)BoardManager.BoardState.BOARD_MAIN].events.Add(new EventDelegate(CheckNewPolicy));
-        BoardManager.instance.onEnterEventTrigger[(int)BoardManager.BoardState.BOARD_MAIN].events.Add(new EventDelegate(Refresh));
-        BoardManager.instance.onEnterEventTrigger[(int)BoardManager.BoardState.GAME_END].events.Add(new EventDelegate(Refresh));
+        BoardManager.instance.onEnterEventTrigger[(int)BoardManager.BoardState.PLAYER_PREPARE_START].events.Add(new EventDelegate(CheckNewPolicy));
+        BoardManager.instance.onEnterEventTrigger[(int)BoardManager.BoardState.PLAYER_PREPARE_START].events.Add(new EventDelegate(Refresh));
+        BoardManager.instance.onEnterEventTrigger[(int)BoardManager.BoardState.COUNT].events.Add(new EventDelegate(Refresh));
         BoardManager.instance.onUpdateUI.Add(new EventDelegate(Refresh));
 
         // Starts collapsed before the first fill, whatever isMinimizing was set to in the

@@ -34,8 +34,8 @@ public class GUIGovGoal : MonoBehaviour
 
     void Start()
     {
-        BoardManager.instance.onEnterEventTrigger[(int)BoardManager.BoardState.BOARD_MAIN].events.Add(new EventDelegate(Initialize));
-        BoardManager.instance.onEnterEventTrigger[(int)BoardManager.BoardState.GAME_END].events.Add(new EventDelegate(Hide));
+        BoardManager.instance.onEnterEventTrigger[(int)BoardManager.BoardState.PLAYER_PREPARE_START].events.Add(new EventDelegate(Initialize));
+        BoardManager.instance.onEnterEventTrigger[(int)BoardManager.BoardState.COUNT].events.Add(new EventDelegate(Hide));
         BoardManager.instance.onUpdateUI.Add(new EventDelegate(Refresh));
         gov = BoardManager.instance.government;
         buttonClose.onClick.Add(new EventDelegate(Hide));
@@ -51,12 +51,12 @@ public class GUIGovGoal : MonoBehaviour
         if (!initialized)
         {
             initialized = true;
-            containerLivelihood.gameObject.SetActive(GameManager.instance.govGoals[(int)MenuLobby.StatusType.LIVELIHOOD]);
-            containerWelfare.gameObject.SetActive(GameManager.instance.govGoals[(int)MenuLobby.StatusType.COMMUNITY]);
-            containerCarbon.gameObject.SetActive(GameManager.instance.govGoals[(int)MenuLobby.StatusType.CARBON]);
-            containerBiodiff.gameObject.SetActive(GameManager.instance.govGoals[(int)MenuLobby.StatusType.BIO_DIVERSITY]);
-            containerFood.gameObject.SetActive(GameManager.instance.govGoals[(int)MenuLobby.StatusType.FOOD_SECURITY]);
-            containerCash.gameObject.SetActive(GameManager.instance.govGoals[(int)MenuLobby.StatusType.CASH]);
+            containerLivelihood.gameObject.SetActive(GameManager.instance.govGoals[0]);
+            containerWelfare.gameObject.SetActive(GameManager.instance.govGoals[1]);
+            containerCarbon.gameObject.SetActive(GameManager.instance.govGoals[2]);
+            containerBiodiff.gameObject.SetActive(GameManager.instance.govGoals[3]);
+            containerFood.gameObject.SetActive(GameManager.instance.govGoals[4]);
+            containerCash.gameObject.SetActive(GameManager.instance.govGoals[5]);
         }
 
         // Shown only to a local human government on its own turn. AI and network governments never

@@ -30,7 +30,7 @@ public class GUIGovInvestmentList : GUIPatchList {
             datas = AssetDataManager.instance.getAssets(patchTypeConstrains);
 
             for (int i = 0; i < datas.Length; ++i) {
-                if (datas[i].type != AssetData.AssetType.NONE && datas[i].type != AssetData.AssetType.LOGGING) {
+                if (datas[i].type != AssetData.AssetType.EMPTY && datas[i].type != AssetData.AssetType.LOGGING) {
                     assetList.Add(datas[i]);
                 }
             }

@@ -107,7 +107,7 @@ public class GUIGovMenuAddPolicy : MonoBehaviour
         activeAssetView.gameObject.SetActive(!(patchType == Patch.PatchType.COUNT));
         activeAssetViewAll.gameObject.SetActive(patchType == Patch.PatchType.COUNT);
         // The tutorial starts only if the government seat is played by a human.
-        if (TutorialManager.Instance.isTutorGovSelectPolicy_1 && GameManager.instance.multiplayerHumanConfig[(int)PlayerType.GOV])
+        if (TutorialManager.Instance.isTutorGovSelectPolicy_1 && GameManager.instance.multiplayerHumanConfig[(int)LidgrenServer.PlayerType.Government])
         {
             TutorialManager.Instance.StartTutorial(TutorialManager.TutorType.GOV_SELECT_POLICY_1);
         }
@@ -229,7 +229,7 @@ public class GUIGovMenuAddPolicy : MonoBehaviour
 
             yield return null; // WAIT 1 Frame
 
-            if (TutorialManager.Instance.isTutorGovActivePolicy && GameManager.instance.multiplayerHumanConfig[(int)PlayerType.GOV])
+            if (TutorialManager.Instance.isTutorGovActivePolicy && GameManager.instance.multiplayerHumanConfig[(int)LidgrenServer.PlayerType.Government])
             {
                 TutorialManager.Instance.StartTutorial(TutorialManager.TutorType.GOV_ACTIVE_POLICY);
                 

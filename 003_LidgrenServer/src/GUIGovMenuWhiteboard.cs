@@ -224,7 +224,7 @@ public class GUIGovMenuWhiteboard : MonoBehaviour
             }
         }
 
-        if ( isNotEmpty && TutorialManager.Instance.isTutorGovWhiteboard && GameManager.instance.multiplayerHumanConfig[(int)PlayerType.GOV] )
+        if ( isNotEmpty && TutorialManager.Instance.isTutorGovWhiteboard && GameManager.instance.multiplayerHumanConfig[(int)LidgrenServer.PlayerType.Government] )
         {
             TutorialManager.Instance.StartTutorial(TutorialManager.TutorType.GOV_WHITEBOARD);
         }
@@ -261,7 +261,7 @@ public class GUIGovMenuWhiteboard : MonoBehaviour
             colIndex++;
         }
 
-        if ( childCount > 0 && TutorialManager.Instance.isTutorGovAdvisors && GameManager.instance.multiplayerHumanConfig[(int)PlayerType.GOV] )
+        if ( childCount > 0 && TutorialManager.Instance.isTutorGovAdvisors && GameManager.instance.multiplayerHumanConfig[(int)LidgrenServer.PlayerType.Government] )
         {
             TutorialManager.Instance.StartTutorial(TutorialManager.TutorType.GOV_ADVISORS);
         }

@@ -6,7 +6,7 @@ public class GUIGovStatus : MonoBehaviour
 
     void Start()
     {
-        BoardManager.instance.onEnterEventTrigger[(int)BoardManager.BoardState.BOARD_MAIN].events.Add(new EventDelegate(Initialize));
+        BoardManager.instance.onEnterEventTrigger[(int)BoardManager.BoardState.PLAYER_PREPARE_START].events.Add(new EventDelegate(Initialize));
         BoardManager.instance.onUpdateUI.Add(new EventDelegate(Refresh));
         // Hidden until the government turn. The handlers are added first, so they stay registered
         // while the object is inactive.

@@ -12,7 +12,7 @@ public class GUILegend : MonoBehaviour
         Hide();
         Init(new bool[8]);
         BoardManager.instance.cameraManager.onZoomChangeCallback += ZoomChanged;
-        BoardManager.instance.onExitEventTrigger[(int)BoardManager.BoardState.PREPARE_MAP].events.Add(new EventDelegate(MapGenerated));
+        BoardManager.instance.onExitEventTrigger[(int)BoardManager.BoardState.MAP_GENERATION].events.Add(new EventDelegate(MapGenerated));
     }
 
     /// <summary>

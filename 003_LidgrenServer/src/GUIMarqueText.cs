@@ -60,7 +60,7 @@ public class GUIMarqueText : MonoBehaviour
     {
         label1.text = string.Empty;
         label2.text = string.Empty;
-        BoardManager.instance.onEnterEventTrigger[(int)BoardManager.BoardState.BOARD_MAIN].events.Add(new EventDelegate(RefreshDefaultMessage));
+        BoardManager.instance.onEnterEventTrigger[(int)BoardManager.BoardState.PLAYER_PREPARE_START].events.Add(new EventDelegate(RefreshDefaultMessage));
     }
 
     public void ShowNewsFlash(string news)

@@ -67,7 +67,7 @@ public class GUIPlacement : MonoBehaviour
 
 		// The online player with the black colour never gets a roll button and rolls automatically
 		// after 0.3 s.
-		if(GameManager.instance.isOnlinePlay && LidgrenNetworkManager.instance.currentRoom.Members[GameManager.instance.onlinePlayerIndex].colorIndex == (int)ColorIndex.BLACK)
+		if(GameManager.instance.isOnlinePlay && LidgrenNetworkManager.instance.currentRoom.Members[GameManager.instance.onlinePlayerIndex].colorIndex == (int)LidgrenServer.GameRole.GOV)
 		{
 			buttonRoll.gameObject.SetActive(false);
 			Invoke("Randomize", 0.3f);

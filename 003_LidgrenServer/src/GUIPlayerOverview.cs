@@ -75,7 +75,7 @@ public class GUIPlayerOverview : MonoBehaviour
 
 		InitData();
 
-		BoardManager.instance.onEnterEventTrigger[(int)TileTypeNum.Government].events.Add(new EventDelegate(UpdateCurrentTurnData));
+		BoardManager.instance.onEnterEventTrigger[(int)BoardManager.BoardState.PLAYER_PREPARE_START].events.Add(new EventDelegate(UpdateCurrentTurnData));
 	}
 
 	void OnEnable()

@@ -11,6 +11,7 @@ public class GUIUrgentNews : MonoBehaviour {
 
     public UILabel label;
     public int waitSecond = 600;
+    public string newsUrl = "http://urgentnews.example/play/api_urgent_news.php";
 
     private static GUIUrgentNews instance = null;
 
@@ -46,7 +47,7 @@ public class GUIUrgentNews : MonoBehaviour {
 
     public IEnumerator Check() {
         while (true) {
-            WWW request = new WWW("http://urgentnews.example/play/api_urgent_news.php");
+            WWW request = new WWW(newsUrl);
             yield return request;
 
             // Cleared before decoding, so a failed request or a reply with no "news" key hides the

@@ -29,6 +29,7 @@ public class GameManager : MonoBehaviour
     public int govGoalType = 0;
     
     public int moveSpeed = 0, buildSpeed = 0;
+    public static class MOVE_SPEED { public const int NORMAL = 0, FAST = 1, INSTANT = 2; }
     public GameObject[] avatars;
     
     public bool[] IsConnectedPlayers = new bool[] {  true,true,true,true,true, };

@@ -154,7 +154,7 @@ public class GovAIInput : BaseGovInput {
 				AssetData targetAsset;
 				do {
 					targetAsset = AssetDataManager.instance.assetDatas[UnityEngine.Random.Range(0, AssetDataManager.instance.assetDatas.Length)];
-					if (targetAsset.type == AssetData.AssetType.NONE || !targetAsset.isDevelopmentAsset || BoardManager.instance.existPatchTypes.Contains(targetAsset.patchType)==false ) {
+					if (targetAsset.type == AssetData.AssetType.EMPTY || !targetAsset.isDevelopmentAsset || BoardManager.instance.existPatchTypes.Contains(targetAsset.patchType)==false ) {
 						targetAsset = null;
 					}
 					iter--;
@@ -209,7 +209,7 @@ public class GovAIInput : BaseGovInput {
 				AssetData targetAsset;
 				do {
 					targetAsset = AssetDataManager.instance.assetDatas[UnityEngine.Random.Range(0, AssetDataManager.instance.assetDatas.Length)];
-					if (targetAsset.type == AssetData.AssetType.NONE || !targetAsset.isDevelopmentAsset || BoardManager.instance.existPatchTypes.Contains(targetAsset.patchType)==false ) {
+					if (targetAsset.type == AssetData.AssetType.EMPTY || !targetAsset.isDevelopmentAsset || BoardManager.instance.existPatchTypes.Contains(targetAsset.patchType)==false ) {
 						targetAsset = null;
 					}
 					iter--;

@@ -89,7 +89,7 @@ public class HumanInput : BasePlayerInput
         base.OnLanding();
 
         Patch p = BoardManager.instance.landscape.patches[player.currentPatch];
-		if(p.asset.type == AssetData.Type.BUILD && p.isInvestable && !p.isDisasterOverride && p.type != Patch.PatchType.DISASTER && p.owner == null)
+		if(p.asset.type == AssetData.AssetType.EMPTY && p.isInvestable && !p.isDisasterOverride && p.type != Patch.PatchType.DISASTER && p.owner == null)
         {
             BoardManager.instance.buttonInvest.isEnabled = true;
             BoardManager.instance.modulePlayerAction.SendCallback(new EventDelegate(this, "ShowBuildWindow"));

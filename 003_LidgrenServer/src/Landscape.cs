@@ -470,9 +470,9 @@ public class Landscape : MonoBehaviour
 				// Wraps the cursor so the table is reused after 1000 draws.
 				if(randomValuesIdx >= randomValues.Length) randomValuesIdx = 0;
 				patch = patches[landIdx];
-				if(patch.isDisasterOverride || patch.isCooldown || patch.asset.type != Patch.PatchAssetType.LAND)
+				if(patch.isDisasterOverride || patch.isCooldown || patch.asset.type != AssetData.AssetType.EMPTY)
 					patch = null;
-				else if(patch.type == Patch.PatchType.DISASTER || (patch.type != Patch.PatchType.NULL 
+				else if(patch.type == Patch.PatchType.DISASTER || (patch.type != (Patch.PatchType)LandscapeGenerator.TypeTile.TILE_NULL 
 				   && patch.type != Patch.PatchType.WET_LAND
 				   && patch.type != Patch.PatchType.FOREST_EDGE
 				   && patch.type != Patch.PatchType.FOREST_CORE

@@ -41,6 +41,7 @@ public class LanguageManager : MonoBehaviour
     /// <summary>
     /// call back
     /// </summary>
+    public delegate void OnFinishLoadLanguage();
     public OnFinishLoadLanguage onFinishLoadLang;
     /// <summary>
     /// current language

@@ -1,6 +1,8 @@
 using UnityEngine;
 using System.Collections;
-using System;
+using Guid = System.Guid;
+using String = System.String;
+using Boolean = System.Boolean;
 using Lidgren.Network;
 using LidgrenServer;
 using System.Collections.Generic;
@@ -8,9 +10,10 @@ using System.Security.Cryptography;
 
 public class LidgrenNetworkManager : MonoBehaviour
 {
-	private string host = "203.0.113.10";
-	private string host_real = "203.0.113.10";
-	private int port = 46473;
+	public string host = "203.0.113.10";
+	public string host_real = "203.0.113.10";
+	public int port = 46473;
+	public string statusUrl = "http://status.example/play/api_status.php";
 	private int serverVersion = 1;
 	private int serverMinorVersion;
 
@@ -509,7 +512,7 @@ public class LidgrenNetworkManager : MonoBehaviour
 	#endregion
 
 	public IEnumerator Initialize () {
-		WWW w = new WWW("http://status.example/play/api_status.php");
+		WWW w = new WWW(statusUrl);
 		yield return w;
 		
 		Hashtable data = (Hashtable)GA_MiniJSON.JsonDecode(w.text);

@@ -391,7 +391,7 @@ public class MarketData
 						{
 							// AssetType.Count and PatchType.COUNT act as wildcards. A single patch
 							// can count toward several entries.
-							if(assetTypes[j] == AssetData.AssetType.Count || landscape.patches[i].asset.type == assetTypes[j])
+							if(assetTypes[j] == AssetData.AssetType.COUNT || landscape.patches[i].asset.type == assetTypes[j])
 							{
 								if(patchTypes[j] == Patch.PatchType.COUNT || landscape.patches[i].type == patchTypes[j])
 								{

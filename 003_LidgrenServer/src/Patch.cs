@@ -170,7 +170,7 @@ public class Patch : MonoBehaviour
 
         // Registers HideSirenes so sirens are cleared whenever the disaster landscape enter-event
         // fires.
-        BoardManager.instance.onEnterEventTrigger[(int)global::BoardManager.Landscape.DISASTER].events.Add( new EventDelegate(HideSirenes) );
+        BoardManager.instance.onEnterEventTrigger[(int)BoardManager.BoardState.PLAYER_FINISHING_TURN].events.Add( new EventDelegate(HideSirenes) );
     }
 
     // Update is called once per frame

@@ -159,3 +159,4 @@ public class UIPatchPreview : MonoBehaviour {
 		}
 	}
 }
+public enum PatchPreviewType { INVEST, ASSET, AUCTION, REINVEST }

@@ -1,0 +1,90 @@
+// The scenes the game loads, built as Unity would load them from its scene files: one builder each.
+using System;
+using System.Reflection;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	public const string First = "Splash";
+
+	// Settings that point the game at this machine (environment variables, defaults on loopback).
+	public static string Setting(string name, string fallback)
+	{
+		string v = Environment.GetEnvironmentVariable(name);
+		return string.IsNullOrEmpty(v) ? fallback : v;
+	}
+
+	public static void Register()
+	{
+		Application.RegisterScene("Splash", Splash);
+		Application.RegisterScene("Languages", Languages);
+		Application.RegisterScene("Initial", Initial);
+		Application.RegisterScene("Data", Data);
+		Application.RegisterScene("Loading", Loading);
+		Application.RegisterScene("Main Menu", MainMenu);
+		Application.RegisterScene("Demo", Demo);
+		Application.RegisterScene("Result Screen", ResultScreen);
+		Application.RegisterScene("Credits", Credits);
+	}
+
+	// --- small helpers for the builders ---
+
+	public static GameObject Go(string name, GameObject parent = null, bool active = true)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null) go.transform.SetParent(parent.transform, false);
+		if (!active) go.SetActive(false);
+		return go;
+	}
+
+	public static T Add<T>(string name, GameObject parent = null, bool active = true) where T : Component
+	{
+		return Go(name, parent, active).AddComponent<T>();
+	}
+
+	public static UILabel Label(string name, GameObject parent, string text = "")
+	{
+		UILabel label = Add<UILabel>(name, parent);
+		label.text = text;
+		return label;
+	}
+
+	// A button whose onClick calls the given method, as the scene wires it in the inspector.
+	public static UIButton Button(string name, GameObject parent, EventDelegate.Callback onClick = null)
+	{
+		UIButton button = Add<UIButton>(name, parent);
+		Label("Label", button.gameObject, name);
+		if (onClick != null) button.onClick.Add(new EventDelegate(onClick));
+		return button;
+	}
+
+	public static UIToggle Toggle(string name, GameObject parent, int group = 0)
+	{
+		UIToggle toggle = Add<UIToggle>(name, parent);
+		toggle.group = group;
+		return toggle;
+	}
+
+	// An inspector value on a private [SerializeField] field.
+	public static void Set(object target, string field, object value)
+	{
+		Type t = target.GetType();
+		FieldInfo f = null;
+		for (; f == null && t != null; t = t.BaseType)
+			f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		f.SetValue(target, value);
+	}
+
+	// A prefab: a template outside the scene; build fills in its children and components.
+	public static GameObject Prefab(string name, Action<GameObject> build)
+	{
+		GameObject.prefabMode = true;
+		try
+		{
+			GameObject go = new GameObject(name);
+			build(go);
+			return go;
+		}
+		finally { GameObject.prefabMode = false; }
+	}
+}

@@ -1,0 +1,107 @@
+// The typed commands: what a player sees (show) and does (click, type, key, wait, quit).
+using System;
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+
+public static class Shell
+{
+	// Registers every scene and loads the first one.
+	public static void Boot()
+	{
+		Scenes.Register();
+		PlayerLoop.LoadNow(Scenes.First);
+		PlayerLoop.Step();
+	}
+
+	public static string Run(string line)
+	{
+		line = line.Trim();
+		if (line.Length == 0) return "";
+		int space = line.IndexOf(' ');
+		string verb = space < 0 ? line : line.Substring(0, space);
+		string rest = space < 0 ? "" : line.Substring(space + 1).Trim();
+		try
+		{
+			switch (verb)
+			{
+				case "show": return Show();
+				case "click": Click(rest); return "";
+				case "type":
+					int at = rest.IndexOf(' ');
+					Type(at < 0 ? rest : rest.Substring(0, at), at < 0 ? "" : rest.Substring(at + 1));
+					return "";
+				case "key":
+					Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
+					PlayerLoop.Step();
+					return "";
+				case "wait": PlayerLoop.Run(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)); return "";
+				case "quit": PlayerLoop.quit = true; return "";
+			}
+			return "unknown command: " + verb + "\n";
+		}
+		catch (Exception e)
+		{
+			return e.Message + "\n";
+		}
+	}
+
+	static GameObject Find(string path)
+	{
+		GameObject go = GameObject.Find(path);
+		if (go == null) throw new ArgumentException("no active object " + path);
+		return go;
+	}
+
+	// A tap: NGUI's OnClick and the collider mouse messages, then one frame.
+	public static void Click(string path)
+	{
+		GameObject go = Find(path);
+		if (go.GetComponent<Collider>() != null)
+		{
+			go.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+			go.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
+			go.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
+		}
+		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		PlayerLoop.Step();
+	}
+
+	public static void Type(string path, string text)
+	{
+		UIInput input = Find(path).GetComponent<UIInput>();
+		if (input == null) throw new ArgumentException(path + " takes no text");
+		input.value = text;
+		PlayerLoop.Step();
+	}
+
+	public static string PathOf(Transform t)
+	{
+		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+	}
+
+	// The active objects a player would see: labels, buttons, toggles and inputs, by path.
+	public static string Show()
+	{
+		StringBuilder sb = new StringBuilder();
+		sb.Append("scene: ").Append(Application.loadedLevelName).Append('\n');
+		List<string> lines = new List<string>();
+		foreach (GameObject go in (GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
+		{
+			if (!go.activeInHierarchy) continue;
+			StringBuilder what = new StringBuilder();
+			UILabel label = go.GetComponent<UILabel>();
+			if (label != null && label.enabled) what.Append(" \"").Append(label.text).Append('"');
+			UIButton button = go.GetComponent<UIButton>();
+			if (button != null) what.Append(button.isEnabled ? " [button]" : " [button, disabled]");
+			UIToggle toggle = go.GetComponent<UIToggle>();
+			if (toggle != null) what.Append(toggle.value ? " [x]" : " [ ]");
+			UIInput input = go.GetComponent<UIInput>();
+			if (input != null) what.Append(" [input: ").Append(input.value).Append(']');
+			if (what.Length > 0) lines.Add(PathOf(go.transform) + what);
+		}
+		lines.Sort(StringComparer.Ordinal);
+		foreach (string l in lines) sb.Append(l).Append('\n');
+		return sb.ToString();
+	}
+}
