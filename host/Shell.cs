@@ -28,8 +28,10 @@ public static class Shell
 				case "show": return Show();
 				case "click": Click(rest); return "";
 				case "type":
-					int at = rest.IndexOf(' ');
-					Type(at < 0 ? rest : rest.Substring(0, at), at < 0 ? "" : rest.Substring(at + 1));
+					// The path may hold spaces: the longest prefix that names an active object is the path.
+					int at = rest.Length;
+					while (at > 0 && TryFind(rest.Substring(0, at)) == null) at = rest.LastIndexOf(' ', at - 1);
+					Type(at <= 0 ? rest : rest.Substring(0, at), at <= 0 || at >= rest.Length ? "" : rest.Substring(at + 1));
 					return "";
 				case "key":
 					Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
@@ -46,9 +48,32 @@ public static class Shell
 		}
 	}
 
+	// The active objects by path, in scene order; a path that several share is told apart as PATH#1, PATH#2 ...
+	static List<KeyValuePair<string, GameObject>> Active()
+	{
+		List<KeyValuePair<string, GameObject>> all = new List<KeyValuePair<string, GameObject>>();
+		Dictionary<string, int> seen = new Dictionary<string, int>();
+		foreach (GameObject go in (GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
+		{
+			if (!go.activeInHierarchy) continue;
+			string path = PathOf(go.transform);
+			int n;
+			seen.TryGetValue(path, out n);
+			seen[path] = n + 1;
+			all.Add(new KeyValuePair<string, GameObject>(n == 0 ? path : path + "#" + n, go));
+		}
+		return all;
+	}
+
+	static GameObject TryFind(string path)
+	{
+		foreach (var p in Active()) if (p.Key == path) return p.Value;
+		return null;
+	}
+
 	static GameObject Find(string path)
 	{
-		GameObject go = GameObject.Find(path);
+		GameObject go = TryFind(path);
 		if (go == null) throw new ArgumentException("no active object " + path);
 		return go;
 	}
@@ -57,6 +82,9 @@ public static class Shell
 	public static void Click(string path)
 	{
 		GameObject go = Find(path);
+		// A disabled button takes no tap at all (NGUI turns its collider off).
+		UIButton button = go.GetComponent<UIButton>();
+		if (button != null && !button.isEnabled) throw new ArgumentException(path + " is disabled");
 		if (go.GetComponent<Collider>() != null)
 		{
 			go.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
@@ -86,9 +114,9 @@ public static class Shell
 		StringBuilder sb = new StringBuilder();
 		sb.Append("scene: ").Append(Application.loadedLevelName).Append('\n');
 		List<string> lines = new List<string>();
-		foreach (GameObject go in (GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
+		foreach (var p in Active())
 		{
-			if (!go.activeInHierarchy) continue;
+			GameObject go = p.Value;
 			StringBuilder what = new StringBuilder();
 			UILabel label = go.GetComponent<UILabel>();
 			if (label != null && label.enabled) what.Append(" \"").Append(label.text).Append('"');
@@ -98,7 +126,7 @@ public static class Shell
 			if (toggle != null) what.Append(toggle.value ? " [x]" : " [ ]");
 			UIInput input = go.GetComponent<UIInput>();
 			if (input != null) what.Append(" [input: ").Append(input.value).Append(']');
-			if (what.Length > 0) lines.Add(PathOf(go.transform) + what);
+			if (what.Length > 0) lines.Add(p.Key + what);
 		}
 		lines.Sort(StringComparer.Ordinal);
 		foreach (string l in lines) sb.Append(l).Append('\n');

@@ -902,7 +902,6 @@ public class AIInput : BasePlayerInput
 		base.OnStartRent();
 		while(!BoardManager.instance.moduleRent.Pay() && TryMortage()) {
 		}
-		BoardManager.instance.OnVisitDone();
 	}
 
 	public bool TryMortage()

@@ -1625,7 +1625,8 @@ public class BoardManager : MonoBehaviour
 
 			yield return null;
 
-			HandleVisiting(patch);
+			// The arrow walks on while the visuals play; a visit the player has already left is not handled again.
+			if (currentPlayer.currentPatch == patch.index) HandleVisiting(patch);
 		}
 
 		yield return null;

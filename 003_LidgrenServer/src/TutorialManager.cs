@@ -1146,6 +1146,7 @@ public class TutorialManager : MonoBehaviour
 	/// </summary>
 	public void SetTriggerTutorial(bool isActive)
 	{
+		if (!isDataLoaded) LoadData();
 		#region General
 		isTutorGenIntro = isActive;
 		#endregion

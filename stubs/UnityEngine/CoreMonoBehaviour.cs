@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public class MonoBehaviour : Behaviour
 	{
-		internal bool awoken, live, started; // Awake ran; OnEnable sent (active and enabled); Start ran
+		internal bool awoken, live, started, filled; // Awake ran; OnEnable sent (active and enabled); Start ran; serialized fields filled
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Begin(routine, null); }
 		public Coroutine StartCoroutine(string methodName, object value = null)

@@ -93,7 +93,8 @@ namespace UnityEngine
 			{
 				var b = c as MonoBehaviour;
 				if (b == null || b.destroyed) continue;
-				if (!b.awoken && go.activeInHierarchy) { b.awoken = true; Object.Fill(b, 0); Call(b, Of(b.GetType()).Awake); }
+				if (!b.filled) { b.filled = true; Object.Fill(b, 0); } // as Unity deserializes it at load, active or not
+				if (!b.awoken && go.activeInHierarchy) { b.awoken = true; Call(b, Of(b.GetType()).Awake); }
 				bool want = go.activeInHierarchy && b.enabled && !b.destroyed;
 				if (want && !b.live) { b.live = true; Call(b, Of(b.GetType()).OnEnable); }
 				else if (!want && b.live) { b.live = false; Call(b, Of(b.GetType()).OnDisable); }
@@ -241,7 +242,7 @@ namespace UnityEngine
 			now = real = sinceLoad = 0;
 			Time.frameCount = 0; Time.timeScale = 1f;
 			quit = quitSent = false; defer = 0; GameObject.prefabMode = false;
-			Resources.Clear(); PlayerPrefs.Clear();
+			Resources.Clear(); PlayerPrefs.Clear(); Input.Clear();
 		}
 	}
 }
