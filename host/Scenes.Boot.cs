@@ -8,11 +8,11 @@ public static partial class Scenes
 	{
 		GameObject root = Go("Splash");
 		SplashScreenManager splash = root.AddComponent<SplashScreenManager>();
-		splash.splashWelrotro = Label("splash_welrotro", root, "Welrotro").gameObject;
+		splash.splashWelrotro = Label("splash_welrotro", root, "Logo").gameObject;
 		splash.splashWelrotroComplete = Go("splash_welrotro_complete", root, false);
-		Label("Label", splash.splashWelrotroComplete, "Welrotro Games");
+		Label("Label", splash.splashWelrotroComplete, "Logo");
 		splash.splashAgate = Go("splash_agate", root, false);
-		Label("Label", splash.splashAgate, "Agate Studio");
+		Label("Label", splash.splashAgate, "Studio logo");
 		TextButton(root, "btn_continue", "Continue", splash.GoToLanguageSelection);
 	}
 

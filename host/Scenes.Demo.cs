@@ -1,6 +1,7 @@
 // The game scene (Demo) and the Result Screen: the board, its modules, players, camera rig and the in-game UI,
 // with inspector values and button wiring as the scene files hold them.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public static partial class Scenes
@@ -190,7 +191,7 @@ public static partial class Scenes
 		landStatus.labelCommunityFund = Label("lbl_community_fund", landStatus.gameObject);
 		landStatus.labelLivelihood = Label("lbl_livelihood", landStatus.gameObject);
 		GUIGovGoal goal = DGovGoal(hud);
-		DButton("btn_goal", ug, "Goal Progress", goal.Refresh, () => goal.ui.SetActive(true));
+		UIButton goalButton = DButton("btn_goal", ug, "Goal Progress", goal.Refresh, goal.ui.AddComponent<UIUtility>().Enable);
 
 		// Active policies (drop-down).
 		GUIGovActivePolicy active = Add<GUIGovActivePolicy>("ActivePolicy", hud);
@@ -274,13 +275,13 @@ public static partial class Scenes
 		MortageModule mortage = DAssets(preview);
 		PayOnInvestModule payOnInvest = Add<PayOnInvestModule>("PayOnInvestModule", modules);
 		payOnInvest.moduleMortage = mortage;
-		DButton("btn_assets", up, "Assets", mortage.ShowUI);
+		UIButton assets = DButton("btn_assets", up, "Assets", mortage.ShowUI);
 
 		// Overview of players and landscape with history graphs; the award list.
 		GUIPlayerOverview overview = DOverview(root);
-		DButton("btn_overview", up, "Players Overview", overview.ShowPlayer);
+		UIButton overviewButton = DButton("btn_overview", up, "Players Overview", overview.ShowPlayer);
 		GUIAward award = DAward(root);
-		DButton("btn_awards", up, "Awards", () => award.gameObject.SetActive(true));
+		UIButton awards = DButton("btn_awards", up, "Awards", award.gameObject.AddComponent<UIUtility>().Enable);
 
 		// Suggest a policy to the government.
 		GUISuggestPolicy suggestPolicy = DSuggest();
@@ -289,11 +290,11 @@ public static partial class Scenes
 		// Government turn (human): the government menu.
 		GovInfluenceModule govInf = DGovMenu(root, policies, whiteboard);
 
-		// Disaster, reinvest and the rest done; the pause menu and options.
+		// The pause menu (Escape) with the options panel, and the vote to end an online game.
 		GUIGameMenu menu = DGameMenu(root);
 		GUIVoteToEnd vote = DVote(root);
 
-		// Asset info strip (owned patch cards) and the in-game texts that follow the language.
+		// Asset info strip: cards of the owned patches.
 		UIAssetInfo assetInfo = Add<UIAssetInfo>("AssetInfo", hud);
 		assetInfo.grid = Add<UIGrid>("Grid", assetInfo.gameObject);
 		assetInfo.cardPrefab = Prefab("card", go =>
@@ -306,6 +307,20 @@ public static partial class Scenes
 			card.spriteIcon = Add<UISprite>("icon", go);
 			card.progressInvestment = Add<UIProgressBar>("progress", go);
 		});
+
+		// The buttons' localized images (Resources/Images/UI Ingame/<name>_<language>).
+		LocalizationManagerInGame images = Add<LocalizationManagerInGame>("LocalizationManagerInGame", hud);
+		images.textureLblActivePolicy = Add<UITexture>("texture", active.gameObject);
+		images.textureBtnInvest = Add<UITexture>("texture", invest.gameObject);
+		images.textureBtnRollDice = Add<UITexture>("texture", status[0].buttonRollDice.gameObject);
+		images.textureBtnPass = texPass;
+		images.textureBtnExtraTurn = texExtra;
+		images.textureBtnAssets = Add<UITexture>("texture", assets.gameObject);
+		images.textureBtnPlayersOverview = Add<UITexture>("texture", overviewButton.gameObject);
+		images.textureBtnAwards = Add<UITexture>("texture", awards.gameObject);
+		images.textureBtnsRaise = auction.btnAuctions.Select(b => Add<UITexture>("texture", b.btnRaise.gameObject)).ToArray();
+		images.textureBtnGoalProgress = Add<UITexture>("texture", goalButton.gameObject);
+		images.textureBtnCreatePolicy = Add<UITexture>("texture", govInf.GetComponent<GUIGovMenu>().buttonAddPolicy.gameObject);
 
 		TutorialUIReference tutorRef = Add<TutorialUIReference>("Tutorial", root);
 		tutorRef.tutorBGInGame = Go("bg_tutorial", tutorRef.gameObject, false);
@@ -374,6 +389,7 @@ public static partial class Scenes
 		endTurn.onClick.Add(new EventDelegate(bm.OnClickButtonEndTurn));
 		govTurn.onClick.Add(new EventDelegate(bm.GovernmentTakeTurn));
 		govTurn.onClick.Add(new EventDelegate(govTurnUtil.Disable));
+		sell.transform.Find("btn_close").GetComponent<UIButton>().onClick.Add(new EventDelegate(bm.OnMortaging));
 		foreach (Player p in players) p.guiAuction = auction;
 	}
 
@@ -670,7 +686,7 @@ public static partial class Scenes
 		s.labelBalance = Label("lbl_balance", go);
 		s.buttonAuction = DButton("btn_auction", go, "Auction", s.DoAuction);
 		s.buttonSell = s.buttonAuction;
-		DButton("btn_close", go, "Close", s.HideUI, () => BoardManager.instance.OnMortaging());
+		DButton("btn_close", go, "Close", s.HideUI);
 		return s;
 	}
 

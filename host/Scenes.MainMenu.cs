@@ -1,5 +1,5 @@
 // The Main Menu scene: menu, options, encyclopedia, quit, map/config/seat panels (single, pass-and-play, online),
-// the online lobby panels, the 3-D avatar stage and the camera fly-by; buttons wired as the scene binds them.
+// the online lobby panels, the LAN lobby, the 3-D avatar stage and the camera fly-by; buttons wired as the scene binds them.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -39,6 +39,8 @@ public static partial class Scenes
 		credits.gameObject.AddComponent<BoxCollider>();
 		credits.gameObject.AddComponent<GotoSceneButton>().sceneName = "Credits";
 		MenuButton("btn_quit", m, "Quit", quit.Enable);
+		UIUtility lan = Add<UIUtility>("LanLobby", ui, false);
+		MenuButton("btn_lan", m, "LAN Game", menu.Disable, lan.Enable, () => GameManager.instance.InitOnlineName());
 		MenuBack(m, quit.ToggledEnable);
 
 		// Options.
@@ -204,6 +206,24 @@ public static partial class Scenes
 		ready.gameObject.SetActive(false);
 		UIController readyShown = avaOnline.gameObject.AddComponent<UIController>();
 		readyShown.controlledPanels = new UIController.ControlledPanel[] { new UIController.ControlledPanel { obj = ready, isVisibleOnEnable = true, isInvisibleOnDisabled = true } };
+
+		// The LAN lobby (Unity networking): NetworkManager keeps itself across loads, so it sits on a root object; its labels and buttons on the panel.
+		NetworkManager net = Add<NetworkManager>("NetworkManager");
+		net.gameObject.AddComponent<NetworkView>();
+		GameObject l = lan.gameObject;
+		net.serverStatusLabel = Label("lbl_status", l);
+		net.playerLabels = new UILabel[] { Label("lbl_slot1", l), Label("lbl_slot2", l), Label("lbl_slot3", l), Label("lbl_slot4", l), Label("lbl_gov", l) };
+		MenuButton("btn_create", l, "Create Room", net.CreateRoom);
+		MenuButton("btn_search", l, "Find Room", net.SearchForRoom);
+		MenuButton("btn_p1", l, "Player 1", net.TakeOnlineSlotP1);
+		MenuButton("btn_p2", l, "Player 2", net.TakeOnlineSlotP2);
+		MenuButton("btn_p3", l, "Player 3", net.TakeOnlineSlotP3);
+		MenuButton("btn_p4", l, "Player 4", net.TakeOnlineSlotP4);
+		MenuButton("btn_gov", l, "Government", net.TakeOnlineSlotGov);
+		MenuButton("btn_spectator", l, "Watch", net.TakeOnlineSlotSpectator);
+		MenuButton("btn_start", l, "Start", net.StartGame);
+		MenuButton("btn_back", l, "Leave", net.LeaveRoom, lan.Disable, menu.Enable);
+		MenuBack(l, net.LeaveRoom, lan.Disable, menu.Enable);
 
 		// Message box.
 		ConfirmationModule conf = Add<ConfirmationModule>("Confirmation", ui);

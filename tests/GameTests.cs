@@ -299,7 +299,7 @@ public class GameTests : HostTest
 		StartGame(false, true, false);
 
 		// The goal hint comes first and holds the game until it is closed.
-		WaitFor("tutor_PlyGoal(Clone)/btn_next [button]", 10);
+		WaitFor("tutor_PlyGoal(Clone)/bubble/lbl_tutor \"", 10); // a tap counts once the hint is up
 		Assert.Equal(0f, Time.timeScale);
 		Run("wait 5");
 		Assert.Equal(BoardManager.BoardState.PLAYER_SETUP, Board.boardState);
@@ -310,7 +310,7 @@ public class GameTests : HostTest
 
 		// The roll hint on the player's first turn; then a whole round without it.
 		Player me = Board.players.First(p => !p.isAI);
-		PlayUntil(s => s.Contains("tutor_PlyRollDice(Clone)/btn_next [button]"), 300);
+		PlayUntil(s => s.Contains("tutor_PlyRollDice(Clone)/bubble/lbl_tutor \""), 300);
 		Assert.Same(me, Board.currentPlayer);
 		Assert.Equal(0f, Time.timeScale);
 		Run("click tutor_PlyRollDice(Clone)/btn_next", "wait 1");
