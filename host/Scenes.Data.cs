@@ -73,16 +73,6 @@ public static partial class Scenes
 	static AssetData[] Assets()
 	{
 		return new AssetData[] {
-			// one EMPTY per patch type: the land as it is
-			Row(A.EMPTY, P.MOZAIK, "Mosaic", 0, 0, 0, 0, 0, 40, 40, 40, 0),
-			Row(A.EMPTY, P.FOREST_EDGE, "Forest Edge", 0, 0, 0, 0, 0, 150, 60, 20, 0),
-			Row(A.EMPTY, P.FOREST_CORE, "Forest Core", 0, 0, 0, 0, 0, 300, 90, 10, 0),
-			Row(A.EMPTY, P.HCVF, "HCVF", 0, 0, 0, 0, 0, 320, 100, 10, 0),
-			Row(A.EMPTY, P.WET_LAND, "Mangrove", 0, 0, 0, 0, 0, 200, 70, 30, 0),
-			Row(A.EMPTY, P.PEAT_LAND, "Peatland", 0, 0, 0, 0, 0, 400, 60, 10, 0),
-			Row(A.EMPTY, P.WATER_COMPANY, "Water Company", 0, 0, 0, 0, 0, 20, 20, 20, 0),
-			Row(A.EMPTY, P.COAL_MINE, "Coal Mine", 0, 0, 0, 0, 0, 20, 10, 10, 0),
-			Row(A.EMPTY, P.DISASTER, "Disaster", 0, 0, 0, 0, 0, 0, 0, 0, 0),
 			// mosaic
 			Row(A.PALM_TREE, P.MOZAIK, "Oil Palm", 20, 6, 30, 2, 2, 20, 10, 30, 10),
 			Row(A.RUBBER_MONOCULTURE, P.MOZAIK, "Rubber Monoculture", 15, 4, 30, 2, 1, 30, 15, 25, 10),
@@ -123,7 +113,17 @@ public static partial class Scenes
 			Row(A.CDM, P.PEAT_LAND, "CDM", 20, 5, 40, 3, 0, 400, 60, 10, 6),
 			// special patches
 			Row(A.WATER_COMPANY, P.WATER_COMPANY, "Drinking Water", 25, 2, 0, 0, 0, 20, 20, 30, 1, payOnInvest: true),
-			Row(A.COAL_MINE, P.COAL_MINE, "Coal Mining", 30, 5, 0, 0, 0, -150, 0, 5, 2, rent: true) };
+			Row(A.COAL_MINE, P.COAL_MINE, "Coal Mining", 30, 5, 0, 0, 0, -150, 0, 5, 2, rent: true),
+			// one EMPTY per patch type: the land as it is (last: AssetDataManager drops their markets, MarketManager pairs the rest by index)
+			Row(A.EMPTY, P.MOZAIK, "Mosaic", 0, 0, 0, 0, 0, 40, 40, 40, 0),
+			Row(A.EMPTY, P.FOREST_EDGE, "Forest Edge", 0, 0, 0, 0, 0, 150, 60, 20, 0),
+			Row(A.EMPTY, P.FOREST_CORE, "Forest Core", 0, 0, 0, 0, 0, 300, 90, 10, 0),
+			Row(A.EMPTY, P.HCVF, "HCVF", 0, 0, 0, 0, 0, 320, 100, 10, 0),
+			Row(A.EMPTY, P.WET_LAND, "Mangrove", 0, 0, 0, 0, 0, 200, 70, 30, 0),
+			Row(A.EMPTY, P.PEAT_LAND, "Peatland", 0, 0, 0, 0, 0, 400, 60, 10, 0),
+			Row(A.EMPTY, P.WATER_COMPANY, "Water Company", 0, 0, 0, 0, 0, 20, 20, 20, 0),
+			Row(A.EMPTY, P.COAL_MINE, "Coal Mine", 0, 0, 0, 0, 0, 20, 10, 10, 0),
+			Row(A.EMPTY, P.DISASTER, "Disaster", 0, 0, 0, 0, 0, 0, 0, 0, 0) };
 	}
 
 	static AssetData Row(A type, P patch, string name, int cost, int ret, int duration, int reinvests, int cooldown,

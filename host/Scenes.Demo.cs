@@ -60,6 +60,8 @@ public static partial class Scenes
 		board.patchPrefabs = new GameObject[(int)Patch.PatchType.COUNT];
 		for (int i = 0; i < board.patchPrefabs.Length; i++)
 			board.patchPrefabs[i] = Prefab("Tile " + (Patch.PatchType)i, go => go.AddComponent<MeshRenderer>());
+		board.patchPrefabs[(int)Patch.PatchType.COAL_MINE] = Prefab("Tile COAL_MINE", DHolderTile);
+		board.patchPrefabs[(int)Patch.PatchType.WATER_COMPANY] = Prefab("Tile WATER_COMPANY", DPartsTile);
 		UIPatchPreview preview = Add<UIPatchPreview>("PatchPreview");
 		preview.camera = preview.gameObject.AddComponent<Camera>();
 		board.patchPreview = preview;
@@ -328,6 +330,8 @@ public static partial class Scenes
 		tutorRef.btnPass = endTurn.gameObject;
 		tutorRef.btnSuggestPolicy = suggest.gameObject;
 
+		DExtras(landscape, cam);
+
 		// ---- The board manager last: its Start begins the game once the rest has started ----
 		BoardManager bm = bmObject.AddComponent<BoardManager>();
 		bm.landscape = landscape;
@@ -384,6 +388,8 @@ public static partial class Scenes
 		bm.arefDisasterStepOn = DAudio("DisasterStepOn", audio);
 		bm.shaderGrayscale = new Shader();
 		bm.tileNumX = bm.tileNumY = 10;
+		bm.moduleThreatCard = Add<ThreatCardModule>("ThreatCardModule", modules);
+		bm.moduleThreatCard.uiArea = new Rect(340f, 200f, 600f, 300f);
 		board.boardData = bm;
 		bm.buttonGovTurn = govTurn.gameObject;
 		endTurn.onClick.Add(new EventDelegate(bm.OnClickButtonEndTurn));
@@ -391,6 +397,95 @@ public static partial class Scenes
 		govTurn.onClick.Add(new EventDelegate(govTurnUtil.Disable));
 		sell.transform.Find("btn_close").GetComponent<UIButton>().onClick.Add(new EventDelegate(bm.OnMortaging));
 		foreach (Player p in players) p.guiAuction = auction;
+	}
+
+	// The coal mine's buildings in three levels of detail (PlacementHolder): the detailed level's meshes combined once, then shared by every coal mine.
+	static void DHolderTile(GameObject go)
+	{
+		go.AddComponent<MeshRenderer>();
+		PlacementHolder h = go.AddComponent<PlacementHolder>();
+		GameObject[] views = { Go("Detail", go), Go("Mid", go), Go("Icon", go) };
+		for (int v = 0; v < 3; v++)
+		{
+			Go("Base", views[v]);
+			GameObject parts = Go("Buildings", views[v]);
+			for (int m = 0; m < (v == 0 ? 2 : 1); m++)
+			{
+				GameObject part = Go("Building " + (m + 1), parts);
+				part.AddComponent<MeshFilter>().sharedMesh = new Mesh();
+				part.AddComponent<MeshRenderer>();
+			}
+		}
+		h.viewDetail = views[0];
+		h.viewMid = views[1];
+		h.viewIcon = views[2];
+	}
+
+	// The water company's parts, each shown in its bands of camera distance (PatchViewManager); the distant one combines its meshes.
+	static void DPartsTile(GameObject go)
+	{
+		go.AddComponent<MeshRenderer>();
+		go.AddComponent<PatchViewManager>();
+		string[] names = { "Detail", "Close", "Distance", "Icon" };
+		for (int i = 0; i < 4; i++)
+		{
+			ViewPart p = Add<ViewPart>(names[i], go);
+			p.isDetailView = i == 0;
+			p.isCloseView = i == 1;
+			p.isDistanceView = p.isCombined = i == 2;
+			p.isIconView = i == 3;
+		}
+	}
+
+	// The sea with its drifting texture, and the debug and test objects the scene holds beside the game: a shadow toggle on the light,
+	// the log viewer, the landscape readout, the detail view, the older camera scripts, a DOTween test, a triangle counter, the base
+	// board viewer and NGUI's inventory example.
+	static void DExtras(Landscape landscape, Camera cam)
+	{
+		TextureRunner sea = Add<TextureRunner>("Sea");
+		sea.gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null) { name = "Sea" };
+		sea.speed = new Vector2(0.05f, 0.02f);
+
+		GameObject root = Go("Debug");
+		Light light = Add<Light>("Directional Light", root);
+		light.shadows = LightShadows.Soft;
+		light.gameObject.AddComponent<ShadowToggle>();
+		Add<Reporter>("Reporter", root).gameObject.AddComponent<ReporterGUI>();
+		LandscapeDataViewer data = Add<LandscapeDataViewer>("LandscapeDataViewer", root);
+		data.landscape = landscape;
+		data.show = true;
+		DetailView detail = Add<DetailView>("DetailView", root);
+		detail.mainCamera = cam;
+		detail.detailCamera = Add<Camera>("Detail Camera", root);
+		detail.detailCamera.enabled = false;
+		detail.detailScene = Go("Detail Scene", root, false);
+		detail.buttonRect = new Rect(10f, 10f, 120f, 30f);
+		GameCamera follow = Add<GameCamera>("Game Camera", root);
+		GameCameraOrtho ortho = Add<GameCameraOrtho>("Game Camera Ortho", root);
+		foreach (MonoBehaviour c in new MonoBehaviour[] { follow, ortho })
+		{
+			c.gameObject.AddComponent<Camera>().enabled = false;
+			c.transform.rotation = Quaternion.Euler(30f, 45f, 0f);
+		}
+		follow.target = ortho.target = landscape.transform;
+		ortho.GetComponent<Camera>().isOrthoGraphic = true;
+		Add<DOTTweenTest>("DOTweenTest", root).duration = 5f;
+		Add<TrisCounter>("TrisCounter", root).gameObject.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = "Cube", triangles = new int[36] }; // 12 triangles
+		Add<BoardViewer>("BoardViewer", root);
+
+		GameObject inv = Go("Inventory", root);
+		inv.AddComponent<InvDatabase>().items = new List<InvBaseItem> {
+			new InvBaseItem { id16 = 0, name = "Sword", slot = InvBaseItem.Slot.Weapon }, new InvBaseItem { id16 = 1, name = "Armor", slot = InvBaseItem.Slot.Body } };
+		InvEquipment equipment = Add<InvEquipment>("Character", inv);
+		equipment.gameObject.AddComponent<EquipItems>().itemIDs = new[] { 0 };
+		foreach (InvBaseItem.Slot slot in new[] { InvBaseItem.Slot.Weapon, InvBaseItem.Slot.Body })
+		{
+			UIEquipmentSlot s = Add<UIEquipmentSlot>("slot_" + slot.ToString().ToLower(), inv);
+			s.equipment = equipment;
+			s.slot = slot;
+			s.label = s.gameObject.AddComponent<UILabel>();
+		}
+		DButton("btn_equip_random", inv, "Equip Random Item").gameObject.AddComponent<EquipRandomItem>().equipment = equipment;
 	}
 
 	static CameraOrbit.CameraOrbitData DZoom(float pitch, float distance, bool skipped)
@@ -466,6 +561,10 @@ public static partial class Scenes
 		AvatarInstantiator avatar = Add<AvatarInstantiator>("Avatar", p.gameObject);
 		avatar.player = p;
 		avatar.markerMaterial = new Material((Shader)null) { name = "Marker " + (i + 1) };
+		AvatarAnimation idle = avatar.gameObject.AddComponent<AvatarAnimation>();
+		idle.animClips = new[] { new AnimationClip { name = "idle1", length = 2f }, new AnimationClip { name = "idle2", length = 3f },
+			new AnimationClip { name = "lose", length = 2f }, new AnimationClip { name = "victory", length = 2f } };
+		idle.anim = MenuAnimation(avatar.gameObject, idle.animClips);
 		return p;
 	}
 

@@ -1,5 +1,5 @@
 // The Main Menu scene: menu, options, encyclopedia, quit, map/config/seat panels (single, pass-and-play, online),
-// the online lobby panels, the LAN lobby, the 3-D avatar stage and the camera fly-by; buttons wired as the scene binds them.
+// the online lobby panels, the LAN lobby, the 3-D avatar stage, the camera fly-by and the earlier collider-button menu; buttons wired as the scene binds them.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -42,6 +42,16 @@ public static partial class Scenes
 		UIUtility lan = Add<UIUtility>("LanLobby", ui, false);
 		MenuButton("btn_lan", m, "LAN Game", menu.Disable, lan.Enable, () => GameManager.instance.InitOnlineName());
 		MenuBack(m, quit.ToggledEnable);
+		// A welcome line typed out over its bubble; its anchor to the screen is let go once laid out.
+		UILabel welcome = Label("lbl_welcome", m, "Welcome!");
+		welcome.SetAnchor(ui.transform);
+		RemoveNGUIAnchor unanchor = welcome.gameObject.AddComponent<RemoveNGUIAnchor>();
+		unanchor.removeOnStart = true;
+		unanchor.delay = 0.5f;
+		LabelAnimation typing = welcome.gameObject.AddComponent<LabelAnimation>();
+		typing.lbl = welcome;
+		typing.lblBG = Add<UISprite>("bg", welcome.gameObject);
+		typing.lblBG.SetAnchor(welcome.transform);
 
 		// Options.
 		GUIOptions opt = options.gameObject.AddComponent<GUIOptions>();
@@ -263,6 +273,52 @@ public static partial class Scenes
 		fly.placementHolder = island;
 		fly.animCam = cam;
 		fly.paths = new Vector3[] { new Vector3(0, 10, -20), new Vector3(15, 12, 0), new Vector3(0, 10, 20), new Vector3(-15, 12, 0), new Vector3(0, 10, -20) };
+		MenuPrototype();
+	}
+
+	// The earlier menu of 3-D collider buttons, still in the scene with its own camera: home at x = 0, player setup at x = 20.
+	static void MenuPrototype()
+	{
+		GameObject root = Go("Prototype Menu");
+		root.AddComponent<OnTouchDown>();
+		Camera cam = Add<Camera>("Camera", root);
+		cam.tag = "MainCamera";
+		cam.transform.position = new Vector3(0f, 0f, -10f);
+		GameObject setup = Go("Setup", root);
+		setup.transform.position = new Vector3(20f, 0f, 0f);
+		GameObject[] seats = new GameObject[4];
+		for (int i = 0; i < 4; i++)
+		{
+			seats[i] = Go("Seat" + (i + 1), setup);
+			PlayerAIButton ai = ColliderButton<PlayerAIButton>("btn_ai", seats[i]);
+			ai.playerIndex = i;
+			ai.playerAIText = ai.GetComponent<UILabel>();
+		}
+		UILabel num = Label("lbl_player_num", setup);
+		PlayerNumButton plus = ColliderButton<PlayerNumButton>("btn_plus", setup, "+"), minus = ColliderButton<PlayerNumButton>("btn_minus", setup, "-");
+		minus.isIncrementButton = false;
+		foreach (PlayerNumButton b in new[] { plus, minus }) { b.playerNumText = num; b.uiPlayerAI = seats; }
+		GameObject govSeat = Go("GovSeat", setup);
+		PlayerAIButton govAI = ColliderButton<PlayerAIButton>("btn_ai", govSeat);
+		govAI.isGov = true;
+		govAI.playerAIText = govAI.GetComponent<UILabel>();
+		GovJoinButton gov = ColliderButton<GovJoinButton>("btn_gov", setup); // its label: the one on its object
+		gov.govUI = govSeat;
+		ColliderButton<BackButton>("btn_back", setup, "Back");
+		SinglePlayerButton single = ColliderButton<SinglePlayerButton>("btn_single", root, "Single Player");
+		MultiPlayerButton multi = ColliderButton<MultiPlayerButton>("btn_multi", root, "Multiplayer");
+		single.playerNumMenu = multi.playerNumMenu = plus;
+		single.govMenu = multi.govMenu = gov;
+		ColliderButton<OnlinePlayButton>("btn_online", root, "Online");
+	}
+
+	// A 3-D button: a collider, its caption on the same object, and the script that takes the click.
+	static T ColliderButton<T>(string name, GameObject parent, string caption = "") where T : Component
+	{
+		GameObject go = Go(name, parent);
+		go.AddComponent<BoxCollider>();
+		go.AddComponent<UILabel>().text = caption;
+		return go.AddComponent<T>();
 	}
 
 	// A map panel: the map list (GUIMapSelection), config and next/back buttons.

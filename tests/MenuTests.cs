@@ -141,7 +141,7 @@ public class MenuTests : HostTest
 		Run("click UI Root/AvatarMulti/btn_start");
 		Assert.True(gm.isMultiplayer);
 		Assert.Equal(new[] { "Actor A", "Actor B" }, new[] { gm.playerNames[0], gm.playerNames[1] });
-		Assert.Equal(4, gm.playerNumber);
+		Assert.Equal(3, gm.playerNumber); // three joined seats (the game moves them to the front)
 		Assert.Equal("Demo", Application.loadedLevelName);
 	}
 }

@@ -1,6 +1,10 @@
 // J25 online play against the game server stand-in, started in-process: one game client through the host's scenes,
+// two game clients (this process and a second run of the host program) through lobby, game, vote and host disconnect,
 // and raw clients (the second member, the in-game relay, disconnect and reconnect) on the server's own messages.
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -49,14 +53,59 @@ public class OnlineTests : HostTest, System.IDisposable
 	}
 
 	// Game time runs faster than the network: a few frames at a time until what the user waits for shows.
-	void Until(string shown)
+	void Until(string shown) { Until(c => Run(c), shown); }
+
+	static string Until(System.Func<string, string> client, string shown) { return Until(client, s => s.Contains(shown), shown); }
+
+	static string Until(System.Func<string, string> client, System.Func<string, bool> done, string what = "")
 	{
 		DateTime end = DateTime.UtcNow.AddSeconds(10);
-		while (!Run("show").Contains(shown))
+		string screen;
+		while (!done(screen = client("show")))
 		{
-			Assert.True(DateTime.UtcNow < end, "never shown: " + shown);
-			Run("wait 0.05");
+			Assert.True(DateTime.UtcNow < end, "never shown: " + what + "\n" + screen);
+			client("wait 0.05");
 			Thread.Sleep(5);
+		}
+		return screen;
+	}
+
+	static void Do(System.Func<string, string> client, params string[] commands)
+	{
+		foreach (string c in commands) Assert.Matches("^(\\[.*\n)*$", client(c)); // no error; only the stand-ins' own log lines
+	}
+
+	// The second game client: the host program in its own process, fed typed commands; its output read back.
+	sealed class Remote : System.IDisposable
+	{
+		readonly string prefs = Path.Combine(Path.GetTempPath(), "game-prefs-" + System.Guid.NewGuid().ToString("N"));
+		readonly Process process;
+
+		public Remote()
+		{
+			ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(System.AppContext.BaseDirectory, "Host.dll") + "\"")
+				{ RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+			start.Environment["GAME_PREFS_DIR"] = prefs; // the server settings come from this process's environment
+			process = Process.Start(start);
+			process.ErrorDataReceived += (o, e) => { }; // the game's log
+			process.BeginErrorReadLine();
+			process.StandardOutput.ReadLine(); // the list of commands
+		}
+
+		// One command; an unknown one after it marks the end of its output.
+		public string Run(string command)
+		{
+			process.StandardInput.WriteLine(command + "\nend");
+			string output = "", line;
+			while ((line = process.StandardOutput.ReadLine()) != "unknown command: end") output += (line ?? throw new System.Exception("the second client stopped")) + "\n";
+			return output;
+		}
+
+		public void Dispose()
+		{
+			process.Kill();
+			process.WaitForExit();
+			if (Directory.Exists(prefs)) Directory.Delete(prefs, true);
 		}
 	}
 
@@ -78,6 +127,197 @@ public class OnlineTests : HostTest, System.IDisposable
 		Assert.Equal("room Guest1", room.Name);
 		Assert.Equal(room.Id, LidgrenNetworkManager.instance.currentRoom.Id);
 		Assert.True(LidgrenNetworkManager.instance.IsHost());
+	}
+
+	const string Seats = "UI Root/AvatarOnline/", Hud = "UI Root ingame/GUI_Ingame/", Ok = "UI Root ingame/Confirmation/Root/btn_ok";
+
+	static string Label(string screen, string path)
+	{
+		string line = screen.Split('\n').FirstOrDefault(l => l.StartsWith(path + " \""));
+		return line == null ? null : line.Substring(path.Length + 2, line.Length - path.Length - 3);
+	}
+
+	// What a player taps when the game waits: messages closed, the dice rolled, the turn ended (nothing bought).
+	static void Tap(System.Func<string, string> client, string screen)
+	{
+		foreach (string name in new[] { "Confirmation/Root/btn_ok", "Confirmation/Root/btn_yes", "Disaster/btn_ok", "Reinvest/Panel/btn_release",
+			"FundCard/btn_ok", "PlayerAction/Panel/btn_left", "/btn_skip", "btn_roll_dice", Hud + "btn_end_turn" })
+		{
+			string line = screen.Split('\n').FirstOrDefault(l => l.Contains(name) && l.EndsWith(" [button]"));
+			if (line != null) { Do(client, "click " + line.Substring(0, line.Length - 9)); return; }
+		}
+	}
+
+	// The host starts the room: both clients load the game; the guest is at the start positions before the host sends them.
+	void StartGame(System.Func<string, string> a, System.Func<string, string> b)
+	{
+		Do(a, "click " + Seats + "btn_start");
+		Until(a, "UI Root loading/lbl_message \"Waiting other player(s)\"");
+		Assert.DoesNotContain("Placement/btn_roll", Until(b, "UI Root ingame/Placement/lbl_title"));
+		Until(a, "UI Root ingame/Placement/btn_roll [button]");
+		Until(b, "UI Root ingame/Placement/btn_roll [button]");
+	}
+
+	[Fact]
+	public void J25_TwoClientsMeetPlayInStepVoteToEndAndLoseTheHost()
+	{
+		using (Remote remote = new Remote())
+		{
+			System.Func<string, string> a = c => Run(c), b = remote.Run;
+			foreach (System.Func<string, string> c in new[] { a, b })
+			{
+				Do(c, "click Splash/btn_continue", "wait 1", "click Languages/btn_english", "wait 5", "click UI Root/Menu/btn_options",
+					"click UI Root/Options/tgl_move_instant", "click UI Root/Options/btn_confirm", "click UI Root/Menu/btn_online");
+				Until(c, "UI Root/Login/btn_guest [button]");
+			}
+
+			// A registers, logs out and in again, and opens a room with a password.
+			Do(a, "click UI Root/Login/btn_register", "type UI Root/Register/inp_username Ann", "type UI Root/Register/inp_password secret",
+				"type UI Root/Register/inp_email ann@example.org", "click UI Root/Register/btn_register");
+			Until(a, "UI Root/Room/btn_create [button]");
+			User ann = LidgrenNetworkManager.instance.currentUser;
+			Do(a, "click UI Root/Room/btn_back", "click UI Root/Menu/btn_online");
+			Until(a, "UI Root/Login/btn_login [button]");
+			Do(a, "type UI Root/Login/inp_email ann@example.org", "type UI Root/Login/inp_password secret", "click UI Root/Login/btn_login");
+			Until(a, "UI Root/Room/btn_create [button]");
+			Assert.Equal(ann.Id, LidgrenNetworkManager.instance.currentUser.Id);
+			Do(a, "type UI Root/Room/inp_room_password pw", "click UI Root/Room/btn_create");
+			Until(a, "UI Root/MapOnline/btn_next [button]");
+			Do(a, "click UI Root/MapOnline/btn_next");
+			Until(a, Seats + "Seat1/lbl_name \"Ann\"");
+			Room room = Assert.Single(server.rooms);
+
+			// B, a guest, finds the locked room; a wrong password is refused, the right one seats B next to A.
+			Do(b, "click UI Root/Login/btn_guest");
+			Assert.Contains("RoomRow(Clone)/lbl_slot \"1/5\"", Until(b, "UI Root/Room/Rooms/RoomRow(Clone)/lbl_name \"room Ann\""));
+			Do(b, "wait 0.1", "click UI Root/Room/Rooms/RoomRow(Clone)", "type UI Root/JoinPass/inp_password nope", "click UI Root/JoinPass/btn_ok");
+			Until(b, "UI Root/Confirmation/Root/lbl_message \"Wrong password.\"");
+			Do(b, "click UI Root/Confirmation/Root/btn_ok");
+			System.Action join = () =>
+			{
+				Do(b, "type UI Root/JoinPass/inp_password pw", "click UI Root/JoinPass/btn_ok");
+				Until(b, Seats + "Seat2/lbl_name \"Guest1\"");
+				Until(a, Seats + "Seat2/lbl_name \"Guest1\"");
+			};
+			join();
+
+			// B changes its avatar; A's seat follows.
+			int avatar = GameManager.instance.playerAvatarIndexes[1];
+			Do(b, "click " + Seats + "Seat2/btn_down");
+			Until(a, s => GameManager.instance.playerAvatarIndexes[1] != avatar);
+			Assert.Equal(room.Members[1].avatar_id, GameManager.instance.playerAvatarIndexes[1]);
+
+			// B takes the government seat and is kicked from it; back, it is kicked from its seat; back, it leaves by itself.
+			Do(b, "click " + Seats + "Government/btn_gov");
+			Until(a, Seats + "Government/lbl_name \"Guest1\"");
+			Assert.Equal(GovType.human, room.govtype);
+			foreach (string button in new[] { "Government/btn_close", "Seat2/btn_close", "btn_back" })
+			{
+				Do(button == "btn_back" ? b : a, "click " + Seats + button);
+				Until(b, "UI Root/Room/Rooms/RoomRow(Clone)/lbl_slot \"1/5\"");
+				Until(a, s => !s.Contains("\"Guest1\""), "Guest1 gone");
+				Assert.Equal(GovType.computer, room.govtype);
+				Do(b, "wait 0.1", "click UI Root/Room/Rooms/RoomRow(Clone)");
+				join();
+			}
+
+			// A puts a computer in seat 3; B sees it, and B is ready.
+			Do(a, "click " + Seats + "Seat3/btn_add_computer");
+			Until(b, s => (Label(s, Seats + "Seat3/lbl_name") ?? "").EndsWith(" (AI)"));
+			Assert.False(room.humanConfig[2]);
+			string ready = "UI Root wait for other player (participant)/GUI_wait_for_other_player/btn_ready";
+			Do(b, "click " + ready);
+			Until(b, ready + "/ket btn \"Cancel\"");
+			Until(a, s => room.Status[1]);
+
+			// The game: both load it, take the host's start positions, and see the same order.
+			StartGame(a, b);
+			Assert.True(GameManager.instance.isOnlinePlay);
+			Do(a, "click UI Root ingame/Placement/btn_roll");
+			Do(b, "click UI Root ingame/Placement/btn_roll");
+			System.Func<string, string> order = screen => string.Join("\n", screen.Split('\n').Where(l => l.Contains("PlacementOrder/row") && !l.Contains("(AI)")));
+			Assert.Equal(order(Until(a, "UI Root ingame/PlacementOrder/btn_ok [button]")), order(Until(b, "UI Root ingame/PlacementOrder/btn_ok [button]")));
+			Do(a, "click UI Root ingame/PlacementOrder/btn_ok");
+			Do(b, "click UI Root ingame/PlacementOrder/btn_ok");
+			BoardManager board = BoardManager.instance;
+			Player guest = board.players.First(p => p.playerName == "Guest1");
+			Assert.IsType<HumanInput>(board.players.First(p => p.playerName == "Ann").playerInput);
+			Assert.IsType<NetworkInput>(guest.playerInput);
+			Assert.IsType<GovAIInput>(board.government.playerInput);
+
+			// Each plays its own turns, the other client replays them (A's roll shows at B, B's roll is rolled again at A), and
+			// both pass the turns, the computer's and the (computer) government's, in step to the second round.
+			bool annRollSeen = false, guestRollSeen = false;
+			DateTime end = DateTime.UtcNow.AddSeconds(20);
+			while (true)
+			{
+				string sa = a("show"), sb = b("show");
+				string turn = Label(sa, Hud + "lbl_player_turn"), dice = Label(sa, Hud + "lbl_dice_total");
+				bool same = turn == Label(sb, Hud + "lbl_player_turn") && dice == Label(sb, Hud + "lbl_dice_total") && dice != "";
+				annRollSeen |= same && turn == "Ann's Turn";
+				if (same && turn == "Guest1's Turn" && !guestRollSeen)
+				{
+					guestRollSeen = true;
+					Assert.Equal(int.Parse(dice), board.dice.diceResult);
+					Assert.Same(guest, board.currentPlayer);
+				}
+				if (annRollSeen && guestRollSeen && Label(sa, Hud + "lbl_turn") == "Turn 2/15" && Label(sb, Hud + "lbl_turn") == "Turn 2/15"
+					&& turn == Label(sb, Hud + "lbl_player_turn")) break;
+				Assert.True(DateTime.UtcNow < end, "not in step:\n" + sa + "\n" + sb);
+				Tap(a, sa);
+				Tap(b, sb);
+				Do(a, "wait 0.1");
+				Do(b, "wait 0.1");
+				Thread.Sleep(5);
+			}
+
+			// A calls a vote to end; B agrees; both end the game with the same results, and A's statistics reach the server.
+			Do(a, "key Escape", "click UI Root ingame/GameMenu/btn_vote");
+			Until(b, "UI Root ingame/VoteToEnd/Vote/btn_yes [button]");
+			Do(b, "click UI Root ingame/VoteToEnd/Vote/btn_yes");
+			Until(a, "Confirmation/Root/lbl_title \"Vote Passed\"");
+			Until(b, "Confirmation/Root/lbl_title \"Vote Passed\"");
+			Do(a, "click " + Ok);
+			Do(b, "click " + Ok);
+			System.Func<string, bool> results = screen => !string.IsNullOrEmpty(Label(screen, "UI Root result/Player1/lbl_total"));
+			string resultA = Until(a, results), resultB = Until(b, results);
+			System.Func<string, string> totals = screen => string.Join("\n", screen.Split('\n').Where(l => l.Contains("/lbl_total ")));
+			Assert.Equal(totals(resultA), totals(resultB));
+			Until(a, s => server.statistics.Count == 1);
+			Assert.Equal(room.Id, server.statistics[0].Second.Id);
+			Assert.Equal(2, server.statistics[0].First.Count);
+			Assert.Empty(server.rooms);
+
+			// A second game, no password; in it the host's connection drops: B is told and goes back to the menu.
+			foreach (System.Func<string, string> c in new[] { a, b })
+			{
+				Do(c, "click UI Root result/btn_main_menu", "wait 1", "click UI Root/Menu/btn_online");
+				Until(c, "UI Root/Login/btn_guest [button]");
+			}
+			Do(a, "type UI Root/Login/inp_email ann@example.org", "type UI Root/Login/inp_password secret", "click UI Root/Login/btn_login");
+			Until(a, "UI Root/Room/btn_create [button]");
+			Do(a, "click UI Root/Room/btn_create");
+			Until(a, "UI Root/MapOnline/btn_next [button]");
+			Do(a, "click UI Root/MapOnline/btn_next");
+			Do(b, "click UI Root/Login/btn_guest");
+			Until(b, "UI Root/Room/Rooms/RoomRow(Clone)/lbl_name \"room Ann\"");
+			Do(b, "wait 0.1", "click UI Root/Room/Rooms/RoomRow(Clone)");
+			Until(a, Seats + "Seat2/lbl_name \"Guest2\"");
+			StartGame(a, b);
+			LidgrenNetworkManager.instance.netClient.Shutdown("gone");
+			Until(b, "Confirmation/Root/lbl_title \"Host Left\"");
+			Do(b, "click " + Ok);
+			Until(b, "UI Root/Menu/btn_online [button]");
+			Assert.Empty(server.rooms);
+
+			// A starts the program again and is back online with its account.
+			Boot();
+			Do(a, "click Splash/btn_continue", "wait 1", "click Languages/btn_english", "wait 5", "click UI Root/Menu/btn_online");
+			Until(a, "UI Root/Login/btn_login [button]");
+			Do(a, "type UI Root/Login/inp_email ann@example.org", "type UI Root/Login/inp_password secret", "click UI Root/Login/btn_login");
+			Until(a, "UI Root/Room/btn_create [button]");
+			Assert.Equal(ann.Id, LidgrenNetworkManager.instance.currentUser.Id);
+		}
 	}
 }
 

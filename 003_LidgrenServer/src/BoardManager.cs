@@ -1851,7 +1851,8 @@ public class BoardManager : MonoBehaviour
             // nothing is left to mortgage. Otherwise the player must mortgage assets.
             if (currentPlayer.wallet.loanTaken >= 100 && len == 0)
             {
-                StartCoroutine(DeclareBancrupt(currentPlayer));
+                yield return StartCoroutine(DeclareBancrupt(currentPlayer));
+                OnFinishTurn(); // as the inputs do after a bankruptcy; else the turn never ends
             }
             else
             {

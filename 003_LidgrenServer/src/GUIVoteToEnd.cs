@@ -51,9 +51,9 @@ public class GUIVoteToEnd : MonoBehaviour {
 
 		for (int i = 0; i < 4; ++i) {
 			if (man.players[i].isJoinGame && !man.players[i].isAI) {
-				int colorIndex = man.players[i].playerColorIndex;
+				int colorIndex = man.players[i].playerIndex;
 
-				// Enabled flags are indexed by color, while the shown slots are filled in order,
+				// Enabled flags are indexed by player (turn) index, as the votes are, while the shown slots are filled in order,
 				// one per voter.
 				configEnables[colorIndex] = true;
 				voteStatus[colorIndex] = false;

@@ -10,6 +10,7 @@ public class InvBaseItem
 	public enum Slot { None, Weapon, Shield, Body, Shoulders, Bracers, Boots, Trinket }
 
 	public int id16;
+	public string name;
 	public Slot slot;
 	public int minItemLevel = 1;
 	public int maxItemLevel = 50;
@@ -24,6 +25,8 @@ public class InvGameItem
 	public Quality quality = Quality.Sturdy;
 	public int itemLevel = 1;
 	internal InvBaseItem baseItem;
+
+	public string name { get { return baseItem == null ? null : quality + " " + baseItem.name; } }
 
 	public InvGameItem(int id, InvBaseItem bi)
 	{
@@ -84,8 +87,13 @@ public class InvEquipment : MonoBehaviour
 	}
 }
 
+// Its label shows the name of the item the slot observes.
 public abstract class UIItemSlot : MonoBehaviour
 {
+	public UILabel label;
+
+	void Update() { if (label != null) label.text = observedItem != null ? observedItem.name : ""; }
+
 	protected abstract InvGameItem observedItem { get; }
 	protected abstract InvGameItem Replace(InvGameItem item);
 }

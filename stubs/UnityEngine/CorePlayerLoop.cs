@@ -48,7 +48,7 @@ namespace UnityEngine
 
 		internal sealed class Invocation { internal MonoBehaviour owner; internal string method; internal float at; }
 
-		sealed class Messages { internal MethodInfo Awake, Start, Update, LateUpdate, OnEnable, OnDisable, OnDestroy, OnLevelWasLoaded, OnApplicationQuit; }
+		sealed class Messages { internal MethodInfo Awake, Start, Update, LateUpdate, OnGUI, OnEnable, OnDisable, OnDestroy, OnLevelWasLoaded, OnApplicationQuit; }
 		static readonly Dictionary<Type, Messages> cache = new Dictionary<Type, Messages>();
 
 		static Messages Of(Type t)
@@ -203,6 +203,8 @@ namespace UnityEngine
 				}
 			}
 			foreach (var b in behaviours.ToArray()) if (b.started && b.live && !b.destroyed) Call(b, Of(b.GetType()).LateUpdate);
+			GUI.drawn.Clear();
+			foreach (var b in behaviours.ToArray()) if (b.started && b.live && !b.destroyed) Call(b, Of(b.GetType()).OnGUI);
 			EndOfFrame();
 		}
 
@@ -242,7 +244,7 @@ namespace UnityEngine
 			now = real = sinceLoad = 0;
 			Time.frameCount = 0; Time.timeScale = 1f;
 			quit = quitSent = false; defer = 0; GameObject.prefabMode = false;
-			Resources.Clear(); PlayerPrefs.Clear(); Input.Clear();
+			Resources.Clear(); PlayerPrefs.Clear(); Input.Clear(); GUI.pressed = null;
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity 4): Random (seedable), Input (pressed by the host), Debug (console), Screen, Physics (hits nothing), Gizmos and the immediate GUI (nothing drawn).
+// Stand-in for UnityEngine (Unity 4): Random (seedable), Input (pressed by the host), Debug (console), Screen, Physics (hits nothing), Gizmos and the immediate GUI (nothing drawn; what OnGUI draws is recorded, a tapped button is pressed).
 using System;
 using System.Collections.Generic;
 
@@ -93,17 +93,29 @@ namespace UnityEngine
 
 	public class GUI
 	{
+		// Host hooks: the texts of the labels and buttons the last OnGUI pass drew, in order; the button a tap presses in the next pass.
+		public static readonly List<string> drawn = new List<string>();
+		public static string pressed;
+
+		internal static bool Draw(string text, bool button)
+		{
+			drawn.Add(text);
+			if (!button || text != pressed) return false;
+			pressed = null;
+			return true;
+		}
+
 		public static GUISkin skin { get; set; }
-		public static bool Button(Rect position, string text) { return false; }
-		public static void Label(Rect position, string text) { }
+		public static bool Button(Rect position, string text) { return Draw(text, true); }
+		public static void Label(Rect position, string text) { Draw(text, false); }
 	}
 
 	public class GUILayout
 	{
 		public static void BeginArea(Rect screenRect) { }
 		public static void EndArea() { }
-		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
-		public static void Label(string text, params GUILayoutOption[] options) { }
+		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Draw(text, true); }
+		public static void Label(string text, params GUILayoutOption[] options) { GUI.Draw(text, false); }
 		public static void Space(float pixels) { }
 	}
 }

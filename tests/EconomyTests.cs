@@ -1,0 +1,334 @@
+// The economy jobs: investment returns and reinvest (J12), rent and the water company's share (J13),
+// negative cash: loan, sale by auction, bankruptcy (J14).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class EconomyTests : HostTest
+{
+	const string Hud = "UI Root ingame/GUI_Ingame/";
+
+	static BoardManager Board { get { return BoardManager.instance; } }
+
+	// From the program's start to the first turn: instant moves, 40 turns, no tutorial; seats as in GameTests.
+	void StartGame(bool multi, params bool[] seats)
+	{
+		Run("click Splash/btn_continue", "click Languages/btn_english", "wait 3");
+		string map = multi ? "MapMulti" : "MapSingle", panel = multi ? "AvatarMulti" : "AvatarSingle";
+		Run("click UI Root/Menu/btn_options", "click UI Root/Options/tgl_move_instant", "click UI Root/Options/btn_confirm",
+			"click UI Root/Menu/" + (multi ? "btn_multi" : "btn_single"), "click UI Root/" + map + "/btn_config", "wait 0.1",
+			"click UI Root/GameConfig/tgl_turns_40", "click UI Root/GameConfig/tgl_tutorial_off",
+			"click UI Root/GameConfig/btn_confirm", "click UI Root/" + map + "/btn_next", "wait 0.1");
+		for (int i = 0; i < seats.Length; i++)
+			Run("click UI Root/" + panel + "/Seat" + (i + 2) + "/btn_add_" + (seats[i] ? "player" : "computer"));
+		Run("click UI Root/" + panel + "/btn_start");
+		PlayUntil(s => Button(s, "Placement/btn_roll") != null, 120);
+		Run("click UI Root ingame/Placement/btn_roll");
+		PlayUntil(s => Button(s, "PlacementOrder/btn_ok") != null, 20);
+		Run("click UI Root ingame/PlacementOrder/btn_ok");
+	}
+
+	// The path of the first shown enabled button whose path contains the text.
+	static string Button(string shown, string name)
+	{
+		string line = shown.Split('\n').FirstOrDefault(l => l.Contains(name) && l.Contains(" [button]"));
+		return line == null ? null : line.Substring(0, line.IndexOf(" [button]"));
+	}
+
+	// Plays on as the players would (close messages, reinvest if he can, raise in auctions, roll, end the turn;
+	// never buy) until the condition holds, waiting a frame (or half a second) when nothing waits for a tap;
+	// returns the screen then.
+	string PlayUntil(Func<string, bool> done, int steps, bool frames = false)
+	{
+		string[] taps = { "Confirmation/Root/btn_ok", "Disaster/btn_ok", "FundCard/btn_ok", "Reinvest/Panel/btn_reinvest", "Reinvest/Panel/btn_release",
+			"UI Root auction/Player", "btn_roll_dice", Hud + "btn_end_turn" };
+		for (int i = 0; i < steps; i++)
+		{
+			string shown = Run("show");
+			if (done(shown)) return shown;
+			string path = taps.Select(t => Button(shown, t)).FirstOrDefault(p => p != null);
+			Run(path != null ? "click " + path : frames ? "wait 0.03" : "wait 0.5");
+		}
+		throw new Exception("still playing after " + steps + " steps\n" + Run("show"));
+	}
+
+	// On a patch for sale: the first listed asset that fits and is affordable is built; false when none.
+	bool Buy(string shown, Func<AssetData, bool> fits)
+	{
+		if (Button(shown, Hud + "UI_Player/btn_invest") == null) return false;
+		Run("click " + Hud + "UI_Player/btn_invest");
+		BuyModule buy = Board.moduleBuy;
+		int i = Array.FindIndex(buy.availableAssets, a => fits(a) && Board.currentPlayer.wallet.cash >= a.cost + 5);
+		if (i >= 0) Run("click UI Root invest/Invest/List/Grid/patch element " + i, "click UI Root invest/Invest/btn_build", "wait 2");
+		else Run("click UI Root invest/Invest/btn_close");
+		return i >= 0;
+	}
+
+	[Fact]
+	public void J12_ReturnPaidThenReinvestThenRelease()
+	{
+		UnityEngine.Random.seed = 1;
+		StartGame(false, false);
+		Player me = Board.players.First(p => !p.isAI);
+
+		// The player builds an investment that pays out after a number of tiles passed and then asks at once.
+		Patch patch = null;
+		PlayUntil(s =>
+		{
+			if (Board.currentPlayer == me && Buy(s, a => !a.isRent && !a.isPayOnInvest && a.reinvestCount <= 1))
+				patch = Board.landscape.patches[me.currentPatch];
+			return patch != null;
+		}, 2000);
+
+		// Its run ends while the player moves: the return is paid, then the reinvest panel asks.
+		int cash = me.wallet.cash;
+		string shown = PlayUntil(s =>
+		{
+			if (s.Contains("Reinvest/Panel/btn_reinvest")) return true;
+			cash = me.wallet.cash;
+			return false;
+		}, 5000, true);
+		int ret = AssetOnPolicy.Calculate(patch.asset).finalInvestation;
+		Assert.Equal(cash + ret, me.wallet.cash);
+		int cost = AssetData.CalculateReinvestCost(AssetOnPolicy.Calculate(patch.asset).finalCost);
+		Assert.Contains("Reinvest/Panel/lbl_desc \"Reinvest " + patch.asset.name + " for þ" + cost + "?\"", shown);
+		Assert.Equal(0, patch.asset.reinvestCount);
+
+		// Reinvest: paid for, the patch stays the player's with a fresh reinvest count.
+		cash = me.wallet.cash;
+		Run("wait 0.1", "click UI Root ingame/Reinvest/Panel/btn_reinvest");
+		PlayUntil(s => !Board.moduleInvest.busy, 200, true);
+		Assert.Equal(cash - cost, me.wallet.cash);
+		Assert.Same(me, patch.owner);
+		Assert.Equal(Board.moduleInvest.assetDataOri.reinvestCount, patch.asset.reinvestCount);
+		Assert.DoesNotContain("Reinvest/Panel", Run("show"));
+
+		// The next run's end asks again; release gives the patch up and it cools down.
+		PlayUntil(s => s.Contains("Reinvest/Panel/btn_release"), 5000);
+		Run("click UI Root ingame/Reinvest/Panel/btn_release");
+		PlayUntil(s => patch.owner == null, 200, true);
+		Assert.DoesNotContain(patch, me.ownedPatch);
+		Assert.True(patch.isCooldown);
+		Assert.Equal(Patch.PatchState.COOLINGDOWN, patch.state);
+		PlayUntil(s => patch.state == Patch.PatchState.EMPTY, 2000);
+		Assert.Equal(AssetData.AssetType.EMPTY, patch.asset.type);
+	}
+
+	// While the player may build: the token goes to the given patch (as a warp moves it) and the build list is
+	// the one landing there gives; the player builds the first listed asset that fits.
+	void BuyOn(Patch patch, Func<AssetData, bool> fits)
+	{
+		Player me = Board.currentPlayer;
+		me.WarpTo(patch.index);
+		Board.moduleBuy.init(patch, me);
+		Assert.True(Buy(Run("show"), fits));
+		Assert.Same(me, patch.owner);
+	}
+
+	// Plays frame by frame until the watched player's cash changes in a frame that the cause ends; returns each
+	// player's change in that frame.
+	int[] PlayUntilCashMoves(Player watched, Func<bool> cause)
+	{
+		int[] before = null, now = null;
+		PlayUntil(s =>
+		{
+			before = now;
+			now = Board.players.Select(p => p.wallet.cash).ToArray();
+			return before != null && now[watched.playerIndex] != before[watched.playerIndex] && cause();
+		}, 5000, true);
+		return now.Select((c, i) => c - before[i]).ToArray();
+	}
+
+	[Fact]
+	public void J13_RentAndWaterShareMoveBetweenWallets()
+	{
+		UnityEngine.Random.seed = 1;
+		StartGame(false, false);
+		Player me = Board.players.First(p => !p.isAI), ai = Board.players.First(p => p.isAI && p.isJoinGame);
+		Patch[] patches = Board.landscape.patches;
+		Func<Patch, bool> free = p => p.owner == null && p.asset.type == AssetData.AssetType.EMPTY && !p.isCooldown && !p.isDisasterOverride && p.type != Patch.PatchType.DISASTER;
+
+		// At his first chance to build, his token is put on the water company and he builds it.
+		Patch water = patches.First(p => p.type == Patch.PatchType.WATER_COMPANY && free(p));
+		PlayUntil(s => Board.currentPlayer == me && Button(s, Hud + "UI_Player/btn_invest") != null, 2000);
+		BuyOn(water, a => a.isPayOnInvest);
+		int share = AssetOnPolicy.Calculate(water.asset).finalInvestation;
+		Run("click " + Hud + "btn_end_turn");
+
+		// When the computer builds, it pays the water company's owner his share.
+		string paid = "You paid " + me.playerName + " þ" + share + " for water.";
+		int[] moved = PlayUntilCashMoves(me, () => ai.newsFeed.records.Any(r => r.message == paid));
+		Assert.Equal(share, moved[me.playerIndex]);
+		PlayUntil(s => s.Contains("Confirmation/Root/lbl_message \"" + ai.playerName + " paid " + me.playerName + " þ" + share + " for water.\""), 100);
+
+		// At his next chance, on a patch the computer will pass (its roll is 3 at least), he builds a rent asset.
+		PlayUntil(s => Board.currentPlayer == me && Button(s, Hud + "UI_Player/btn_invest") != null, 2000);
+		Patch rent = Enumerable.Range(1, 3).Select(d => patches[(ai.currentPatch + d) % 100])
+			.First(p => free(p) && AssetDataManager.instance.assetDatas.Any(a => a.patchType == p.type && a.isRent));
+		BuyOn(rent, a => a.isRent);
+		int value = AssetOnPolicy.Calculate(rent.asset).finalInvestation;
+		Run("click " + Hud + "btn_end_turn");
+
+		// Passing it, the computer pays the rent from its wallet into his.
+		moved = PlayUntilCashMoves(me, () => ai.currentPatch == rent.index);
+		Assert.Equal(value, moved[me.playerIndex]);
+		Assert.Equal(-value, moved[ai.playerIndex]);
+		PlayUntil(s => s.Contains("Confirmation/Root/lbl_message \"" + ai.playerName + " paid " + me.playerName + " þ" + value + " for " + rent.asset.name + ".\""), 100);
+	}
+
+	const string Action = "UI Root ingame/PlayerAction/Panel/";
+
+	// At the start of the player's turn his cash is made negative (paid to the bank, as a penalty is); he rolls
+	// and, landing, is asked how to cover it (if returns on the way did not cover it; else on a later turn).
+	string GoNegative(Player me, int debt)
+	{
+		for (int turn = 0; turn < 5; turn++)
+		{
+			PlayUntil(s => Board.currentPlayer == me && Button(s, "btn_roll_dice") != null, 3000);
+			me.wallet.PayToBank(me.wallet.cash + debt);
+			string shown = PlayUntil(s => s.Contains(Action + "lbl_message \"Your cash is dropped below 0!") || Board.currentPlayer != me, 500);
+			if (Board.currentPlayer == me) return shown;
+		}
+		throw new Exception("cash never below zero at landing");
+	}
+
+	[Fact]
+	public void J14_NegativeCashLoanThenBankruptcyEndsTheSeat()
+	{
+		UnityEngine.Random.seed = 1;
+		StartGame(false, false, false);
+		Player me = Board.players.First(p => !p.isAI);
+
+		// He builds at his first chance; later his cash is below zero: loan, sale or bankruptcy.
+		Patch patch = null;
+		PlayUntil(s =>
+		{
+			if (Board.currentPlayer == me && Buy(s, a => true)) patch = Board.landscape.patches[me.currentPatch];
+			return patch != null;
+		}, 2000);
+		string shown = GoNegative(me, 30);
+		int debt = -me.wallet.cash;
+		Assert.Contains(Action + "btn_left/Label \"Loan\"", shown);
+		Assert.Contains(Action + "btn_right/Label \"Sell Asset\"", shown);
+		Assert.Contains(Action + "btn_middle/Label \"Declare Bancrupt\"", shown);
+		Assert.Equal(me.ownedPatch.Count > 0, Button(shown, Action + "btn_right") != null);
+
+		// The loan: the cash short, or a round 50 or 100 on top; the debt grows by a tenth.
+		shown = Run("click " + Action + "btn_left", "show");
+		int round = debt < 50 ? 50 : debt < 100 ? 100 : debt;
+		Assert.Contains(Action + "lbl_message \"Choose your loan option\"", shown);
+		Assert.Contains(Action + "btn_left/Label \"" + round + "Þ\"", shown);
+		Assert.Contains(Action + "btn_right/Label \"" + debt + "Þ\"", shown);
+		Run("click " + Action + "btn_left", "wait 1");
+		Assert.Equal(round - debt, me.wallet.cash);
+		Assert.Equal((int)(round * 1.1f), me.wallet.loanTaken);
+		Assert.Equal(BoardManager.BoardState.PLAYER_LANDING, Board.boardState); // the turn goes on
+
+		// Below zero again: he declares bankruptcy and confirms; his seat is out of the game, which goes on.
+		GoNegative(me, 40);
+		Patch[] owned = me.ownedPatch.ToArray();
+		shown = Run("click " + Action + "btn_middle", "wait 0.1", "show");
+		Assert.Contains("Confirmation/Root/lbl_message \"Are you sure you want to declare your bankruptcy?\"", shown);
+		Run("click UI Root ingame/Confirmation/Root/btn_yes", "wait 1");
+		Assert.True(me.isBankrupt);
+		Assert.False(Board.forcedEndGame);
+		Assert.Empty(me.ownedPatch);
+		Assert.All(owned, p => Assert.Null(p.owner));
+		GUIPlayerStatus status = Board.guiPlayerStatusAll.First(g => g.player == me);
+		Assert.True(status.photoGray.gameObject.activeSelf);
+		Assert.False(status.photo.gameObject.activeSelf);
+		PlayUntil(s => Board.currentPlayer != me, 100);
+		List<Player> played = new List<Player>();
+		int turn = Board.gameTurn;
+		PlayUntil(s =>
+		{
+			if (!Board.isGovernmentTurn && !played.Contains(Board.currentPlayer)) played.Add(Board.currentPlayer);
+			return Board.gameTurn > turn + 1;
+		}, 3000);
+		Assert.Equal(2, played.Count);
+		Assert.DoesNotContain(me, played);
+	}
+
+	[Fact]
+	public void J14_SellAtAuctionOnePlayerSkipsOneRaisesComputerSkips()
+	{
+		UnityEngine.Random.seed = 1;
+		StartGame(true, true, true, false);
+		Player[] humans = Board.players.Where(p => p.isJoinGame && !p.isAI).ToArray();
+		Player seller = humans[0], skipper = humans[1], raiser = humans[2], ai = Board.players.First(p => p.isAI && p.isJoinGame);
+		PlayUntil(s => (Board.currentPlayer == seller && Buy(s, x => true)) || seller.ownedPatch.Count > 0, 3000);
+
+		// Below zero, he offers all his patches; the sale at their mortgage value would just cover the debt.
+		Patch[] sold = seller.ownedPatch.ToArray();
+		int mortgages = sold.Sum(p => p.asset.mortage);
+		string shown = GoNegative(seller, mortgages);
+		int cash = seller.wallet.cash;
+		shown = Run("click " + Action + "btn_right", "wait 0.1", "show"); // the first one comes selected
+		for (int i = 0; i < sold.Length; i++)
+			if (shown.Contains("UI Root sell/List/Grid/patch element " + i + "/selected [ ]")) Run("click UI Root sell/List/Grid/patch element " + i);
+		shown = Run("wait 0.1", "show");
+		Assert.Contains("UI Root sell/lbl_sell_value \"" + mortgages + "\"", shown);
+		Assert.Contains("UI Root sell/lbl_balance \"" + (cash + mortgages) + "\"", shown);
+
+		// The auction starts at that value; the other players bid, the computer skips at once.
+		shown = Run("click UI Root sell/btn_auction", "show");
+		Func<Player, string> seat = p => "UI Root auction/Player" + (p.playerIndex + 1) + "/";
+		Assert.DoesNotContain("UI Root sell/", shown);
+		Assert.Contains("UI Root auction/lbl_price \"" + mortgages + "\"", shown);
+		Assert.All(new[] { skipper, raiser }, p => Assert.Contains(seat(p) + "btn_raise [button]", shown));
+		Assert.DoesNotContain(seat(seller) + "btn_", shown);
+		Assert.DoesNotContain(seat(ai) + "btn_", shown);
+		Assert.Contains(seat(ai) + "baloon/lbl_info \"Skip\"", shown);
+
+		// One skips, the other raises by a tenth; the raiser gets the patches and pays the seller.
+		int price = mortgages + Math.Max(mortgages / 10, 1), raiserCash = raiser.wallet.cash, skipperCash = skipper.wallet.cash;
+		shown = Run("click " + seat(skipper) + "btn_skip", "click " + seat(raiser) + "btn_raise", "wait 1.5", "show");
+		Assert.Contains("UI Root auction/lbl_price \"" + price + "\"", shown);
+		Assert.Contains("UI Root auction/lbl_last_raiser \"" + raiser.playerName + "\"", shown);
+		shown = PlayUntil(s => s.Contains("Confirmation/Root/lbl_title \"Auction Closed\""), 20);
+		Assert.Contains("Confirmation/Root/lbl_message \"Sold to " + raiser.playerName + " for þ" + price + ".\"", shown);
+		Assert.Equal(cash + price, seller.wallet.cash);
+		Assert.Equal(raiserCash - price, raiser.wallet.cash);
+		Assert.Equal(skipperCash, skipper.wallet.cash);
+		Assert.Empty(seller.ownedPatch);
+		Assert.All(sold, p => Assert.Same(raiser, p.owner));
+		Assert.All(sold, p => Assert.Contains(p, raiser.ownedPatch));
+
+		// The seller's turn goes on; the assets panel lists the patches on the raiser's tab.
+		shown = Run("click UI Root ingame/Confirmation/Root/btn_ok", "wait 0.5", "click " + Hud + "UI_Player/btn_assets", "wait 0.5",
+			"click UI Root asset/tab_player" + (raiser.playerIndex + 1), "show");
+		Assert.Equal(BoardManager.BoardState.PLAYER_LANDING, Board.boardState);
+		foreach (Patch p in sold) Assert.Matches("UI Root asset/List/Grid/patch element \\d+/lbl_patch \"" + (p.index + 1) + "\"", shown); // numbered from 1
+	}
+
+	[Fact]
+	public void J14_ComputerBelowZeroLoansSellsThenGoesBankruptAndTheGameEnds()
+	{
+		UnityEngine.Random.seed = 1;
+		StartGame(false, false);
+		Player me = Board.players.First(p => !p.isAI), ai = Board.players.First(p => p.isAI && p.isJoinGame);
+		PlayUntil(s => ai.ownedPatch.Count > 0, 3000);
+
+		// From now on the computer starts each turn losing all its cash and 120 more. Below zero it loans the
+		// shortfall (the debt counts a tenth more); with 100 owed it auctions its patches (the player raises and
+		// gets them), then, with nothing left, it goes bankrupt and, one player left, the game ends.
+		int loan = 0;
+		Patch[] auctioned = null;
+		PlayUntil(s =>
+		{
+			if (Board.currentPlayer == ai && Board.boardState == BoardManager.BoardState.PLAYER_INGAME && ai.wallet.cash >= 0 && !ai.isBankrupt)
+				ai.wallet.PayToBank(ai.wallet.cash + 120);
+			if (loan == 0 && ai.wallet.loanTaken > 0) loan = ai.wallet.loanTaken;
+			if (auctioned == null && s.Contains("UI Root auction/lbl_price")) auctioned = ai.ownedPatch.ToArray();
+			return ai.isBankrupt;
+		}, 5000);
+		Assert.Equal(132, loan);
+		Assert.NotEmpty(auctioned);
+		Assert.All(auctioned, p => Assert.Same(me, p.owner));
+		Assert.Empty(ai.ownedPatch);
+		Assert.True(Board.forcedEndGame);
+		PlayUntil(s => Application.loadedLevelName == "Result Screen", 100);
+	}
+}
