@@ -13,7 +13,7 @@ public static partial class Scenes
 		Label("Label", splash.splashWelrotroComplete, "Logo");
 		splash.splashAgate = Go("splash_agate", root, false);
 		Label("Label", splash.splashAgate, "Studio logo");
-		TextButton(root, "btn_continue", "Continue", splash.GoToLanguageSelection);
+		Button("btn_continue", root, "Continue", splash.GoToLanguageSelection);
 	}
 
 	static void Languages()
@@ -21,16 +21,11 @@ public static partial class Scenes
 		GameObject root = Go("Languages");
 		LocalizationSelection select = root.AddComponent<LocalizationSelection>();
 		Label("lbl_title", root, "Choose your language");
-		TextButton(root, "btn_english", "English", select.ChooseEnglish);
-		TextButton(root, "btn_indonesia", "Bahasa Indonesia", select.ChooseIndonesia);
-		TextButton(root, "btn_france", "Français", select.ChooseFrance);
-		TextButton(root, "btn_espana", "Español", select.ChooseEspaña);
-		TextButton(root, "btn_portugues", "Português", select.ChoosePortuguês);
-	}
-
-	static void TextButton(GameObject root, string name, string text, EventDelegate.Callback choose)
-	{
-		Button(name, root, choose).GetComponentInChildren<UILabel>().text = text;
+		Button("btn_english", root, "English", select.ChooseEnglish);
+		Button("btn_indonesia", root, "Bahasa Indonesia", select.ChooseIndonesia);
+		Button("btn_france", root, "Français", select.ChooseFrance);
+		Button("btn_espana", root, "Español", select.ChooseEspaña);
+		Button("btn_portugues", root, "Português", select.ChoosePortuguês);
 	}
 
 	// Initial: the persistent managers (each keeps itself with DontDestroyOnLoad); GameManager.Start loads Data and the menu.
@@ -117,7 +112,7 @@ public static partial class Scenes
 		credits.lblValue = Prefab("lbl_value", go => go.AddComponent<UILabel>().height = 30);
 		credits.lblImage = Prefab("lbl_image", go => go.AddComponent<UISprite>());
 		credits.scrolledContent = Go("content", root);
-		UIButton back = Button("btn_back", root, credits.GoToMainMenu);
+		UIButton back = Button("btn_back", root, "Back", credits.GoToMainMenu);
 		back.GetComponentInChildren<UILabel>().gameObject.AddComponent<UILocalize>().key = "ui.general.label.back";
 	}
 }

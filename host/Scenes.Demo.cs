@@ -126,22 +126,22 @@ public static partial class Scenes
 		dice.tweenerTriple = new UITweener[] { DTween(Add<UISprite>("fx_triple", hud).gameObject) };
 
 		// End turn (pass / extra turn): always on the HUD, the government's human turn ends with it too.
-		UIButton endTurn = DButton("btn_end_turn", hud, "End Turn");
+		UIButton endTurn = Button("btn_end_turn", hud, "End Turn");
 		UITexture texPass = Add<UITexture>("texture_pass", endTurn.gameObject), texExtra = Add<UITexture>("texture_extra_turn", endTurn.gameObject);
 		Label("Label", texPass.gameObject, "Pass");
 		Label("Label", texExtra.gameObject, "Extra Turn");
 
 		// A human government may take its turn early.
-		UIButton govTurn = DButton("btn_gov_turn", hud, "Government Turn");
+		UIButton govTurn = Button("btn_gov_turn", hud, "Government Turn");
 		UIUtility govTurnUtil = govTurn.gameObject.AddComponent<UIUtility>();
 		govTurn.gameObject.SetActive(false);
 
 		// Camera buttons.
 		GameObject camButtons = Go("Camera", hud);
-		DButton("btn_view", camButtons, "Change View", camManager.ToggleView);
-		DButton("btn_zoom_in", camButtons, "Zoom In", camManager.ZoomIn);
-		DButton("btn_zoom_out", camButtons, "Zoom Out", camManager.ZoomOut);
-		orbit.buttonReturn = DButton("btn_return", camButtons, "Back to Player"); // CameraOrbit.Start binds it
+		Button("btn_view", camButtons, "Change View", camManager.ToggleView);
+		Button("btn_zoom_in", camButtons, "Zoom In", camManager.ZoomIn);
+		Button("btn_zoom_out", camButtons, "Zoom Out", camManager.ZoomOut);
+		orbit.buttonReturn = Button("btn_return", camButtons, "Back to Player"); // CameraOrbit.Start binds it
 
 		// Player status panels (one per seat) with their roll button.
 		GameObject statusRoot = Go("PlayerStatus", hud);
@@ -179,8 +179,8 @@ public static partial class Scenes
 
 		// Player-only HUD: invest, suggest a policy, overview, assets, awards.
 		GameObject up = uiPlayer.gameObject;
-		UIButton invest = DButton("btn_invest", up, "Invest");
-		UIButton suggest = DButton("btn_suggest_policy", up, "Suggest Policy");
+		UIButton invest = Button("btn_invest", up, "Invest");
+		UIButton suggest = Button("btn_suggest_policy", up, "Suggest Policy");
 
 		// Government-only HUD: cash, landscape status, goals.
 		GameObject ug = uiGov.gameObject;
@@ -193,14 +193,14 @@ public static partial class Scenes
 		landStatus.labelCommunityFund = Label("lbl_community_fund", landStatus.gameObject);
 		landStatus.labelLivelihood = Label("lbl_livelihood", landStatus.gameObject);
 		GUIGovGoal goal = DGovGoal(hud);
-		UIButton goalButton = DButton("btn_goal", ug, "Goal Progress", goal.Refresh, goal.ui.AddComponent<UIUtility>().Enable);
+		UIButton goalButton = Button("btn_goal", ug, "Goal Progress", goal.Refresh, goal.ui.AddComponent<UIUtility>().Enable);
 
 		// Active policies (drop-down).
 		GUIGovActivePolicy active = Add<GUIGovActivePolicy>("ActivePolicy", hud);
 		Set(active, "bgActivePolicy", active.gameObject.AddComponent<UISprite>());
 		Set(active, "lstActivePolicy", Add<UIPanel>("List", active.gameObject));
 		Set(active, "iconButton", (UIWidget)Add<UISprite>("icon", active.gameObject));
-		DButton("btn_toggle", active.gameObject, "Active Policies", active.ToggleMinimize);
+		Button("btn_toggle", active.gameObject, "Active Policies", active.ToggleMinimize);
 		active.items = new GUIGovActivePolicyItem[5];
 		for (int i = 0; i < 5; i++)
 		{
@@ -229,7 +229,7 @@ public static partial class Scenes
 		disasterPopup.labelTitle = Label("lbl_title", dp);
 		disasterPopup.labelDesc = Label("lbl_desc", dp);
 		disasterPopup.labelPenalty = Label("lbl_penalty", dp);
-		disasterPopup.buttonOK = DButton("btn_ok", dp, "OK");
+		disasterPopup.buttonOK = Button("btn_ok", dp, "OK");
 		disasterPopup.labelOk = disasterPopup.buttonOK.transform.GetChild(0).GetComponent<UILabel>();
 		disasterPopup.imageResourceFileNames = new[] { "fire_and_haze", "landslide", "social_conflict", "flood", "typhoon" };
 		DisasterModule disaster = Add<DisasterModule>("DisasterModule", modules);
@@ -244,12 +244,12 @@ public static partial class Scenes
 		investModule.reinvestUI = reinvest;
 		reinvest.patchDetail = DDetail("Detail", reinvest.gameObject, preview, PatchPreviewType.REINVEST);
 		reinvest.labelDesc = Label("lbl_desc", reinvest.gameObject);
-		reinvest.buttonReinvest = DButton("btn_reinvest", reinvest.gameObject, "Reinvest");
-		reinvest.buttonRelease = DButton("btn_release", reinvest.gameObject, "Release");
+		reinvest.buttonReinvest = Button("btn_reinvest", reinvest.gameObject, "Reinvest");
+		reinvest.buttonRelease = Button("btn_release", reinvest.gameObject, "Release");
 
 		// Award popup for a fund card the current player earned.
 		FundCardModule fundCard = Add<FundCardModule>("FundCard", root);
-		DButton("btn_ok", fundCard.gameObject, "OK", fundCard.Continue, fundCard.HideUI);
+		Button("btn_ok", fundCard.gameObject, "OK", fundCard.Continue, fundCard.HideUI);
 
 		EndGameModule endGame = Add<EndGameModule>("EndGame", hud);
 		RentModule rent = Add<RentModule>("RentModule", modules);
@@ -265,8 +265,8 @@ public static partial class Scenes
 		Label("lbl_title", investPanel, "Choose an investment");
 		buy.uiPatchList = DPatchList("List", investPanel, PatchPreviewType.INVEST, true);
 		DDetail("Detail", investPanel, preview, PatchPreviewType.INVEST).patchList = buy.uiPatchList;
-		buy.buttonBuild = DButton("btn_build", investPanel, "Build", buy.DoBuy);
-		DButton("btn_close", investPanel, "Close", buy.Cancel);
+		buy.buttonBuild = Button("btn_build", investPanel, "Build", buy.DoBuy);
+		Button("btn_close", investPanel, "Close", buy.Cancel);
 		invest.onClick.Add(new EventDelegate(action.ExecuteCallback));
 
 		// Auction of a player's patches, and selling them.
@@ -277,13 +277,13 @@ public static partial class Scenes
 		MortageModule mortage = DAssets(preview);
 		PayOnInvestModule payOnInvest = Add<PayOnInvestModule>("PayOnInvestModule", modules);
 		payOnInvest.moduleMortage = mortage;
-		UIButton assets = DButton("btn_assets", up, "Assets", mortage.ShowUI);
+		UIButton assets = Button("btn_assets", up, "Assets", mortage.ShowUI);
 
 		// Overview of players and landscape with history graphs; the award list.
 		GUIPlayerOverview overview = DOverview(root);
-		UIButton overviewButton = DButton("btn_overview", up, "Players Overview", overview.ShowPlayer);
+		UIButton overviewButton = Button("btn_overview", up, "Players Overview", overview.ShowPlayer);
 		GUIAward award = DAward(root);
-		UIButton awards = DButton("btn_awards", up, "Awards", award.gameObject.AddComponent<UIUtility>().Enable);
+		UIButton awards = Button("btn_awards", up, "Awards", award.gameObject.AddComponent<UIUtility>().Enable);
 
 		// Suggest a policy to the government.
 		GUISuggestPolicy suggestPolicy = DSuggest();
@@ -485,7 +485,7 @@ public static partial class Scenes
 			s.slot = slot;
 			s.label = s.gameObject.AddComponent<UILabel>();
 		}
-		DButton("btn_equip_random", inv, "Equip Random Item").gameObject.AddComponent<EquipRandomItem>().equipment = equipment;
+		Button("btn_equip_random", inv, "Equip Random Item").gameObject.AddComponent<EquipRandomItem>().equipment = equipment;
 	}
 
 	static CameraOrbit.CameraOrbitData DZoom(float pitch, float distance, bool skipped)
@@ -507,15 +507,6 @@ public static partial class Scenes
 		aref.channel = source;
 		aref.audioType = type;
 		return aref;
-	}
-
-	// A button running the given calls in order, its label showing the caption.
-	static UIButton DButton(string name, GameObject parent, string caption, params EventDelegate.Callback[] calls)
-	{
-		UIButton b = Button(name, parent);
-		b.transform.GetChild(0).GetComponent<UILabel>().text = caption;
-		foreach (EventDelegate.Callback call in calls) b.onClick.Add(new EventDelegate(call));
-		return b;
 	}
 
 	static UITweener DTween(GameObject go)
@@ -589,7 +580,7 @@ public static partial class Scenes
 		s.patchGrid.cellWidth = s.patchGrid.cellHeight = 20f;
 		s.myTurnWidget = Label("lbl_my_turn", go, "Playing");
 		s.glow = Add<UISprite>("glow", go);
-		s.buttonRollDice = DButton("btn_roll_dice", go, "Roll Dice");
+		s.buttonRollDice = Button("btn_roll_dice", go, "Roll Dice");
 		s.playerStatusAssetPrefab = assetPrefab;
 		return s;
 	}
@@ -610,7 +601,7 @@ public static partial class Scenes
 		g.labelBiodiff = Label("Label", g.containerBiodiff.gameObject);
 		g.labelFood = Label("Label", g.containerFood.gameObject);
 		g.labelCash = Label("Label", g.containerCash.gameObject);
-		g.buttonClose = DButton("btn_close", go, "Close");
+		g.buttonClose = Button("btn_close", go, "Close");
 		return g;
 	}
 
@@ -620,9 +611,9 @@ public static partial class Scenes
 		conf.rootUI = Go("Root", conf.gameObject, false);
 		conf.labelTitle = new[] { Label("lbl_title", conf.rootUI) };
 		conf.labelMessage = Label("lbl_message", conf.rootUI);
-		conf.buttonPositive = DButton("btn_yes", conf.rootUI, "", conf.Accept);
-		conf.buttonNegative = DButton("btn_no", conf.rootUI, "", conf.Cancel);
-		conf.buttonConfirm = DButton("btn_ok", conf.rootUI, "", conf.Accept);
+		conf.buttonPositive = Button("btn_yes", conf.rootUI, "", conf.Accept);
+		conf.buttonNegative = Button("btn_no", conf.rootUI, "", conf.Cancel);
+		conf.buttonConfirm = Button("btn_ok", conf.rootUI, "", conf.Accept);
 		conf.labelPositive = conf.buttonPositive.transform.GetChild(0).GetComponent<UILabel>();
 		conf.labelNegative = conf.buttonNegative.transform.GetChild(0).GetComponent<UILabel>();
 		conf.labelConfirm = conf.buttonConfirm.transform.GetChild(0).GetComponent<UILabel>();
@@ -635,10 +626,10 @@ public static partial class Scenes
 		a.moduleUI = Add<UIUtility>("Panel", a.gameObject, false);
 		GameObject p = a.moduleUI.gameObject;
 		a.labelMessage = Label("lbl_message", p);
-		a.buttonActionL = DButton("btn_left", p, "");
-		a.buttonActionR = DButton("btn_right", p, "");
-		a.buttonActionM = DButton("btn_middle", p, "");
-		a.buttonClose = DButton("btn_close", p, "Close");
+		a.buttonActionL = Button("btn_left", p, "");
+		a.buttonActionR = Button("btn_right", p, "");
+		a.buttonActionM = Button("btn_middle", p, "");
+		a.buttonClose = Button("btn_close", p, "Close");
 		a.labelActionL = a.buttonActionL.transform.GetChild(0).GetComponent<UILabel>();
 		a.labelActionR = a.buttonActionR.transform.GetChild(0).GetComponent<UILabel>();
 		a.labelActionM = a.buttonActionM.transform.GetChild(0).GetComponent<UILabel>();
@@ -658,7 +649,7 @@ public static partial class Scenes
 			pl.spriteBG[i] = Add<UISprite>("seat " + (i + 1), go);
 			pl.labelNumbers[i] = Label("lbl_number", pl.spriteBG[i].gameObject);
 		}
-		UIButton roll = DButton("btn_roll", go, "Roll", pl.Randomize);
+		UIButton roll = Button("btn_roll", go, "Roll", pl.Randomize);
 		pl.buttonRoll = roll.gameObject.AddComponent<UISprite>();
 		pl.arefClick = DAudio("Click", go);
 		pl.arefRoller = DAudio("Roller", go);
@@ -674,7 +665,7 @@ public static partial class Scenes
 			order.labelName[i] = Label("lbl_name", order.spriteColored[i].gameObject);
 			order.labelPos[i] = Label("lbl_pos", order.spriteColored[i].gameObject);
 		}
-		order.buttonOk = DButton("btn_ok", order.gameObject, "Ok", order.Done);
+		order.buttonOk = Button("btn_ok", order.gameObject, "Ok", order.Done);
 		pl.placementOrder = order;
 		return pl;
 	}
@@ -762,8 +753,8 @@ public static partial class Scenes
 			a.btnAuctions[i] = new GUIAuction.UIButtonAuction
 			{
 				guiPlayer = p,
-				btnRaise = DButton("btn_raise", p, "Raise", raise[i]),
-				btnSkip = DButton("btn_skip", p, "Skip", skip[i]),
+				btnRaise = Button("btn_raise", p, "Raise", raise[i]),
+				btnSkip = Button("btn_skip", p, "Skip", skip[i]),
 				baloonInfo = Go("baloon", p, false)
 			};
 			a.btnAuctions[i].lblInfo = Label("lbl_info", a.btnAuctions[i].baloonInfo);
@@ -783,9 +774,9 @@ public static partial class Scenes
 		s.labelCurrentCash = Label("lbl_cash", go);
 		s.labelSellValue = Label("lbl_sell_value", go);
 		s.labelBalance = Label("lbl_balance", go);
-		s.buttonAuction = DButton("btn_auction", go, "Auction", s.DoAuction);
+		s.buttonAuction = Button("btn_auction", go, "Auction", s.DoAuction);
 		s.buttonSell = s.buttonAuction;
-		DButton("btn_close", go, "Close", s.HideUI);
+		Button("btn_close", go, "Close", s.HideUI);
 		return s;
 	}
 
@@ -802,7 +793,7 @@ public static partial class Scenes
 		m.spriteName = new[] { "bg_btn_player_tab_red", "bg_btn_player_tab_blue", "bg_btn_player_tab_green", "bg_btn_player_tab_yellow" };
 		for (int i = 0; i < 4; i++)
 		{
-			m.buttonTabs[i] = DButton("tab_player" + (i + 1), go, "");
+			m.buttonTabs[i] = Button("tab_player" + (i + 1), go, "");
 			m.labelTabs[i] = m.buttonTabs[i].transform.GetChild(0).GetComponent<UILabel>();
 		}
 		m.uiPatchList = DPatchList("List", go, PatchPreviewType.ASSET, false);
@@ -811,7 +802,7 @@ public static partial class Scenes
 		m.textEmptyPatch = Label("lbl_empty", go, "No investment yet");
 		m.textPatchIdx = Label("lbl_patch", go);
 		m.textPatchName = Label("lbl_name", go);
-		DButton("btn_close", go, "Close", m.HideUI);
+		Button("btn_close", go, "Close", m.HideUI);
 		return m;
 	}
 
@@ -827,7 +818,7 @@ public static partial class Scenes
 		EventDelegate.Callback[] show = { o.ShowPlayer1, o.ShowPlayer2, o.ShowPlayer3, o.ShowPlayer4, o.ShowLandscapeStatus };
 		for (int i = 0; i < 5; i++)
 		{
-			o.buttonTabs[i] = DButton(i < 4 ? "tab_player" + (i + 1) : "tab_landscape", view, i < 4 ? "" : "Landscape", show[i]);
+			o.buttonTabs[i] = Button(i < 4 ? "tab_player" + (i + 1) : "tab_landscape", view, i < 4 ? "" : "Landscape", show[i]);
 			o.buttonTabs[i].gameObject.AddComponent<UIToggle>().group = 31;
 			o.labelTabs[i] = o.buttonTabs[i].transform.GetChild(0).GetComponent<UILabel>();
 		}
@@ -846,7 +837,7 @@ public static partial class Scenes
 		o.graphPlayer = DGraph("graph_player", cp, "graph.player.cash", "graph.player.debt", "graph.player.asset", "graph.player.networth");
 		o.containerGraph = Go("Landscape", view);
 		o.graphGov = DGraph("graph_landscape", o.containerGraph, "graph.gov.livelihood", "graph.gov.carbon", "graph.gov.biodiversity", "graph.gov.food", "graph.gov.welfare");
-		DButton("btn_close", view, "Close", o.HideUI);
+		Button("btn_close", view, "Close", o.HideUI);
 		return o;
 	}
 
@@ -883,7 +874,7 @@ public static partial class Scenes
 		a.labelTaker = Label("lbl_taker", go);
 		a.labelClaim = Label("lbl_claimed", go, "Claimed");
 		a.labelUnclaim = Label("lbl_unclaimed", go, "Not claimed yet");
-		a.buttonClose = DButton("btn_close", go, "Close");
+		a.buttonClose = Button("btn_close", go, "Close");
 		return a;
 	}
 
@@ -896,9 +887,9 @@ public static partial class Scenes
 		s.suggestionIcon = Add<UISprite>("icon", s.activeSuggestion);
 		s.suggestionName = Label("lbl_name", s.activeSuggestion);
 		s.suggestionType = Label("lbl_type", s.activeSuggestion);
-		s.buttonRemoveSuggestion = DButton("btn_remove", s.activeSuggestion, "Remove");
+		s.buttonRemoveSuggestion = Button("btn_remove", s.activeSuggestion, "Remove");
 		s.addSuggestion = Go("AddSuggestion", root);
-		s.buttonAddSuggestion = DButton("btn_add", s.addSuggestion, "Add Suggestion");
+		s.buttonAddSuggestion = Button("btn_add", s.addSuggestion, "Add Suggestion");
 		s.patchList = Go("Investments", root);
 		GUIGovInvestmentList list = DInvestmentList(s.patchList);
 		list.suggestPolicyModule = s;
@@ -906,11 +897,11 @@ public static partial class Scenes
 		GameObject opt = s.suggestionOption;
 		s.activeAssetView = DView("asset", opt);
 		s.activeAssetViewAll = DView("asset_all", opt);
-		DButton("btn_tax", opt, "Tax", s.ApplyTax);
-		DButton("btn_subsidy", opt, "Subsidy", s.ApplySubsidy);
-		DButton("btn_income_tax", opt, "Income Tax", s.ApplyIncomeTax);
-		DButton("btn_ban", opt, "Ban", s.ApplyBan);
-		DButton("btn_close", root, "Close", s.HideUI);
+		Button("btn_tax", opt, "Tax", s.ApplyTax);
+		Button("btn_subsidy", opt, "Subsidy", s.ApplySubsidy);
+		Button("btn_income_tax", opt, "Income Tax", s.ApplyIncomeTax);
+		Button("btn_ban", opt, "Ban", s.ApplyBan);
+		Button("btn_close", root, "Close", s.HideUI);
 		return s;
 	}
 
@@ -948,9 +939,9 @@ public static partial class Scenes
 		GUIGovMenu menu = go.AddComponent<GUIGovMenu>();
 		GUIGovMenuAddPolicy add = go.AddComponent<GUIGovMenuAddPolicy>();
 		menu.titleLabels = new[] { Label("lbl_title", go, "Government") };
-		menu.buttonBacks = new[] { DButton("btn_back", go, "Back") };
-		menu.buttonAddPolicy = DButton("btn_add_policy", go, "Add Policy");
-		UIButton toWhiteboard = DButton("btn_whiteboard", go, "Whiteboard");
+		menu.buttonBacks = new[] { Button("btn_back", go, "Back") };
+		menu.buttonAddPolicy = Button("btn_add_policy", go, "Add Policy");
+		UIButton toWhiteboard = Button("btn_whiteboard", go, "Whiteboard");
 
 		// Active policies, each with a button to lift it.
 		UIUtility active = Add<UIUtility>("Policies", go);
@@ -966,7 +957,7 @@ public static partial class Scenes
 			e.labelDesc = Label("lbl_desc", e.gameObject);
 			e.labelValue = Label("lbl_value", e.gameObject);
 			e.labelTurn = Label("lbl_turn", e.gameObject);
-			e.buttonClose = DButton("btn_remove", e.gameObject, "Remove");
+			e.buttonClose = Button("btn_remove", e.gameObject, "Remove");
 			list.uiEmptyPolicies[i] = Label("lbl_empty " + (i + 1), active.gameObject, "Empty slot").gameObject;
 		}
 
@@ -976,9 +967,9 @@ public static partial class Scenes
 		UIUtility kinds = Add<UIUtility>("PolicyTypes", go);
 		add.activeAssetView = DView("asset", kinds.gameObject);
 		add.activeAssetViewAll = DView("asset_all", kinds.gameObject);
-		UIButton toTax = DButton("btn_tax", kinds.gameObject, "Tax"), toSub = DButton("btn_subsidy", kinds.gameObject, "Subsidy"),
-			toIncome = DButton("btn_income_tax", kinds.gameObject, "Income Tax"), toBan = DButton("btn_ban", kinds.gameObject, "Ban"),
-			toCsr = DButton("btn_csr", kinds.gameObject, "CSR");
+		UIButton toTax = Button("btn_tax", kinds.gameObject, "Tax"), toSub = Button("btn_subsidy", kinds.gameObject, "Subsidy"),
+			toIncome = Button("btn_income_tax", kinds.gameObject, "Income Tax"), toBan = Button("btn_ban", kinds.gameObject, "Ban"),
+			toCsr = Button("btn_csr", kinds.gameObject, "CSR");
 
 		// The forms: amount (percent) and duration, then apply.
 		UIUtility tax = DPolicyForm<GUIGovMenuAddTax>("AddTax", go, add, true), sub = DPolicyForm<GUIGovMenuAddSubsidy>("AddSubsidy", go, add, true),
@@ -1026,13 +1017,13 @@ public static partial class Scenes
 		if (amount)
 		{
 			Set(form, "labelAmmount", Label("lbl_amount", go));
-			Set(form, "buttonAmmountSub", DButton("btn_amount_down", go, "-"));
-			Set(form, "buttonAmmountAdd", DButton("btn_amount_up", go, "+"));
+			Set(form, "buttonAmmountSub", Button("btn_amount_down", go, "-"));
+			Set(form, "buttonAmmountAdd", Button("btn_amount_up", go, "+"));
 		}
 		Set(form, "labelDuration", Label("lbl_duration", go));
-		Set(form, "buttonDurationSub", DButton("btn_duration_down", go, "-"));
-		Set(form, "buttonDurationAdd", DButton("btn_duration_up", go, "+"));
-		Set(form, "buttonApply", DButton("btn_apply", go, "Apply"));
+		Set(form, "buttonDurationSub", Button("btn_duration_down", go, "-"));
+		Set(form, "buttonDurationAdd", Button("btn_duration_up", go, "+"));
+		Set(form, "buttonApply", Button("btn_apply", go, "Apply"));
 		return util;
 	}
 
@@ -1043,11 +1034,11 @@ public static partial class Scenes
 		GameObject go = m.gameObject;
 		m.utilMe = go.AddComponent<UIUtility>();
 		Label("lbl_title", go, "Paused");
-		m.btnClose = DButton("btn_resume", go, "Resume", m.BtnCloseClick);
-		m.btnOption = DButton("btn_options", go, "Options", m.BtnOptionClick);
-		m.btnHelper = DButton("btn_help", go, "Help", m.BtnHelperClick);
-		m.btnVoteToEnd = DButton("btn_vote", go, "Vote to End", m.BtnVoteClick);
-		m.btnQuit = DButton("btn_quit", go, "Quit to Main Menu", m.BtnQuitClick);
+		m.btnClose = Button("btn_resume", go, "Resume", m.BtnCloseClick);
+		m.btnOption = Button("btn_options", go, "Options", m.BtnOptionClick);
+		m.btnHelper = Button("btn_help", go, "Help", m.BtnHelperClick);
+		m.btnVoteToEnd = Button("btn_vote", go, "Vote to End", m.BtnVoteClick);
+		m.btnQuit = Button("btn_quit", go, "Quit to Main Menu", m.BtnQuitClick);
 
 		UIUtility optionsUtil = Add<UIUtility>("Options", parent, false);
 		GUIOptions opt = optionsUtil.gameObject.AddComponent<GUIOptions>();
@@ -1062,8 +1053,8 @@ public static partial class Scenes
 		opt.btnMoveNormal = Toggle("tgl_move_normal", o, 43);
 		opt.btnMoveFast = Toggle("tgl_move_fast", o, 43);
 		opt.btnMoveInstant = Toggle("tgl_move_instant", o, 43);
-		opt.btnConfirm = DButton("btn_confirm", o, "Confirm", opt.Confirm);
-		opt.btnClose = DButton("btn_close", o, "Close", opt.Close);
+		opt.btnConfirm = Button("btn_confirm", o, "Confirm", opt.Confirm);
+		opt.btnClose = Button("btn_close", o, "Close", opt.Close);
 		return m;
 	}
 
@@ -1082,8 +1073,8 @@ public static partial class Scenes
 			v.voteYesSprites[i] = Add<UISprite>("yes", v.voteBase[i].gameObject);
 			v.voteNoSprites[i] = Add<UISprite>("no", v.voteBase[i].gameObject);
 		}
-		v.buttonYes = DButton("btn_yes", v.voteWidget.gameObject, "Yes", v.VoteAccept).gameObject.AddComponent<UISprite>();
-		v.buttonNo = DButton("btn_no", v.voteWidget.gameObject, "No", v.VoteDecline).gameObject.AddComponent<UISprite>();
+		v.buttonYes = Button("btn_yes", v.voteWidget.gameObject, "Yes", v.VoteAccept).gameObject.AddComponent<UISprite>();
+		v.buttonNo = Button("btn_no", v.voteWidget.gameObject, "No", v.VoteDecline).gameObject.AddComponent<UISprite>();
 		return v;
 	}
 
@@ -1118,6 +1109,6 @@ public static partial class Scenes
 			result.labelGovGoalValues[i] = Label("lbl_value", g);
 			result.labelGovGoalResults[i] = Label("lbl_grade", g);
 		}
-		DButton("btn_main_menu", root, "Main Menu", result.GoToMainMenu);
+		Button("btn_main_menu", root, "Main Menu", result.GoToMainMenu);
 	}
 }

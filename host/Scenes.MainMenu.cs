@@ -30,17 +30,17 @@ public static partial class Scenes
 
 		// Main menu.
 		GameObject m = menu.gameObject;
-		MenuButton("btn_single", m, "Single Player", menu.Disable, mapSingle.Enable);
-		MenuButton("btn_multi", m, "Pass and Play", menu.Disable, mapMulti.Enable);
-		MenuButton("btn_online", m, "Online", mm.PlayOnline);
-		MenuButton("btn_options", m, "Options", menu.Disable, options.Enable);
-		MenuButton("btn_encyclopedia", m, "Encyclopedia", menu.Disable, encyclopedia.Enable);
-		UIButton credits = MenuButton("btn_credits", m, "Credits");
+		Button("btn_single", m, "Single Player", menu.Disable, mapSingle.Enable);
+		Button("btn_multi", m, "Pass and Play", menu.Disable, mapMulti.Enable);
+		Button("btn_online", m, "Online", mm.PlayOnline);
+		Button("btn_options", m, "Options", menu.Disable, options.Enable);
+		Button("btn_encyclopedia", m, "Encyclopedia", menu.Disable, encyclopedia.Enable);
+		UIButton credits = Button("btn_credits", m, "Credits");
 		credits.gameObject.AddComponent<BoxCollider>();
 		credits.gameObject.AddComponent<GotoSceneButton>().sceneName = "Credits";
-		MenuButton("btn_quit", m, "Quit", quit.Enable);
+		Button("btn_quit", m, "Quit", quit.Enable);
 		UIUtility lan = Add<UIUtility>("LanLobby", ui, false);
-		MenuButton("btn_lan", m, "LAN Game", menu.Disable, lan.Enable, () => GameManager.instance.InitOnlineName());
+		Button("btn_lan", m, "LAN Game", menu.Disable, lan.Enable, () => GameManager.instance.InitOnlineName());
 		MenuBack(m, quit.ToggledEnable);
 		// A welcome line typed out over its bubble; its anchor to the screen is let go once laid out.
 		UILabel welcome = Label("lbl_welcome", m, "Welcome!");
@@ -65,8 +65,8 @@ public static partial class Scenes
 		opt.btnMoveNormal = Toggle("tgl_move_normal", o, 13);
 		opt.btnMoveFast = Toggle("tgl_move_fast", o, 13);
 		opt.btnMoveInstant = Toggle("tgl_move_instant", o, 13);
-		opt.btnConfirm = MenuButton("btn_confirm", o, "Confirm", opt.Confirm);
-		opt.btnClose = MenuButton("btn_close", o, "Close", opt.Close);
+		opt.btnConfirm = Button("btn_confirm", o, "Confirm", opt.Confirm);
+		opt.btnClose = Button("btn_close", o, "Close", opt.Close);
 		MenuBack(o, opt.Close);
 
 		// Encyclopedia: a chooser list built from the key files, and the content panel.
@@ -85,14 +85,14 @@ public static partial class Scenes
 		enc.prefabTitleContent = Prefab("Title", go => go.AddComponent<UILabel>());
 		enc.prefabImageContent = Prefab("Image", go => go.AddComponent<UITexture>());
 		enc.prefabDescriptionContent = Prefab("Description", go => go.AddComponent<UILabel>());
-		MenuButton("btn_back", enc.gameObject, "Back", encyclopedia.Disable, menu.Enable);
+		Button("btn_back", enc.gameObject, "Back", encyclopedia.Disable, menu.Enable);
 		MenuBack(enc.gameObject, encyclopedia.Disable, menu.Enable);
 
 		// Quit confirmation.
 		GUIQuitAplication quitApp = quit.gameObject.AddComponent<GUIQuitAplication>();
 		Label("lbl_question", quit.gameObject, "Quit the game?");
-		MenuButton("btn_yes", quit.gameObject, "Yes", quitApp.QuitApplication);
-		MenuButton("btn_no", quit.gameObject, "No", quit.Disable);
+		Button("btn_yes", quit.gameObject, "Yes", quitApp.QuitApplication);
+		Button("btn_no", quit.gameObject, "No", quit.Disable);
 
 		// Game configuration (opened from a map panel).
 		GUIGameConfig cfg = config.gameObject.AddComponent<GUIGameConfig>();
@@ -124,8 +124,8 @@ public static partial class Scenes
 		cfg.btnTogTutorOff = Toggle("tgl_tutorial_off", c, 18);
 		cfg.btnTutorOn = cfg.btnTogTutorOn.gameObject.AddComponent<UIButton>();
 		cfg.btnTutorOff = cfg.btnTogTutorOff.gameObject.AddComponent<UIButton>();
-		cfg.btnBack = MenuButton("btn_back", c, "Back", cfg.ButtonBackClick);
-		cfg.btnNext = MenuButton("btn_confirm", c, "Confirm", cfg.ButtonConfirmClick);
+		cfg.btnBack = Button("btn_back", c, "Back", cfg.ButtonBackClick);
+		cfg.btnNext = Button("btn_confirm", c, "Confirm", cfg.ButtonConfirmClick);
 		MenuBack(c, cfg.ButtonBackClick);
 
 		// The 3-D avatar stage: one AvatarSelect per seat, each showing the game's avatars.
@@ -164,7 +164,7 @@ public static partial class Scenes
 		mm.selAvaOnline = MenuSeats(avaOnline, GUISelectAvatar.GUISelectAvatarType.ONLINE, mm, names, stage, null);
 		GUIMapSelection onlineMap = MenuMap(mapOnline, config, avaOnline, null, cfg.ShowFromOnline, true);
 		onlineMap.btnNext.onClick.Add(new EventDelegate(() => LidgrenNetworkManager.instance.RefreshRoom()));
-		MenuButton("btn_back", mapOnline.gameObject, "Leave Room", () => LidgrenNetworkManager.instance.LeaveRoom());
+		Button("btn_back", mapOnline.gameObject, "Leave Room", () => LidgrenNetworkManager.instance.LeaveRoom());
 
 		// Online lobby panels (MainMenuManager and LidgrenNetworkManager switch them).
 		mm.utilMenu = menu;
@@ -175,26 +175,26 @@ public static partial class Scenes
 		mm.utilJoinPass = joinPass;
 		mm.loginPanel.emailInput = MenuInput("inp_email", login.gameObject);
 		mm.loginPanel.passwordInput = MenuInput("inp_password", login.gameObject);
-		MenuButton("btn_login", login.gameObject, "Login", login.Disable, () => LidgrenNetworkManager.instance.Login());
-		MenuButton("btn_guest", login.gameObject, "Play as Guest", login.Disable, () => LidgrenNetworkManager.instance.LoginGuest());
-		MenuButton("btn_facebook", login.gameObject, "Facebook", () => LidgrenNetworkManager.instance.LoginWithFB());
-		MenuButton("btn_register", login.gameObject, "Register", login.Disable, register.Enable);
-		MenuButton("btn_back", login.gameObject, "Back", login.Disable, menu.Enable);
+		Button("btn_login", login.gameObject, "Login", login.Disable, () => LidgrenNetworkManager.instance.Login());
+		Button("btn_guest", login.gameObject, "Play as Guest", login.Disable, () => LidgrenNetworkManager.instance.LoginGuest());
+		Button("btn_facebook", login.gameObject, "Facebook", () => LidgrenNetworkManager.instance.LoginWithFB());
+		Button("btn_register", login.gameObject, "Register", login.Disable, register.Enable);
+		Button("btn_back", login.gameObject, "Back", login.Disable, menu.Enable);
 		UIInput regName = MenuInput("inp_username", register.gameObject), regPass = MenuInput("inp_password", register.gameObject),
 			regEmail = MenuInput("inp_email", register.gameObject);
-		MenuButton("btn_register", register.gameObject, "Register", register.Disable,
+		Button("btn_register", register.gameObject, "Register", register.Disable,
 			() => LidgrenNetworkManager.instance.Register(regName.value, regPass.value, regEmail.value));
-		MenuButton("btn_back", register.gameObject, "Back", register.Disable, login.Enable);
+		Button("btn_back", register.gameObject, "Back", register.Disable, login.Enable);
 
 		RoomAutoSearch search = room.gameObject.AddComponent<RoomAutoSearch>();
 		search.inputQuery = MenuInput("inp_search", room.gameObject);
-		MenuButton("btn_search", room.gameObject, "Search", search.SearchRoom);
+		Button("btn_search", room.gameObject, "Search", search.SearchRoom);
 		mm.gridRoom = Add<UIGrid>("Rooms", room.gameObject);
 		mm.gridRoom.arrangement = UIGrid.Arrangement.Vertical;
 		mm.gridRoom.cellHeight = 60f;
 		UIInput roomPass = MenuInput("inp_room_password", room.gameObject);
-		MenuButton("btn_create", room.gameObject, "Create Room", room.Disable, () => LidgrenNetworkManager.instance.CreateRoom(roomPass.value));
-		MenuButton("btn_back", room.gameObject, "Logout", () => LidgrenNetworkManager.instance.Logout(), room.Disable, menu.Enable);
+		Button("btn_create", room.gameObject, "Create Room", room.Disable, () => LidgrenNetworkManager.instance.CreateRoom(roomPass.value));
+		Button("btn_back", room.gameObject, "Logout", () => LidgrenNetworkManager.instance.Logout(), room.Disable, menu.Enable);
 		mm.roomRowPrefab = Prefab("RoomRow", go =>
 		{
 			GUIRoomRow row = go.AddComponent<GUIRoomRow>();
@@ -206,12 +206,12 @@ public static partial class Scenes
 			row.imageLock = Add<UISprite>("img_lock", go);
 		});
 		mm.inputJoinPass = MenuInput("inp_password", joinPass.gameObject);
-		MenuButton("btn_ok", joinPass.gameObject, "Join", mm.JoinRoomWithPass);
-		MenuButton("btn_cancel", joinPass.gameObject, "Cancel", joinPass.Disable, room.Enable);
+		Button("btn_ok", joinPass.gameObject, "Join", mm.JoinRoomWithPass);
+		Button("btn_cancel", joinPass.gameObject, "Cancel", joinPass.Disable, room.Enable);
 
 		// A participant's ready button (LidgrenNetworkManager.ReadyUp finds its label by this path), shown with the online seats.
 		GameObject wait = Go("GUI_wait_for_other_player", Go("UI Root wait for other player (participant)"));
-		UIButton ready = MenuButton("btn_ready", wait, "Ready", () => LidgrenNetworkManager.instance.ReadyUp());
+		UIButton ready = Button("btn_ready", wait, "Ready", () => LidgrenNetworkManager.instance.ReadyUp());
 		Label("ket btn", ready.gameObject, "Ready");
 		ready.gameObject.SetActive(false);
 		UIController readyShown = avaOnline.gameObject.AddComponent<UIController>();
@@ -223,16 +223,16 @@ public static partial class Scenes
 		GameObject l = lan.gameObject;
 		net.serverStatusLabel = Label("lbl_status", l);
 		net.playerLabels = new UILabel[] { Label("lbl_slot1", l), Label("lbl_slot2", l), Label("lbl_slot3", l), Label("lbl_slot4", l), Label("lbl_gov", l) };
-		MenuButton("btn_create", l, "Create Room", net.CreateRoom);
-		MenuButton("btn_search", l, "Find Room", net.SearchForRoom);
-		MenuButton("btn_p1", l, "Player 1", net.TakeOnlineSlotP1);
-		MenuButton("btn_p2", l, "Player 2", net.TakeOnlineSlotP2);
-		MenuButton("btn_p3", l, "Player 3", net.TakeOnlineSlotP3);
-		MenuButton("btn_p4", l, "Player 4", net.TakeOnlineSlotP4);
-		MenuButton("btn_gov", l, "Government", net.TakeOnlineSlotGov);
-		MenuButton("btn_spectator", l, "Watch", net.TakeOnlineSlotSpectator);
-		MenuButton("btn_start", l, "Start", net.StartGame);
-		MenuButton("btn_back", l, "Leave", net.LeaveRoom, lan.Disable, menu.Enable);
+		Button("btn_create", l, "Create Room", net.CreateRoom);
+		Button("btn_search", l, "Find Room", net.SearchForRoom);
+		Button("btn_p1", l, "Player 1", net.TakeOnlineSlotP1);
+		Button("btn_p2", l, "Player 2", net.TakeOnlineSlotP2);
+		Button("btn_p3", l, "Player 3", net.TakeOnlineSlotP3);
+		Button("btn_p4", l, "Player 4", net.TakeOnlineSlotP4);
+		Button("btn_gov", l, "Government", net.TakeOnlineSlotGov);
+		Button("btn_spectator", l, "Watch", net.TakeOnlineSlotSpectator);
+		Button("btn_start", l, "Start", net.StartGame);
+		Button("btn_back", l, "Leave", net.LeaveRoom, lan.Disable, menu.Enable);
 		MenuBack(l, net.LeaveRoom, lan.Disable, menu.Enable);
 
 		// Message box.
@@ -240,9 +240,9 @@ public static partial class Scenes
 		conf.rootUI = Go("Root", conf.gameObject, false);
 		conf.labelTitle = new UILabel[] { Label("lbl_title", conf.rootUI) };
 		conf.labelMessage = Label("lbl_message", conf.rootUI);
-		conf.buttonPositive = MenuButton("btn_yes", conf.rootUI, "", conf.Accept);
-		conf.buttonNegative = MenuButton("btn_no", conf.rootUI, "", conf.Cancel);
-		conf.buttonConfirm = MenuButton("btn_ok", conf.rootUI, "", conf.Accept);
+		conf.buttonPositive = Button("btn_yes", conf.rootUI, "", conf.Accept);
+		conf.buttonNegative = Button("btn_no", conf.rootUI, "", conf.Cancel);
+		conf.buttonConfirm = Button("btn_ok", conf.rootUI, "", conf.Accept);
 		conf.labelPositive = conf.buttonPositive.transform.GetChild(0).GetComponent<UILabel>();
 		conf.labelNegative = conf.buttonNegative.transform.GetChild(0).GetComponent<UILabel>();
 		conf.labelConfirm = conf.buttonConfirm.transform.GetChild(0).GetComponent<UILabel>();
@@ -341,9 +341,9 @@ public static partial class Scenes
 		});
 		map.imgMap = Add<UITexture>("img_map", p);
 		map.labelDescription = Label("lbl_description", p);
-		MenuButton("btn_config", p, "Game Settings", showConfig);
-		map.btnNext = MenuButton("btn_next", p, "Next", panel.Disable, seats.Enable);
-		if (menu != null) MenuButton("btn_back", p, "Back", panel.Disable, menu.Enable);
+		Button("btn_config", p, "Game Settings", showConfig);
+		map.btnNext = Button("btn_next", p, "Next", panel.Disable, seats.Enable);
+		if (menu != null) Button("btn_back", p, "Back", panel.Disable, menu.Enable);
 		return map;
 	}
 
@@ -380,15 +380,15 @@ public static partial class Scenes
 			g.lblNameDynamic = MenuInput("inp_name", s, "Actor " + (char)('A' + i));
 			g.lblNameStatic = Label("lbl_name", s);
 			// Online, taking a seat and closing one go through the server.
-			g.btnAddPlayer = online ? MenuButton("btn_add_player", s, "Sit Here", () => LidgrenNetworkManager.instance.SendChangePositionToPlayer(seat))
-				: MenuButton("btn_add_player", s, "Add Player", addPlayer[i]);
-			g.btnAddComputer = MenuButton("btn_add_computer", s, "Add Computer", addComputer[i]);
-			g.btnColor = MenuButton("btn_color", s, "Colour", skin[i]);
+			g.btnAddPlayer = online ? Button("btn_add_player", s, "Sit Here", () => LidgrenNetworkManager.instance.SendChangePositionToPlayer(seat))
+				: Button("btn_add_player", s, "Add Player", addPlayer[i]);
+			g.btnAddComputer = Button("btn_add_computer", s, "Add Computer", addComputer[i]);
+			g.btnColor = Button("btn_color", s, "Colour", skin[i]);
 			g.bgBtnColor = Add<UISprite>("bg", g.btnColor.gameObject);
-			g.btnUp = MenuButton("btn_up", s, "Up", up[i]);
-			g.btnDown = MenuButton("btn_down", s, "Down", down[i]);
-			g.btnClose = online ? MenuButton("btn_close", s, "Kick", () => LidgrenNetworkManager.instance.KickPlayer(seat))
-				: MenuButton("btn_close", s, "Remove", remove[i]);
+			g.btnUp = Button("btn_up", s, "Up", up[i]);
+			g.btnDown = Button("btn_down", s, "Down", down[i]);
+			g.btnClose = online ? Button("btn_close", s, "Kick", () => LidgrenNetworkManager.instance.KickPlayer(seat))
+				: Button("btn_close", s, "Remove", remove[i]);
 			g.lblWaitOther = Label("lbl_wait", s, "Waiting for player");
 			g.lblWaitOther.gameObject.SetActive(false);
 			g.avatarSelect = mm.avatarSelects[i];
@@ -396,26 +396,17 @@ public static partial class Scenes
 		}
 		GUISelectAvatar.GUIGoverment gov = sa.guiGoverment = new GUISelectAvatar.GUIGoverment();
 		gov.holder = Go("Government", p);
-		gov.btnGoverment = online ? MenuButton("btn_gov", gov.holder, "Government", () => LidgrenNetworkManager.instance.PlayGoverment())
-			: MenuButton("btn_gov", gov.holder, "Government", sa.InsertHumanGoverment);
-		gov.btnClose = online ? MenuButton("btn_close", gov.holder, "Kick", () => LidgrenNetworkManager.instance.KickPlayer(4))
-			: MenuButton("btn_close", gov.holder, "Remove", sa.InserAIGoverment);
+		gov.btnGoverment = online ? Button("btn_gov", gov.holder, "Government", () => LidgrenNetworkManager.instance.PlayGoverment())
+			: Button("btn_gov", gov.holder, "Government", sa.InsertHumanGoverment);
+		gov.btnClose = online ? Button("btn_close", gov.holder, "Kick", () => LidgrenNetworkManager.instance.KickPlayer(4))
+			: Button("btn_close", gov.holder, "Remove", sa.InserAIGoverment);
 		gov.lblNameDynamic = MenuInput("inp_name", gov.holder, "The Government");
 		gov.lblNameStatic = Label("lbl_name", gov.holder);
 		gov.lblTapToPlay = Label("lbl_tap_to_play", gov.holder, "Tap to play the government");
 		gov.lblIsPlay = Label("lbl_is_play", gov.holder, "Played by a human");
-		sa.btnBack = online ? MenuButton("btn_back", p, "Back", sa.BackClick) : MenuButton("btn_back", p, "Back", panel.Disable, map.Enable);
-		sa.btnStart = MenuButton("btn_start", p, "Start", sa.StartGame);
+		sa.btnBack = online ? Button("btn_back", p, "Back", sa.BackClick) : Button("btn_back", p, "Back", panel.Disable, map.Enable);
+		sa.btnStart = Button("btn_start", p, "Start", sa.StartGame);
 		return sa;
-	}
-
-	// A button running the given calls in order, its label showing the caption.
-	static UIButton MenuButton(string name, GameObject parent, string caption, params EventDelegate.Callback[] calls)
-	{
-		UIButton b = Button(name, parent);
-		b.transform.GetChild(0).GetComponent<UILabel>().text = caption;
-		foreach (EventDelegate.Callback call in calls) b.onClick.Add(new EventDelegate(call));
-		return b;
 	}
 
 	static UIInput MenuInput(string name, GameObject parent, string value = "")

@@ -49,12 +49,12 @@ public static partial class Scenes
 		return label;
 	}
 
-	// A button whose onClick calls the given method, as the scene wires it in the inspector.
-	public static UIButton Button(string name, GameObject parent, EventDelegate.Callback onClick = null)
+	// A button running the given calls in order, as the scene wires its onClick; its label shows the caption.
+	public static UIButton Button(string name, GameObject parent, string caption, params EventDelegate.Callback[] calls)
 	{
 		UIButton button = Add<UIButton>(name, parent);
-		Label("Label", button.gameObject, name);
-		if (onClick != null) button.onClick.Add(new EventDelegate(onClick));
+		Label("Label", button.gameObject, caption);
+		foreach (EventDelegate.Callback call in calls) button.onClick.Add(new EventDelegate(call));
 		return button;
 	}
 

@@ -11,13 +11,6 @@ public class BootTests : HostTest
 {
 	static int Count<T>() { return UnityEngine.Object.FindObjectsOfType(typeof(T)).Length; }
 
-	// Splash, tap, a language, then Initial's own jump (Data + 2 s) through Loading to the main menu.
-	void ToMenu(string language = "btn_english")
-	{
-		Run("click Splash/btn_continue", "click Languages/" + language, "wait 3");
-		Assert.Equal("Main Menu", Application.loadedLevelName);
-	}
-
 	[Fact]
 	public void J1_BootReachesTheMenuWithDataLoadedOnce()
 	{

@@ -7,13 +7,12 @@ using Xunit;
 
 public class ComponentTests : HostTest
 {
-	static T Find<T>(string path) { return GameObject.Find(path).GetComponent<T>(); }
 	static T[] All<T>() where T : UnityEngine.Object { return (T[])UnityEngine.Object.FindObjectsOfType(typeof(T)); }
-	static BoardManager Board { get { return BoardManager.instance; } }
 	static void Near(Vector3 expected, Vector3 actual) { Assert.True(Vector3.Distance(expected, actual) < 0.05f, expected + " != " + actual); }
 	static string Playing(Animation anim, params string[] clips) { return clips.FirstOrDefault(anim.IsPlaying); }
 
-	void ToMenu()
+	// To the main menu just as it is loaded (its animations not yet run).
+	void ToMenuJustLoaded()
 	{
 		Run("click Splash/btn_continue", "click Languages/btn_english");
 		for (int i = 0; i < 50 && Application.loadedLevelName != "Main Menu"; i++) Run("wait 0.1");
@@ -23,7 +22,7 @@ public class ComponentTests : HostTest
 	// To the game scene: single player against one computer, no tutorial; the map is generated, start positions not yet rolled.
 	void ToDemo()
 	{
-		ToMenu();
+		ToMenuJustLoaded();
 		Run("click UI Root/Menu/btn_single", "click UI Root/MapSingle/btn_config", "wait 0.1", "click UI Root/GameConfig/tgl_tutorial_off",
 			"click UI Root/GameConfig/btn_confirm", "click UI Root/MapSingle/btn_next", "wait 0.1",
 			"click UI Root/AvatarSingle/Seat2/btn_add_computer", "click UI Root/AvatarSingle/btn_start");
@@ -40,7 +39,7 @@ public class ComponentTests : HostTest
 	[Fact]
 	public void J30_MainMenuComponents()
 	{
-		ToMenu();
+		ToMenuJustLoaded();
 		// The welcome line types itself out (LabelAnimation); its anchor is let go after half a second (RemoveNGUIAnchor).
 		UILabel welcome = Find<UILabel>("UI Root/Menu/lbl_welcome");
 		Assert.True(welcome.text.Length < "Welcome!".Length);
@@ -85,7 +84,7 @@ public class ComponentTests : HostTest
 	[Fact]
 	public void J30_PrototypeColliderMenu()
 	{
-		ToMenu();
+		ToMenuJustLoaded();
 		GameManager gm = GameManager.instance;
 		const string P = "Prototype Menu/", S = P + "Setup/";
 		Transform cam = GameObject.Find(P + "Camera").transform;

@@ -8,33 +8,14 @@ using Xunit;
 
 public class EconomyTests : HostTest
 {
-	const string Hud = "UI Root ingame/GUI_Ingame/";
-
-	static BoardManager Board { get { return BoardManager.instance; } }
-
-	// From the program's start to the first turn: instant moves, 40 turns, no tutorial; seats as in GameTests.
+	// From the program's start to the first turn: 40 turns, no tutorial; seats as NewGame's.
 	void StartGame(bool multi, params bool[] seats)
 	{
-		Run("click Splash/btn_continue", "click Languages/btn_english", "wait 3");
-		string map = multi ? "MapMulti" : "MapSingle", panel = multi ? "AvatarMulti" : "AvatarSingle";
-		Run("click UI Root/Menu/btn_options", "click UI Root/Options/tgl_move_instant", "click UI Root/Options/btn_confirm",
-			"click UI Root/Menu/" + (multi ? "btn_multi" : "btn_single"), "click UI Root/" + map + "/btn_config", "wait 0.1",
-			"click UI Root/GameConfig/tgl_turns_40", "click UI Root/GameConfig/tgl_tutorial_off",
-			"click UI Root/GameConfig/btn_confirm", "click UI Root/" + map + "/btn_next", "wait 0.1");
-		for (int i = 0; i < seats.Length; i++)
-			Run("click UI Root/" + panel + "/Seat" + (i + 2) + "/btn_add_" + (seats[i] ? "player" : "computer"));
-		Run("click UI Root/" + panel + "/btn_start");
+		NewGame(multi, 40, false, false, seats);
 		PlayUntil(s => Button(s, "Placement/btn_roll") != null, 120);
 		Run("click UI Root ingame/Placement/btn_roll");
 		PlayUntil(s => Button(s, "PlacementOrder/btn_ok") != null, 20);
 		Run("click UI Root ingame/PlacementOrder/btn_ok");
-	}
-
-	// The path of the first shown enabled button whose path contains the text.
-	static string Button(string shown, string name)
-	{
-		string line = shown.Split('\n').FirstOrDefault(l => l.Contains(name) && l.Contains(" [button]"));
-		return line == null ? null : line.Substring(0, line.IndexOf(" [button]"));
 	}
 
 	// Plays on as the players would (close messages, reinvest if he can, raise in auctions, roll, end the turn;
@@ -44,14 +25,7 @@ public class EconomyTests : HostTest
 	{
 		string[] taps = { "Confirmation/Root/btn_ok", "Disaster/btn_ok", "FundCard/btn_ok", "Reinvest/Panel/btn_reinvest", "Reinvest/Panel/btn_release",
 			"UI Root auction/Player", "btn_roll_dice", Hud + "btn_end_turn" };
-		for (int i = 0; i < steps; i++)
-		{
-			string shown = Run("show");
-			if (done(shown)) return shown;
-			string path = taps.Select(t => Button(shown, t)).FirstOrDefault(p => p != null);
-			Run(path != null ? "click " + path : frames ? "wait 0.03" : "wait 0.5");
-		}
-		throw new Exception("still playing after " + steps + " steps\n" + Run("show"));
+		return StepUntil(done, steps, s => Click(FirstButton(s, taps)), frames ? "wait 0.03" : "wait 0.5");
 	}
 
 	// On a patch for sale: the first listed asset that fits and is affordable is built; false when none.

@@ -8,48 +8,12 @@ using Xunit;
 
 public class GameTests : HostTest
 {
-	const string Hud = "UI Root ingame/GUI_Ingame/";
-
-	static BoardManager Board { get { return BoardManager.instance; } }
-
-	// From the program's start to the first turn: options (instant moves), settings (15 turns, tutorial), seats
-	// (seat 1 is the player; true adds a player, false a computer), start, then the roll for start positions.
+	// From the program's start to the first turn: 15 turns, the tutorial on or off, seats as NewGame's, then the roll
+	// for start positions.
 	void StartGame(bool multi, bool tutorial, params bool[] seats)
 	{
-		Run("click Splash/btn_continue", "click Languages/btn_english", "wait 3");
-		Assert.Equal("Main Menu", Application.loadedLevelName);
-		string map = multi ? "MapMulti" : "MapSingle", panel = multi ? "AvatarMulti" : "AvatarSingle";
-		Run("click UI Root/Menu/btn_options", "click UI Root/Options/tgl_move_instant", "click UI Root/Options/btn_confirm",
-			"click UI Root/Menu/" + (multi ? "btn_multi" : "btn_single"), "click UI Root/" + map + "/btn_config", "wait 0.1",
-			"click UI Root/GameConfig/tgl_turns_15", "click UI Root/GameConfig/tgl_tutorial_" + (tutorial ? "on" : "off"),
-			"click UI Root/GameConfig/btn_confirm", "click UI Root/" + map + "/btn_next", "wait 0.1");
-		for (int i = 0; i < seats.Length; i++)
-			Run("click UI Root/" + panel + "/Seat" + (i + 2) + "/btn_add_" + (seats[i] ? "player" : "computer"));
-		Run("click UI Root/" + panel + "/btn_start");
-		Assert.Equal("Demo", Application.loadedLevelName);
-		WaitFor("UI Root ingame/Placement/btn_roll [button]", 60);
-		Run("click UI Root ingame/Placement/btn_roll");
-		WaitFor("UI Root ingame/PlacementOrder/btn_ok [button]", 10);
-		Run("click UI Root ingame/PlacementOrder/btn_ok");
-	}
-
-	// Waits in steps of half a second of game time until the screen shows the text; returns the screen.
-	string WaitFor(string text, float seconds)
-	{
-		for (float t = 0; ; t += 0.5f)
-		{
-			string shown = Run("show");
-			if (shown.Contains(text)) return shown;
-			if (t >= seconds) throw new Exception("not shown after " + seconds + " s: " + text + "\n" + shown);
-			Run("wait 0.5");
-		}
-	}
-
-	// The path of the first shown enabled button whose path contains the text.
-	static string Button(string shown, string name)
-	{
-		string line = shown.Split('\n').FirstOrDefault(l => l.Contains(name) && l.Contains(" [button]"));
-		return line == null ? null : line.Substring(0, line.IndexOf(" [button]"));
+		NewGame(multi, 15, tutorial, false, seats);
+		RollForStart(10);
 	}
 
 	// What the player does when the game waits for a tap: close hints and messages, roll, skip an auction, take a
@@ -58,11 +22,7 @@ public class GameTests : HostTest
 	{
 		string[] order = { "(Clone)/btn_next", "Confirmation/Root/btn_ok", "Confirmation/Root/btn_yes", "Disaster/btn_ok", "Reinvest/Panel/btn_release",
 			"FundCard/btn_ok", "PlayerAction/Panel/btn_left", "PlayerAction/Panel/btn_middle", "/btn_skip", "btn_roll_dice" };
-		foreach (string name in order)
-		{
-			string path = Button(shown, name);
-			if (path != null) { Run("click " + path); return true; }
-		}
+		if (Click(FirstButton(shown, order))) return true;
 		if (buy && Button(shown, Hud + "UI_Player/btn_invest") != null && Board.currentPlayer.wallet.cash > 60)
 		{
 			Run("click " + Hud + "UI_Player/btn_invest", "click UI Root invest/Invest/btn_build");
@@ -76,13 +36,7 @@ public class GameTests : HostTest
 	// Plays on (tapping what waits, else waiting a second) until the condition holds; returns the screen then.
 	string PlayUntil(Func<string, bool> done, int steps, bool buy = false)
 	{
-		for (int i = 0; i < steps; i++)
-		{
-			string shown = Run("show");
-			if (done(shown)) return shown;
-			if (!Tap(shown, buy)) Run("wait 1");
-		}
-		throw new Exception("still playing after " + steps + " steps\n" + Run("show"));
+		return StepUntil(done, steps, s => Tap(s, buy), "wait 1");
 	}
 
 	[Fact]

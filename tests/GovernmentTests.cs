@@ -7,49 +7,18 @@ using Xunit;
 
 public class GovernmentTests : HostTest
 {
-	const string Hud = "UI Root ingame/GUI_Ingame/";
 	const string Menu = "UI Root ingame/GovMenu/";
 	const string Yes = "UI Root ingame/Confirmation/Root/btn_yes";
 
-	static BoardManager Board { get { return BoardManager.instance; } }
 	static List<GovernmentPolicy> Active { get { return PolicyManager.Instance.activePolicies; } }
 
-	// From the program's start to the first turn (instant moves, 15 turns, no tutorial). The seat panel fills seat 1 with
-	// the player; the government seat may go to a human (in single player that frees seat 1); then true adds a player
-	// to seat 2, 3 ... and false a computer.
+	// From the program's start to the first turn (15 turns, no tutorial; the government's seat and the others as NewGame's).
 	void StartGame(bool multi, bool humanGov, params bool[] seats)
 	{
-		Run("click Splash/btn_continue", "click Languages/btn_english", "wait 3");
-		string map = multi ? "MapMulti" : "MapSingle", panel = "UI Root/" + (multi ? "AvatarMulti" : "AvatarSingle") + "/";
-		Run("click UI Root/Menu/btn_options", "click UI Root/Options/tgl_move_instant", "click UI Root/Options/btn_confirm",
-			"click UI Root/Menu/" + (multi ? "btn_multi" : "btn_single"), "click UI Root/" + map + "/btn_config", "wait 0.1",
-			"click UI Root/GameConfig/tgl_turns_15", "click UI Root/GameConfig/tgl_tutorial_off",
-			"click UI Root/GameConfig/btn_confirm", "click UI Root/" + map + "/btn_next", "wait 0.1");
-		if (humanGov) Run("click " + panel + "Government/btn_gov");
-		for (int i = 0; i < seats.Length; i++)
-			Run("click " + panel + "Seat" + (i + 2) + "/btn_add_" + (seats[i] ? "player" : "computer"));
-		Run("click " + panel + "btn_start");
-		Assert.Equal("Demo", Application.loadedLevelName);
+		NewGame(multi, 15, false, humanGov, seats);
 		if (multi || !humanGov) // a human seat rolls for the start positions; computers alone roll by themselves
-		{
-			WaitFor("UI Root ingame/Placement/btn_roll [button]", 60);
-			Run("click UI Root ingame/Placement/btn_roll");
-			WaitFor("UI Root ingame/PlacementOrder/btn_ok [button]", 10);
-			Run("click UI Root ingame/PlacementOrder/btn_ok");
-		}
+			RollForStart(10);
 		WaitFor(Hud + "lbl_turn \"Turn 1/15\"", 60);
-	}
-
-	// Waits in steps of half a second of game time until the screen shows the text; returns the screen.
-	string WaitFor(string text, float seconds)
-	{
-		for (float t = 0; ; t += 0.5f)
-		{
-			string shown = Run("show");
-			if (shown.Contains(text)) return shown;
-			if (t >= seconds) throw new Exception("not shown after " + seconds + " s: " + text + "\n" + shown);
-			Run("wait 0.5");
-		}
 	}
 
 	// Plays on until the condition holds: the player closes messages, releases run-out investments, skips auctions,
@@ -58,16 +27,11 @@ public class GovernmentTests : HostTest
 	{
 		string[] taps = { "Confirmation/Root/btn_ok", "Disaster/btn_ok", "FundCard/btn_ok", "Reinvest/Panel/btn_release",
 			"PlayerAction/Panel/btn_left", "/btn_skip", "btn_roll_dice", Hud + "btn_end_turn" };
-		for (int i = 0; i < steps; i++)
+		return StepUntil(done, steps, s =>
 		{
-			string shown = Run("show");
-			if (done(shown)) return shown;
 			bool human = !Board.isGovernmentTurn && !Board.currentPlayer.isAI;
-			string tap = taps.Where(t => human || !t.Contains("btn_end_turn"))
-				.Select(t => shown.Split('\n').FirstOrDefault(l => l.Contains(t) && l.EndsWith(" [button]"))).FirstOrDefault(l => l != null);
-			Run(tap != null ? "click " + tap.Substring(0, tap.Length - " [button]".Length) : "wait 0.1");
-		}
-		throw new Exception("still playing after " + steps + " steps\n" + Run("show"));
+			return Click(FirstButton(s, taps.Where(t => human || !t.Contains("btn_end_turn")), true));
+		}, "wait 0.1");
 	}
 
 	// Add Policy: the investment, the kind, then the form's steps and Apply; the government confirms. Returns the investment's name.

@@ -10,7 +10,8 @@ public class LanTests : HostTest
 	public void J26_CreateRoomListSlotsAndStartLoadsDemo()
 	{
 		Network.Reset();
-		Run("click Splash/btn_continue", "click Languages/btn_english", "wait 3", "click UI Root/Menu/btn_lan", "click UI Root/LanLobby/btn_create");
+		ToMenu();
+		Run("click UI Root/Menu/btn_lan", "click UI Root/LanLobby/btn_create");
 		Assert.Equal("Room Room 101 registered. Waiting for player", Text("UI Root/LanLobby/lbl_status"));
 		HostData listed = MasterServer.hosts.Find(h => h.gameType == "LandscapeWELROTROGame");
 		Assert.Equal("Room 101", listed.gameName);

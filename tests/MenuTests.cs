@@ -4,15 +4,6 @@ using Xunit;
 
 public class MenuTests : HostTest
 {
-	// From the program's start to the main menu, as the user taps through splash and language.
-	void ToMenu()
-	{
-		Run("click Splash/btn_continue", "click Languages/btn_english", "wait 3");
-		Assert.Equal("Main Menu", Application.loadedLevelName);
-	}
-
-	static T Find<T>(string path) { return GameObject.Find(path).GetComponent<T>(); }
-
 	[Fact]
 	public void J3_OptionsTakeEffectAndMutesAreRemembered()
 	{

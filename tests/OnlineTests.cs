@@ -129,23 +129,14 @@ public class OnlineTests : HostTest, System.IDisposable
 		Assert.True(LidgrenNetworkManager.instance.IsHost());
 	}
 
-	const string Seats = "UI Root/AvatarOnline/", Hud = "UI Root ingame/GUI_Ingame/", Ok = "UI Root ingame/Confirmation/Root/btn_ok";
-
-	static string Label(string screen, string path)
-	{
-		string line = screen.Split('\n').FirstOrDefault(l => l.StartsWith(path + " \""));
-		return line == null ? null : line.Substring(path.Length + 2, line.Length - path.Length - 3);
-	}
+	const string Seats = "UI Root/AvatarOnline/", Ok = "UI Root ingame/Confirmation/Root/btn_ok";
 
 	// What a player taps when the game waits: messages closed, the dice rolled, the turn ended (nothing bought).
 	static void Tap(System.Func<string, string> client, string screen)
 	{
-		foreach (string name in new[] { "Confirmation/Root/btn_ok", "Confirmation/Root/btn_yes", "Disaster/btn_ok", "Reinvest/Panel/btn_release",
-			"FundCard/btn_ok", "PlayerAction/Panel/btn_left", "/btn_skip", "btn_roll_dice", Hud + "btn_end_turn" })
-		{
-			string line = screen.Split('\n').FirstOrDefault(l => l.Contains(name) && l.EndsWith(" [button]"));
-			if (line != null) { Do(client, "click " + line.Substring(0, line.Length - 9)); return; }
-		}
+		string path = FirstButton(screen, new[] { "Confirmation/Root/btn_ok", "Confirmation/Root/btn_yes", "Disaster/btn_ok", "Reinvest/Panel/btn_release",
+			"FundCard/btn_ok", "PlayerAction/Panel/btn_left", "/btn_skip", "btn_roll_dice", Hud + "btn_end_turn" }, true);
+		if (path != null) Do(client, "click " + path);
 	}
 
 	// The host starts the room: both clients load the game; the guest is at the start positions before the host sends them.

@@ -7,10 +7,6 @@ using Xunit;
 
 public class RoundTests : HostTest
 {
-	const string Hud = "UI Root ingame/GUI_Ingame/";
-
-	static BoardManager Board { get { return BoardManager.instance; } }
-
 	// Popups seen while playing (title: message), and the human's cash before the last tap.
 	readonly List<string> popups = new List<string>();
 	int cashBefore;
@@ -19,39 +15,9 @@ public class RoundTests : HostTest
 	Player StartGame(int seed, int computers)
 	{
 		UnityEngine.Random.seed = seed;
-		Run("click Splash/btn_continue", "click Languages/btn_english", "wait 3",
-			"click UI Root/Menu/btn_options", "click UI Root/Options/tgl_move_instant", "click UI Root/Options/btn_confirm",
-			"click UI Root/Menu/btn_single", "click UI Root/MapSingle/btn_config", "wait 0.1",
-			"click UI Root/GameConfig/tgl_turns_15", "click UI Root/GameConfig/tgl_tutorial_off", "click UI Root/GameConfig/btn_confirm",
-			"click UI Root/MapSingle/btn_next", "wait 0.1");
-		for (int i = 0; i < computers; i++) Run("click UI Root/AvatarSingle/Seat" + (i + 2) + "/btn_add_computer");
-		Run("click UI Root/AvatarSingle/btn_start");
-		WaitFor("UI Root ingame/Placement/btn_roll [button]");
-		Run("click UI Root ingame/Placement/btn_roll");
-		WaitFor("UI Root ingame/PlacementOrder/btn_ok [button]");
-		Run("click UI Root ingame/PlacementOrder/btn_ok");
+		NewGame(false, 15, false, false, new bool[computers]);
+		RollForStart(60);
 		return Board.players.First(p => !p.isAI);
-	}
-
-	string WaitFor(string text)
-	{
-		string shown = Run("show");
-		for (int i = 0; i < 120 && !shown.Contains(text); i++) shown = Run("wait 0.5", "show");
-		Assert.True(shown.Contains(text), shown);
-		return shown;
-	}
-
-	// The path of the first shown enabled button whose path contains the text.
-	static string Button(string shown, string name)
-	{
-		string line = shown.Split('\n').FirstOrDefault(l => l.Contains(name) && l.Contains(" [button]"));
-		return line == null ? null : line.Substring(0, line.IndexOf(" [button]"));
-	}
-
-	static string Text(string shown, string path)
-	{
-		string line = shown.Split('\n').FirstOrDefault(l => l.StartsWith(path + " \""));
-		return line == null ? null : line.Substring(path.Length + 2, line.Length - path.Length - 3);
 	}
 
 	// What the player does when the game waits: close messages and popups, release a run-out investment, take a loan,
@@ -66,12 +32,12 @@ public class RoundTests : HostTest
 		{
 			string shown = Run("show");
 			if (Application.loadedLevelName != "Demo") break;
-			string title = Text(shown, "UI Root ingame/Confirmation/Root/lbl_title");
+			string title = Label(shown, "UI Root ingame/Confirmation/Root/lbl_title");
 			if (title != null && (popups.Count == 0 || !popups[popups.Count - 1].StartsWith(title + ": ")))
-				popups.Add(title + ": " + Text(shown, "UI Root ingame/Confirmation/Root/lbl_message"));
+				popups.Add(title + ": " + Label(shown, "UI Root ingame/Confirmation/Root/lbl_message"));
 			if (done(shown)) return shown;
 			cashBefore = Board.players.First(p => !p.isAI).wallet.cash;
-			string path = order.Select(n => Button(shown, n)).FirstOrDefault(p => p != null);
+			string path = FirstButton(shown, order);
 			if (path != null) Run("click " + path);
 			else if (Button(shown, Hud + "UI_Player/btn_invest") != null && Board.currentPlayer.wallet.cash > rich)
 				Run("click " + Hud + "UI_Player/btn_invest");
@@ -111,7 +77,7 @@ public class RoundTests : HostTest
 
 		// A fund card: the player's purchase meets a fund's rule; the card pays at once and says so.
 		string shown = PlayUntil(s => s.Contains("UI Root ingame/Confirmation/Root/lbl_title \"Award\""), 25);
-		string message = Text(shown, "UI Root ingame/Confirmation/Root/lbl_message");
+		string message = Label(shown, "UI Root ingame/Confirmation/Root/lbl_message");
 		FundData fund = funds.funds.Single(f => message == me.playerName + " won " + f.title + ": þ" + f.rewardCash + ".");
 		Assert.Contains("UI Root ingame/FundCard/btn_ok [button]", shown);
 		Assert.Same(me, funds.takers[funds.funds.IndexOf(fund)]);
@@ -180,7 +146,7 @@ public class RoundTests : HostTest
 		// OK closes the popup; the turn goes on.
 		shown = Run("click UI Root ingame/Disaster/btn_ok", "show");
 		Assert.DoesNotContain("UI Root ingame/Disaster/", shown);
-		WaitFor(Hud + "btn_end_turn [button]");
+		WaitFor(Hud + "btn_end_turn [button]", 60);
 	}
 
 	[Fact]
@@ -193,7 +159,7 @@ public class RoundTests : HostTest
 		string shown = PlayUntil(s => s.Contains("UI Root ingame/Confirmation/Root/lbl_title \"New Policy\""));
 		GovernmentPolicy policy = policies[0];
 		string item = Hud + "ActivePolicy/List/item 1/";
-		Assert.Contains(AssetData.GetAssetTypeName(policy.assetType), Text(shown, "UI Root ingame/Confirmation/Root/lbl_message"));
+		Assert.Contains(AssetData.GetAssetTypeName(policy.assetType), Label(shown, "UI Root ingame/Confirmation/Root/lbl_message"));
 		Assert.Contains(item + "lbl_asset \"" + AssetData.GetAssetTypeName(policy.assetType) + "\"", shown);
 		int turn = Board.gameTurn, left = policy.turnDuration;
 		Assert.Contains(item + "lbl_turn \"" + left + " Turns\"", shown);

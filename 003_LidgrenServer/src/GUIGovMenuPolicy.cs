@@ -97,6 +97,7 @@ public class GUIGovMenuPolicy : MonoBehaviour
         if (confirm.GetResult(id))
         {
             PolicyManager.Instance.activePolicies.RemoveAt(index);
+            PolicyManager.Instance.activePoliciesNew.RemoveAt(index);
             PolicyManager.Instance.SetDirty();
             if ( GameManager.instance.isOnlinePlay )
             {

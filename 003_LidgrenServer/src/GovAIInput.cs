@@ -190,6 +190,7 @@ public class GovAIInput : BaseGovInput {
 			int index = PolicyManager.Instance.activePolicies.IndexOf (this.rule1Policy);
 			if (index != -1) {
 				PolicyManager.Instance.activePolicies.RemoveAt(index);
+				PolicyManager.Instance.activePoliciesNew.RemoveAt(index);
 				if (GameManager.instance.isOnlinePlay) {
 					LidgrenNetworkManager.instance.SendGovAction(index, null);
 				}
@@ -240,6 +241,7 @@ public class GovAIInput : BaseGovInput {
 			int index = PolicyManager.Instance.activePolicies.IndexOf (this.rule2Policy);
 			if (index != -1) {
 				PolicyManager.Instance.activePolicies.RemoveAt(index);
+				PolicyManager.Instance.activePoliciesNew.RemoveAt(index);
 				if (GameManager.instance.isOnlinePlay) {
 					LidgrenNetworkManager.instance.SendGovAction(index, null);
 				}
@@ -276,6 +278,7 @@ public class GovAIInput : BaseGovInput {
 			int index = PolicyManager.Instance.activePolicies.IndexOf (this.rule3PolicyA);
 			if (index != -1) {
 				PolicyManager.Instance.activePolicies.RemoveAt(index);
+				PolicyManager.Instance.activePoliciesNew.RemoveAt(index);
 				if (GameManager.instance.isOnlinePlay) {
 					LidgrenNetworkManager.instance.SendGovAction(index, null);
 				}
@@ -310,6 +313,7 @@ public class GovAIInput : BaseGovInput {
 			int index = PolicyManager.Instance.activePolicies.IndexOf (this.rule3PolicyB);
 			if (index != -1) {
 				PolicyManager.Instance.activePolicies.RemoveAt(index);
+				PolicyManager.Instance.activePoliciesNew.RemoveAt(index);
 				if (GameManager.instance.isOnlinePlay) {
 					LidgrenNetworkManager.instance.SendGovAction(index, null);
 				}
@@ -372,6 +376,7 @@ public class GovAIInput : BaseGovInput {
 				int index = PolicyManager.Instance.activePolicies.IndexOf (this.rule4PolicyA1);
 				if (index != -1) {
 					PolicyManager.Instance.activePolicies.RemoveAt(index);
+					PolicyManager.Instance.activePoliciesNew.RemoveAt(index);
 					if (GameManager.instance.isOnlinePlay) {
 						LidgrenNetworkManager.instance.SendGovAction(index, null);
 					}
@@ -384,6 +389,7 @@ public class GovAIInput : BaseGovInput {
 				int index = PolicyManager.Instance.activePolicies.IndexOf (this.rule4PolicyA2);
 				if (index != -1) {
 					PolicyManager.Instance.activePolicies.RemoveAt(index);
+					PolicyManager.Instance.activePoliciesNew.RemoveAt(index);
 					if (GameManager.instance.isOnlinePlay) {
 						LidgrenNetworkManager.instance.SendGovAction(index, null);
 					}
@@ -473,6 +479,7 @@ public class GovAIInput : BaseGovInput {
 				int index = PolicyManager.Instance.activePolicies.IndexOf (this.rule4PolicyB1);
 				if (index != -1) {
 					PolicyManager.Instance.activePolicies.RemoveAt(index);
+					PolicyManager.Instance.activePoliciesNew.RemoveAt(index);
 					if (GameManager.instance.isOnlinePlay) {
 						LidgrenNetworkManager.instance.SendGovAction(index, null);
 					}
@@ -485,6 +492,7 @@ public class GovAIInput : BaseGovInput {
 				int index = PolicyManager.Instance.activePolicies.IndexOf (this.rule4PolicyB2);
 				if (index != -1) {
 					PolicyManager.Instance.activePolicies.RemoveAt(index);
+					PolicyManager.Instance.activePoliciesNew.RemoveAt(index);
 					if (GameManager.instance.isOnlinePlay) {
 						LidgrenNetworkManager.instance.SendGovAction(index, null);
 					}
@@ -497,6 +505,7 @@ public class GovAIInput : BaseGovInput {
 				int index = PolicyManager.Instance.activePolicies.IndexOf (this.rule4PolicyB3);
 				if (index != -1) {
 					PolicyManager.Instance.activePolicies.RemoveAt(index);
+					PolicyManager.Instance.activePoliciesNew.RemoveAt(index);
 					if (GameManager.instance.isOnlinePlay) {
 						LidgrenNetworkManager.instance.SendGovAction(index, null);
 					}
@@ -625,6 +634,7 @@ public class GovAIInput : BaseGovInput {
 					int index = PolicyManager.Instance.activePolicies.IndexOf (this.rule5PolicyA1);
 					if (index != -1) {
 						PolicyManager.Instance.activePolicies.RemoveAt(index);
+						PolicyManager.Instance.activePoliciesNew.RemoveAt(index);
 						if (GameManager.instance.isOnlinePlay) {
 							LidgrenNetworkManager.instance.SendGovAction(index, null);
 						}
@@ -637,6 +647,7 @@ public class GovAIInput : BaseGovInput {
 					int index = PolicyManager.Instance.activePolicies.IndexOf (this.rule5PolicyA2);
 					if (index != -1) {
 						PolicyManager.Instance.activePolicies.RemoveAt(index);
+						PolicyManager.Instance.activePoliciesNew.RemoveAt(index);
 						if (GameManager.instance.isOnlinePlay) {
 							LidgrenNetworkManager.instance.SendGovAction(index, null);
 						}
@@ -649,6 +660,7 @@ public class GovAIInput : BaseGovInput {
 					int index = PolicyManager.Instance.activePolicies.IndexOf (this.rule5PolicyA3);
 					if (index != -1) {
 						PolicyManager.Instance.activePolicies.RemoveAt(index);
+						PolicyManager.Instance.activePoliciesNew.RemoveAt(index);
 						if (GameManager.instance.isOnlinePlay) {
 							LidgrenNetworkManager.instance.SendGovAction(index, null);
 						}
@@ -661,6 +673,7 @@ public class GovAIInput : BaseGovInput {
 					int index = PolicyManager.Instance.activePolicies.IndexOf (this.rule5PolicyA4);
 					if (index != -1) {
 						PolicyManager.Instance.activePolicies.RemoveAt(index);
+						PolicyManager.Instance.activePoliciesNew.RemoveAt(index);
 						if (GameManager.instance.isOnlinePlay) {
 							LidgrenNetworkManager.instance.SendGovAction(index, null);
 						}
@@ -673,6 +686,7 @@ public class GovAIInput : BaseGovInput {
 					int index = PolicyManager.Instance.activePolicies.IndexOf (this.rule5PolicyA5);
 					if (index != -1) {
 						PolicyManager.Instance.activePolicies.RemoveAt(index);
+						PolicyManager.Instance.activePoliciesNew.RemoveAt(index);
 						if (GameManager.instance.isOnlinePlay) {
 							LidgrenNetworkManager.instance.SendGovAction(index, null);
 						}

@@ -90,6 +90,7 @@ public class GovNetworkInput : BaseGovInput {
 			var actionTuplePolicyData = actionTuple.Second;
 			if (actionTupleIndex >= 0 && actionTupleIndex < PolicyManager.Instance.activePolicies.Count) {
 				PolicyManager.Instance.activePolicies.RemoveAt(actionTupleIndex);
+				PolicyManager.Instance.activePoliciesNew.RemoveAt(actionTupleIndex);
 				PolicyManager.Instance.SetDirty();
 			}
 
