@@ -206,4 +206,35 @@ public class GovernmentTests : HostTest
 		Assert.DoesNotContain(Menu + "Whiteboard/Grid/card", shown);
 		Assert.Contains(Menu + "Whiteboard/lbl_empty \"No requests\"", shown);
 	}
+
+	// Each new policy is announced once, when the next round starts, even after an older, announced one was lifted
+	// (the new flags must follow the removal).
+	[Fact]
+	public void J17_ANewPolicyIsAnnouncedOnceAfterAnOlderOneIsLifted()
+	{
+		StartGame(false, true, false, false);
+		List<string> announced = new List<string>();
+		Func<string, bool> govTurn = s =>
+		{
+			if (Label(s, "UI Root ingame/Confirmation/Root/lbl_title") == "New Policy")
+				announced.Add(Label(s, "UI Root ingame/Confirmation/Root/lbl_message"));
+			return s.Contains(Menu + "btn_whiteboard [button]");
+		};
+		PlayUntil(govTurn, 600);
+		Run("wait 0.1");
+		string x = AddPolicy(0, "tax", "AddTax", 0, 1);
+		Run("click " + Hud + "btn_end_turn", "wait 2");
+		PlayUntil(govTurn, 600);
+		Assert.Equal(new[] { "Tax of 1 on " + x + "." }, announced);
+		Run("wait 0.1");
+
+		// Round 2: a new tax on another investment, then the old one is lifted; round 3 announces only the new one.
+		announced.Clear();
+		string y = AddPolicy(1, "tax", "AddTax", 0, 1);
+		Run("click " + Menu + "Policies/policy 1/btn_remove", "wait 0.1", "click " + Yes, "wait 0.1");
+		Run("click " + Hud + "btn_end_turn", "wait 2");
+		PlayUntil(govTurn, 600);
+		Assert.Equal(3, Board.gameTurn);
+		Assert.Equal(new[] { "Tax of 1 on " + y + "." }, announced);
+	}
 }
