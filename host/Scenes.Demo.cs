@@ -1041,20 +1041,8 @@ public static partial class Scenes
 		m.btnQuit = Button("btn_quit", go, "Quit to Main Menu", m.BtnQuitClick);
 
 		UIUtility optionsUtil = Add<UIUtility>("Options", parent, false);
-		GUIOptions opt = optionsUtil.gameObject.AddComponent<GUIOptions>();
-		GameObject o = opt.gameObject;
 		m.utilOption = optionsUtil;
-		opt.uiUtilMe = optionsUtil;
-		opt.uiUtilPrev = m.utilMe;
-		opt.btnSFXOn = Toggle("tgl_sound_on", o, 41);
-		opt.btnSFXOff = Toggle("tgl_sound_off", o, 41);
-		opt.btnBGMOn = Toggle("tgl_music_on", o, 42);
-		opt.btnBGMOff = Toggle("tgl_music_off", o, 42);
-		opt.btnMoveNormal = Toggle("tgl_move_normal", o, 43);
-		opt.btnMoveFast = Toggle("tgl_move_fast", o, 43);
-		opt.btnMoveInstant = Toggle("tgl_move_instant", o, 43);
-		opt.btnConfirm = Button("btn_confirm", o, "Confirm", opt.Confirm);
-		opt.btnClose = Button("btn_close", o, "Close", opt.Close);
+		Options(optionsUtil, m.utilMe, 41);
 		return m;
 	}
 

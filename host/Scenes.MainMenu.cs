@@ -54,20 +54,8 @@ public static partial class Scenes
 		typing.lblBG.SetAnchor(welcome.transform);
 
 		// Options.
-		GUIOptions opt = options.gameObject.AddComponent<GUIOptions>();
-		GameObject o = options.gameObject;
-		opt.uiUtilMe = options;
-		opt.uiUtilPrev = menu;
-		opt.btnSFXOn = Toggle("tgl_sound_on", o, 11);
-		opt.btnSFXOff = Toggle("tgl_sound_off", o, 11);
-		opt.btnBGMOn = Toggle("tgl_music_on", o, 12);
-		opt.btnBGMOff = Toggle("tgl_music_off", o, 12);
-		opt.btnMoveNormal = Toggle("tgl_move_normal", o, 13);
-		opt.btnMoveFast = Toggle("tgl_move_fast", o, 13);
-		opt.btnMoveInstant = Toggle("tgl_move_instant", o, 13);
-		opt.btnConfirm = Button("btn_confirm", o, "Confirm", opt.Confirm);
-		opt.btnClose = Button("btn_close", o, "Close", opt.Close);
-		MenuBack(o, opt.Close);
+		GUIOptions opt = Options(options, menu, 11);
+		MenuBack(options.gameObject, opt.Close);
 
 		// Encyclopedia: a chooser list built from the key files, and the content panel.
 		GUIEncyclopedia enc = encyclopedia.gameObject.AddComponent<GUIEncyclopedia>();

@@ -58,6 +58,25 @@ public static partial class Scenes
 		return button;
 	}
 
+	// The options panel: the same panel in the main menu and in the game's pause menu; toggle groups from the given one.
+	public static GUIOptions Options(UIUtility me, UIUtility prev, int group)
+	{
+		GUIOptions opt = me.gameObject.AddComponent<GUIOptions>();
+		GameObject o = me.gameObject;
+		opt.uiUtilMe = me;
+		opt.uiUtilPrev = prev;
+		opt.btnSFXOn = Toggle("tgl_sound_on", o, group);
+		opt.btnSFXOff = Toggle("tgl_sound_off", o, group);
+		opt.btnBGMOn = Toggle("tgl_music_on", o, group + 1);
+		opt.btnBGMOff = Toggle("tgl_music_off", o, group + 1);
+		opt.btnMoveNormal = Toggle("tgl_move_normal", o, group + 2);
+		opt.btnMoveFast = Toggle("tgl_move_fast", o, group + 2);
+		opt.btnMoveInstant = Toggle("tgl_move_instant", o, group + 2);
+		opt.btnConfirm = Button("btn_confirm", o, "Confirm", opt.Confirm);
+		opt.btnClose = Button("btn_close", o, "Close", opt.Close);
+		return opt;
+	}
+
 	public static UIToggle Toggle(string name, GameObject parent, int group = 0)
 	{
 		UIToggle toggle = Add<UIToggle>(name, parent);
