@@ -219,7 +219,7 @@ public static partial class Scenes
 
 		// ---- Modules and popups ----
 		GameObject modules = Go("Modules");
-		ConfirmationModule conf = DConfirmation(root);
+		ConfirmationModule conf = Confirmation(root);
 		PlayerActionModule action = DPlayerAction(root);
 		GUIPlacement placement = DPlacement(root);
 
@@ -603,21 +603,6 @@ public static partial class Scenes
 		g.labelCash = Label("Label", g.containerCash.gameObject);
 		g.buttonClose = Button("btn_close", go, "Close");
 		return g;
-	}
-
-	static ConfirmationModule DConfirmation(GameObject parent)
-	{
-		ConfirmationModule conf = Add<ConfirmationModule>("Confirmation", parent);
-		conf.rootUI = Go("Root", conf.gameObject, false);
-		conf.labelTitle = new[] { Label("lbl_title", conf.rootUI) };
-		conf.labelMessage = Label("lbl_message", conf.rootUI);
-		conf.buttonPositive = Button("btn_yes", conf.rootUI, "", conf.Accept);
-		conf.buttonNegative = Button("btn_no", conf.rootUI, "", conf.Cancel);
-		conf.buttonConfirm = Button("btn_ok", conf.rootUI, "", conf.Accept);
-		conf.labelPositive = conf.buttonPositive.transform.GetChild(0).GetComponent<UILabel>();
-		conf.labelNegative = conf.buttonNegative.transform.GetChild(0).GetComponent<UILabel>();
-		conf.labelConfirm = conf.buttonConfirm.transform.GetChild(0).GetComponent<UILabel>();
-		return conf;
 	}
 
 	static PlayerActionModule DPlayerAction(GameObject parent)

@@ -224,17 +224,7 @@ public static partial class Scenes
 		MenuBack(l, net.LeaveRoom, lan.Disable, menu.Enable);
 
 		// Message box.
-		ConfirmationModule conf = Add<ConfirmationModule>("Confirmation", ui);
-		conf.rootUI = Go("Root", conf.gameObject, false);
-		conf.labelTitle = new UILabel[] { Label("lbl_title", conf.rootUI) };
-		conf.labelMessage = Label("lbl_message", conf.rootUI);
-		conf.buttonPositive = Button("btn_yes", conf.rootUI, "", conf.Accept);
-		conf.buttonNegative = Button("btn_no", conf.rootUI, "", conf.Cancel);
-		conf.buttonConfirm = Button("btn_ok", conf.rootUI, "", conf.Accept);
-		conf.labelPositive = conf.buttonPositive.transform.GetChild(0).GetComponent<UILabel>();
-		conf.labelNegative = conf.buttonNegative.transform.GetChild(0).GetComponent<UILabel>();
-		conf.labelConfirm = conf.buttonConfirm.transform.GetChild(0).GetComponent<UILabel>();
-		mm.moduleConfirmation = conf;
+		mm.moduleConfirmation = Confirmation(ui);
 
 		// Tutorial background, intro blocker, and the stored button wiring of the menu.
 		TutorialUIReference tutor = Add<TutorialUIReference>("Tutorial", ui);

@@ -77,6 +77,22 @@ public static partial class Scenes
 		return opt;
 	}
 
+	// The message box (ConfirmationModule): title, message, yes/no/ok.
+	public static ConfirmationModule Confirmation(GameObject parent)
+	{
+		ConfirmationModule conf = Add<ConfirmationModule>("Confirmation", parent);
+		conf.rootUI = Go("Root", conf.gameObject, false);
+		conf.labelTitle = new[] { Label("lbl_title", conf.rootUI) };
+		conf.labelMessage = Label("lbl_message", conf.rootUI);
+		conf.buttonPositive = Button("btn_yes", conf.rootUI, "", conf.Accept);
+		conf.buttonNegative = Button("btn_no", conf.rootUI, "", conf.Cancel);
+		conf.buttonConfirm = Button("btn_ok", conf.rootUI, "", conf.Accept);
+		conf.labelPositive = conf.buttonPositive.transform.GetChild(0).GetComponent<UILabel>();
+		conf.labelNegative = conf.buttonNegative.transform.GetChild(0).GetComponent<UILabel>();
+		conf.labelConfirm = conf.buttonConfirm.transform.GetChild(0).GetComponent<UILabel>();
+		return conf;
+	}
+
 	public static UIToggle Toggle(string name, GameObject parent, int group = 0)
 	{
 		UIToggle toggle = Add<UIToggle>(name, parent);
