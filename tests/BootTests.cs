@@ -88,8 +88,7 @@ public class BootTests : HostTest
 	[Fact]
 	public void J27_UrgentNewsAnalyticsAndInstallPing()
 	{
-		int port;
-		using (var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0)) { probe.Start(); port = ((IPEndPoint)probe.LocalEndpoint).Port; probe.Stop(); }
+		int port = OnlineTests.FreeTcpPort();
 		HttpListener http = new HttpListener();
 		http.Prefixes.Add("http://127.0.0.1:" + port + "/");
 		http.Start();
