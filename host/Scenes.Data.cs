@@ -1,4 +1,5 @@
-// The Data scene (loaded additively): the data managers and their tables, as the scene file holds them.
+// The Data scene (loaded additively): the data managers and their tables. The first commit holds no scene or data files:
+// these tables are placeholder values made up so that the game can be played.
 using System.Collections.Generic;
 using UnityEngine;
 using A = AssetData.AssetType;

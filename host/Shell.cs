@@ -78,9 +78,17 @@ public static class Shell
 		return go;
 	}
 
-	// A tap: NGUI's OnClick and the collider mouse messages, then one frame.
+	// A tap: NGUI's OnClick and the collider mouse messages, then one frame; on OnGUI/CAPTION, the button the last OnGUI pass
+	// drew, which the next pass takes, and one more pass draws what it changed (as the engine's repaint does).
 	public static void Click(string path)
 	{
+		if (path.StartsWith("OnGUI/") && GUI.buttons.Contains(path.Substring(6)))
+		{
+			GUI.pressed = path.Substring(6);
+			PlayerLoop.Step();
+			PlayerLoop.Step();
+			return;
+		}
 		GameObject go = Find(path);
 		// A disabled button takes no tap at all (NGUI turns its collider off).
 		UIButton button = go.GetComponent<UIButton>();
@@ -108,7 +116,7 @@ public static class Shell
 		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 	}
 
-	// The active objects a player would see: labels, buttons, toggles and inputs, by path.
+	// The active objects a player would see: labels, buttons, toggles, inputs and graph series, by path; the OnGUI buttons.
 	public static string Show()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -126,8 +134,16 @@ public static class Shell
 			if (toggle != null) what.Append(toggle.value ? " [x]" : " [ ]");
 			UIInput input = go.GetComponent<UIInput>();
 			if (input != null) what.Append(" [input: ").Append(input.value).Append(']');
+			WMG_Series series = go.GetComponent<WMG_Series>();
+			if (series != null)
+			{
+				what.Append(" [series ").Append(series.seriesName).Append(':');
+				foreach (Vector2 v in series.pointValues) what.Append(' ').Append(v.y.ToString("0.#", System.Globalization.CultureInfo.InvariantCulture));
+				what.Append(']');
+			}
 			if (what.Length > 0) lines.Add(p.Key + what);
 		}
+		foreach (string b in GUI.buttons) lines.Add("OnGUI/" + b + " [button]");
 		lines.Sort(StringComparer.Ordinal);
 		foreach (string l in lines) sb.Append(l).Append('\n');
 		return sb.ToString();

@@ -29,11 +29,11 @@ public class ComponentTests : HostTest
 		for (int i = 0; i < 120 && !Run("show").Contains("UI Root ingame/Placement/btn_roll [button]"); i++) Run("wait 0.5");
 	}
 
-	// A tap on an immediate-mode (OnGUI) button, by its text: the next OnGUI pass takes it.
+	// A tap on an immediate-mode (OnGUI) button that show lists, by its caption: the next OnGUI pass takes it.
 	void Press(string text)
 	{
-		GUI.pressed = text;
-		Run("wait 0.05");
+		Assert.Contains("OnGUI/" + text + " [button]", Run("show"));
+		Run("click OnGUI/" + text);
 	}
 
 	[Fact]

@@ -218,6 +218,8 @@ public class GameTests : HostTest
 		WMG_Axis_Graph graph = GameObject.Find("UI Root ingame/PlayerOverview/View/Landscape/graph_landscape").GetComponent<WMG_Axis_Graph>();
 		Assert.Equal(5, graph.lineSeries.Count);
 		Assert.All(graph.lineSeries, s => Assert.Equal(Board.gameTurn, s.GetComponent<WMG_Series>().pointValues.Count));
+		Assert.Equal(5, Run("show").Split('\n').Count(l => l.StartsWith("UI Root ingame/PlayerOverview/View/Landscape/graph_landscape/")
+			&& l.Split(':')[1].Trim(' ', ']').Split(' ').Length == Board.gameTurn));
 		shown = Run("click UI Root ingame/PlayerOverview/View/btn_close", "show");
 		Assert.DoesNotContain("PlayerOverview/View", shown);
 	}

@@ -123,6 +123,7 @@ public class OnlineTests : HostTest, System.IDisposable
 		Until("UI Root/MapOnline/btn_next [button]");
 		Run("click UI Root/MapOnline/btn_next");
 		Until("UI Root/AvatarOnline/Seat1/lbl_name \"Guest1\"");
+		Until("UI Root/AvatarOnline/lbl_host \"Guest1\"\nUI Root/AvatarOnline/lbl_map \"Random\"\nUI Root/AvatarOnline/lbl_room \"room Guest1\"");
 		Room room = Assert.Single(server.rooms);
 		Assert.Equal("room Guest1", room.Name);
 		Assert.Equal(room.Id, LidgrenNetworkManager.instance.currentRoom.Id);
@@ -180,7 +181,9 @@ public class OnlineTests : HostTest, System.IDisposable
 
 			// B, a guest, finds the locked room; a wrong password is refused, the right one seats B next to A.
 			Do(b, "click UI Root/Login/btn_guest");
-			Assert.Contains("RoomRow(Clone)/lbl_slot \"1/5\"", Until(b, "UI Root/Room/Rooms/RoomRow(Clone)/lbl_name \"room Ann\""));
+			string rooms = Until(b, "UI Root/Room/Rooms/RoomRow(Clone)/lbl_name \"room Ann\"");
+			Assert.Contains("RoomRow(Clone)/lbl_gov \"Gov: Computer\"", rooms);
+			Assert.Contains("RoomRow(Clone)/lbl_slot \"1/5\"", rooms);
 			Do(b, "wait 0.1", "click UI Root/Room/Rooms/RoomRow(Clone)", "type UI Root/JoinPass/inp_password nope", "click UI Root/JoinPass/btn_ok");
 			Until(b, "UI Root/Confirmation/Root/lbl_message \"Wrong password.\"");
 			Do(b, "click UI Root/Confirmation/Root/btn_ok");

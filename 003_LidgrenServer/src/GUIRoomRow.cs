@@ -29,9 +29,7 @@ public class GUIRoomRow : MonoBehaviour
 	{
 		labelName.text = room.Name;
 		labelNumber.text = "Room #"+(index+1);
-		// Labels are crossed: a computer government shows the "player" text and otherwise the
-		// "computer" text.
-		labelGov.text = (room.govtype == GovType.computer)? Localization.Get("window.mainmenu.gov.player") : Localization.Get("window.mainmenu.gov.computer");
+		labelGov.text = (room.govtype == GovType.computer)? Localization.Get("window.mainmenu.gov.computer") : Localization.Get("window.mainmenu.gov.player");
 		
 		if(labelSlot != null)
 		{

@@ -578,7 +578,7 @@ public class LidgrenNetworkManager : MonoBehaviour
 		currentUser = null;
 		currentRoom = null;
 		IsInit = false;
-		IsConnected = false; // no longer read: the next Online connects afresh
+		IsConnected = false; // PlayOnline reads it: the next Online connects afresh
 	}
 	public void Register(string username, string password, string email)
 	{

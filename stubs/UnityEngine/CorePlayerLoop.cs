@@ -203,7 +203,7 @@ namespace UnityEngine
 				}
 			}
 			foreach (var b in behaviours.ToArray()) if (b.started && b.live && !b.destroyed) Call(b, Of(b.GetType()).LateUpdate);
-			GUI.drawn.Clear();
+			GUI.drawn.Clear(); GUI.buttons.Clear();
 			foreach (var b in behaviours.ToArray()) if (b.started && b.live && !b.destroyed) Call(b, Of(b.GetType()).OnGUI);
 			EndOfFrame();
 		}

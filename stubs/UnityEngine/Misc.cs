@@ -93,13 +93,15 @@ namespace UnityEngine
 
 	public class GUI
 	{
-		// Host hooks: the texts of the labels and buttons the last OnGUI pass drew, in order; the button a tap presses in the next pass.
-		public static readonly List<string> drawn = new List<string>();
+		// Host hooks: the texts of the labels and buttons the last OnGUI pass drew, in order, and of its buttons alone; the button a
+		// tap presses in the next pass.
+		public static readonly List<string> drawn = new List<string>(), buttons = new List<string>();
 		public static string pressed;
 
 		internal static bool Draw(string text, bool button)
 		{
 			drawn.Add(text);
+			if (button) buttons.Add(text);
 			if (!button || text != pressed) return false;
 			pressed = null;
 			return true;
