@@ -76,7 +76,7 @@ public class OnlineTests : HostTest, System.IDisposable
 	}
 
 	// The second game client: the host program in its own process, fed typed commands; its output read back.
-	sealed class Remote : System.IDisposable
+	internal sealed class Remote : System.IDisposable
 	{
 		readonly string prefs = Path.Combine(Path.GetTempPath(), "game-prefs-" + System.Guid.NewGuid().ToString("N"));
 		readonly Process process;

@@ -38,8 +38,16 @@ public class GameServer
 
 	public int Port { get { return peer.Port; } }
 
+	// --master-port PORT runs Unity's master server replacement instead (LanMasterServer).
 	public static void Main(string[] args)
 	{
+		if (args.Length == 2 && args[0] == "--master-port")
+		{
+			new LanMasterServer().Start(int.Parse(args[1]));
+			Console.WriteLine("Master server on 127.0.0.1:" + args[1] + ". Enter stops it.");
+			if (Console.ReadLine() == null) Thread.Sleep(Timeout.Infinite);
+			return;
+		}
 		int port = DefaultPort, httpPort = DefaultHttpPort;
 		GameServer server = new GameServer();
 		for (int i = 0; i + 1 < args.Length; i += 2)

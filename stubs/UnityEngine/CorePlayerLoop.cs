@@ -178,6 +178,7 @@ namespace UnityEngine
 			Time.time = (float)(now += Time.deltaTime);
 			Time.timeSinceLevelLoad = (float)(sinceLoad += Time.deltaTime);
 			Time.realtimeSinceStartup = (float)(real += step);
+			Network.Pump();
 
 			for (bool again = true; again;)
 			{
@@ -234,7 +235,7 @@ namespace UnityEngine
 			for (float t = 0; t < seconds - 1e-4f && !quit; t += step) Step();
 		}
 
-		// Host/test hook: destroys every object and clears time, scenes, registries and settings caches.
+		// Host/test hook: destroys every object and clears time, scenes, registries, settings caches and connections.
 		public static void Reset()
 		{
 			foreach (var g in GameObject.all.ToArray()) if (g.tr.par == null) KillObject(g);
@@ -244,7 +245,7 @@ namespace UnityEngine
 			now = real = sinceLoad = 0;
 			Time.frameCount = 0; Time.timeScale = 1f;
 			quit = quitSent = false; defer = 0; GameObject.prefabMode = false;
-			Resources.Clear(); PlayerPrefs.Clear(); Input.Clear(); GUI.pressed = null;
+			Resources.Clear(); PlayerPrefs.Clear(); Input.Clear(); GUI.pressed = null; Network.Reset();
 		}
 	}
 }
