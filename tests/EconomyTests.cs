@@ -232,10 +232,11 @@ public class EconomyTests : HostTest
 		StartGame(true, true, true, false);
 		Player[] humans = Board.players.Where(p => p.isJoinGame && !p.isAI).ToArray();
 		Player seller = humans[0], skipper = humans[1], raiser = humans[2], ai = Board.players.First(p => p.isAI && p.isJoinGame);
-		PlayUntil(s => (Board.currentPlayer == seller && Buy(s, x => true)) || seller.ownedPatch.Count > 0, 3000);
+		// He builds two assets that can be reinvested more than once (so they are not released on the way).
+		PlayUntil(s => { if (Board.currentPlayer == seller) Buy(s, x => x.reinvestCount > 1); return seller.ownedPatch.Count > 1; }, 5000);
 
-		// Below zero, he offers all his patches; the sale at their mortgage value would just cover the debt.
-		Patch[] sold = seller.ownedPatch.ToArray();
+		// Below zero, he offers all his patches but the last; the sale at their mortgage value would just cover the debt.
+		Patch[] sold = seller.ownedPatch.Take(seller.ownedPatch.Count - 1).ToArray();
 		int mortgages = sold.Sum(p => p.asset.mortage);
 		string shown = GoNegative(seller, mortgages);
 		int cash = seller.wallet.cash;
@@ -266,7 +267,7 @@ public class EconomyTests : HostTest
 		Assert.Equal(cash + price, seller.wallet.cash);
 		Assert.Equal(raiserCash - price, raiser.wallet.cash);
 		Assert.Equal(skipperCash, skipper.wallet.cash);
-		Assert.Empty(seller.ownedPatch);
+		Assert.Single(seller.ownedPatch); // only the auctioned ones change hands
 		Assert.All(sold, p => Assert.Same(raiser, p.owner));
 		Assert.All(sold, p => Assert.Contains(p, raiser.ownedPatch));
 

@@ -234,14 +234,11 @@ public class GUIAuction : MonoBehaviour
   }
 
   /// <summary>
-  /// Rebuilds the patch list when the seller's patch count no longer matches it, then refreshes it.
+  /// Refreshes the list of the patches put up for auction.
   /// </summary>
   public void UpdateUI()
   {
     if (player != null) {
-      if (uiPatchList.patches.Length != player.ownedPatch.Count) {
-        uiPatchList.Initialize(player.ownedPatch.ToArray());
-      }
       uiPatchList.Refresh();
       int[] activeIndexes = uiPatchList.activeIndexes;
       int currPrice = 0;
