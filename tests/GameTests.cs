@@ -174,6 +174,20 @@ public class GameTests : HostTest
 		Assert.Equal(1f, Time.timeScale);
 	}
 
+	// Quit from the pause menu while a hint holds the game (time stopped): the next game runs at normal speed.
+	[Fact]
+	public void J21_QuitWhileAHintHoldsTheGameThenTheNextGameRuns()
+	{
+		StartGame(false, true, false);
+		WaitFor("tutor_PlyGoal(Clone)/bubble/lbl_tutor \"", 10);
+		Run("key Escape", "click UI Root ingame/GameMenu/btn_quit", "wait 2");
+		Assert.Equal("Main Menu", Application.loadedLevelName);
+		Assert.Equal(1f, Time.timeScale);
+		Run("click UI Root/Menu/btn_single", "click UI Root/MapSingle/btn_next", "wait 0.1", "click UI Root/AvatarSingle/Seat2/btn_add_computer",
+			"click UI Root/AvatarSingle/btn_start");
+		RollForStart(10);
+	}
+
 	[Fact]
 	public void J22_ViewsPatchFocusPanelsAndNews()
 	{

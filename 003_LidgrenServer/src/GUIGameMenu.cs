@@ -47,7 +47,8 @@ public class GUIGameMenu : MonoBehaviour {
 	public void BtnQuitClick() {
 		utilMe.Disable();
 		BoardManager.instance.Pause();
-		// Calls Pause before leaving for the main menu.
-		LevelLoader.LoadLevelWithLoading("Main Menu");
+		// Calls Pause before leaving for the main menu; BackToMainMenu restores a scale of 1, as a
+		// message or hint showing under the pause menu would leave the game slowed or stopped.
+		BoardManager.instance.BackToMainMenu();
 	}
 }
