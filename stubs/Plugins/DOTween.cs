@@ -78,9 +78,11 @@ namespace DG.Tweening.Core
 			foreach (Tween t in tweens.ToArray())
 			{
 				if (!t.isPlaying) continue;
-				// A tween whose target was destroyed dies with it.
+				// A tween whose target was destroyed dies with it, and so, silently, does one that fails on a destroyed object
+				// in its getter or setter (DOTween's safe mode, on by default).
 				if ((object)t.target != null && t.target == null) { tweens.Remove(t); continue; }
-				if (t.Advance(t.isIndependentUpdate ? Time.unscaledDeltaTime : Time.deltaTime) >= 0f) tweens.Remove(t);
+				try { if (t.Advance(t.isIndependentUpdate ? Time.unscaledDeltaTime : Time.deltaTime) >= 0f) tweens.Remove(t); }
+				catch (NullReferenceException) { tweens.Remove(t); }
 			}
 		}
 	}
