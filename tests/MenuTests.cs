@@ -129,9 +129,10 @@ public class MenuTests : HostTest
 		GameManager gm = GameManager.instance;
 		Assert.Equal(new[] { true, true, false, true }, gm.isJoinGame);
 		Assert.True(gm.multiplayerHumanConfig[0] && gm.multiplayerHumanConfig[1] && !gm.multiplayerHumanConfig[3] && gm.multiplayerHumanConfig[4]);
-		Run("click UI Root/AvatarMulti/btn_start");
+		Run("type UI Root/AvatarMulti/Seat2/inp_name", "click UI Root/AvatarMulti/btn_start", "wait 0.1"); // a blank name gets the seat's default
 		Assert.True(gm.isMultiplayer);
 		Assert.Equal(new[] { "Actor A", "Actor B" }, new[] { gm.playerNames[0], gm.playerNames[1] });
+		Assert.Equal("Actor B", Board.players[1].playerName);
 		Assert.Equal(3, gm.playerNumber); // three joined seats (the game moves them to the front)
 		Assert.Equal("Demo", Application.loadedLevelName);
 	}

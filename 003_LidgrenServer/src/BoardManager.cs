@@ -275,9 +275,10 @@ public class BoardManager : MonoBehaviour
 
         for (int i = 0; i < 4; i++)
         {
-            // Blank names get a letter by seat: "Actor A", "Actor B" and so on.
+            // Blank names get a letter by seat: "Actor A", "Actor B" and so on. The player, whose
+            // Awake has already copied the blank name, gets it too.
             if (GameManager.instance.playerNames[i].Trim().Length == 0)
-                GameManager.instance.playerNames[i] = "Actor " + (char)((int)'A' + i);
+                GameManager.instance.playerNames[i] = players[i].playerName = "Actor " + (char)((int)'A' + i);
         }
 
         if (buttonSuggestPolicy == null)
