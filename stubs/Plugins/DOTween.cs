@@ -78,11 +78,11 @@ namespace DG.Tweening.Core
 			foreach (Tween t in tweens.ToArray())
 			{
 				if (!t.isPlaying) continue;
-				// A tween whose target was destroyed dies with it, and so, silently, does one that fails on a destroyed object
-				// in its getter or setter (DOTween's safe mode, on by default).
+				// A tween whose target was destroyed dies with it; in safe mode (DOTween's default, which Init may turn off) so,
+				// silently, does one that fails on a destroyed object in its getter or setter.
 				if ((object)t.target != null && t.target == null) { tweens.Remove(t); continue; }
 				try { if (t.Advance(t.isIndependentUpdate ? Time.unscaledDeltaTime : Time.deltaTime) >= 0f) tweens.Remove(t); }
-				catch (NullReferenceException) { tweens.Remove(t); }
+				catch (NullReferenceException) when (DOTween.useSafeMode) { tweens.Remove(t); }
 			}
 		}
 	}
@@ -171,10 +171,12 @@ namespace DG.Tweening
 		public static Ease defaultEaseType = Ease.OutQuad;
 		public static LoopType defaultLoopType = LoopType.Restart;
 		public static bool defaultRecyclable;
+		internal static bool useSafeMode = true;
 
 		public static IDOTweenInit Init(bool? recycleAllByDefault = null, bool? useSafeMode = null, LogBehaviour? logBehaviour = null)
 		{
 			if (recycleAllByDefault.HasValue) defaultRecyclable = recycleAllByDefault.Value;
+			if (useSafeMode.HasValue) DOTween.useSafeMode = useSafeMode.Value;
 			return DOTweenComponent.Instance;
 		}
 
