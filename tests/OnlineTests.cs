@@ -55,11 +55,11 @@ public class OnlineTests : HostTest, System.IDisposable
 	// Game time runs faster than the network: a few frames at a time until what the user waits for shows.
 	void Until(string shown) { Until(c => Run(c), shown); }
 
-	static string Until(System.Func<string, string> client, string shown) { return Until(client, s => s.Contains(shown), shown); }
+	static string Until(System.Func<string, string> client, string shown, int seconds = 10) { return Until(client, s => s.Contains(shown), shown, seconds); }
 
-	static string Until(System.Func<string, string> client, System.Func<string, bool> done, string what = "")
+	static string Until(System.Func<string, string> client, System.Func<string, bool> done, string what = "", int seconds = 10)
 	{
-		DateTime end = DateTime.UtcNow.AddSeconds(10);
+		DateTime end = DateTime.UtcNow.AddSeconds(seconds);
 		string screen;
 		while (!done(screen = client("show")))
 		{
@@ -127,6 +127,17 @@ public class OnlineTests : HostTest, System.IDisposable
 		Assert.Equal("room Guest1", room.Name);
 		Assert.Equal(room.Id, LidgrenNetworkManager.instance.currentRoom.Id);
 		Assert.True(LidgrenNetworkManager.instance.IsHost());
+	}
+
+	[Fact]
+	public void J25_ServerThatDoesNotAnswerIsGivenUpAndTheMenuIsBack()
+	{
+		Point(FreeTcpPort().ToString(), "http://127.0.0.1:" + httpPort + "/"); // the status page answers, nothing on that UDP port
+		ToMenu();
+		DateTime start = DateTime.UtcNow;
+		Run("click UI Root/Menu/btn_online");
+		Assert.DoesNotContain("Confirmation", Until(c => Run(c), "UI Root/Menu/btn_online [button]", 25));
+		Assert.True(DateTime.UtcNow > start.AddSeconds(14)); // five connects 3 s apart, then given up
 	}
 
 	const string Seats = "UI Root/AvatarOnline/", Ok = "UI Root ingame/Confirmation/Root/btn_ok";
@@ -279,26 +290,27 @@ public class OnlineTests : HostTest, System.IDisposable
 			Assert.Equal(2, server.statistics[0].First.Count);
 			Assert.Empty(server.rooms);
 
-			// A second game, no password; in it the host's connection drops: B is told and goes back to the menu.
+			// A second game, no password, B's room; B's program ends (no goodbye): once its connection times out (25 s) the server
+			// ends the room, A is told and goes back to the menu.
 			foreach (System.Func<string, string> c in new[] { a, b })
 			{
 				Do(c, "click UI Root result/btn_main_menu", "wait 1", "click UI Root/Menu/btn_online");
 				Until(c, "UI Root/Login/btn_guest [button]");
 			}
-			Do(a, "type UI Root/Login/inp_email ann@example.org", "type UI Root/Login/inp_password secret", "click UI Root/Login/btn_login");
-			Until(a, "UI Root/Room/btn_create [button]");
-			Do(a, "click UI Root/Room/btn_create");
-			Until(a, "UI Root/MapOnline/btn_next [button]");
-			Do(a, "click UI Root/MapOnline/btn_next");
 			Do(b, "click UI Root/Login/btn_guest");
-			Until(b, "UI Root/Room/Rooms/RoomRow(Clone)/lbl_name \"room Ann\"");
-			Do(b, "wait 0.1", "click UI Root/Room/Rooms/RoomRow(Clone)");
-			Until(a, Seats + "Seat2/lbl_name \"Guest2\"");
-			StartGame(a, b);
-			LidgrenNetworkManager.instance.netClient.Shutdown("gone");
-			Until(b, "Confirmation/Root/lbl_title \"Host Left\"");
-			Do(b, "click " + Ok);
-			Until(b, "UI Root/Menu/btn_online [button]");
+			Until(b, "UI Root/Room/btn_create [button]");
+			Do(b, "click UI Root/Room/btn_create");
+			Until(b, "UI Root/MapOnline/btn_next [button]");
+			Do(b, "click UI Root/MapOnline/btn_next");
+			Do(a, "type UI Root/Login/inp_email ann@example.org", "type UI Root/Login/inp_password secret", "click UI Root/Login/btn_login");
+			Until(a, "UI Root/Room/Rooms/RoomRow(Clone)/lbl_name \"room Guest2\"");
+			Do(a, "wait 0.1", "click UI Root/Room/Rooms/RoomRow(Clone)");
+			Until(b, Seats + "Seat2/lbl_name \"Ann\"");
+			StartGame(b, a);
+			remote.Dispose();
+			Until(a, "Confirmation/Root/lbl_title \"Host Left\"", 40);
+			Do(a, "click " + Ok);
+			Until(a, "UI Root/Menu/btn_online [button]");
 			Assert.Empty(server.rooms);
 
 			// A starts the program again and is back online with its account.

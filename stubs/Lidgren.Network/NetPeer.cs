@@ -1,5 +1,6 @@
 // Stand-in for Lidgren.Network: a peer on one UDP socket bound to 127.0.0.1, with a receive thread,
-// a thread-safe incoming queue and a resend timer. Packet: [kind byte][int32 seq][payload].
+// a thread-safe incoming queue and a 100 ms timer that resends connects and data, pings, and gives up on
+// connects and connections as Lidgren's defaults do. Packet: [kind byte][int32 seq][payload].
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -11,7 +12,7 @@ namespace Lidgren.Network
 {
 	public class NetPeer
 	{
-		internal const byte PConnect = 1, PAccept = 2, PData = 3, PAck = 4, PBye = 5, PDiscoveryResponse = 6, PDiscoveryRequest = 7;
+		internal const byte PConnect = 1, PAccept = 2, PData = 3, PAck = 4, PBye = 5, PDiscoveryResponse = 6, PDiscoveryRequest = 7, PPing = 8;
 
 		readonly NetPeerConfiguration m_config;
 		readonly ConcurrentQueue<NetIncomingMessage> m_incoming = new ConcurrentQueue<NetIncomingMessage>();
@@ -35,7 +36,11 @@ namespace Lidgren.Network
 			m_socket.Bind(new IPEndPoint(IPAddress.Loopback, m_config.Port));
 			Port = ((IPEndPoint)m_socket.LocalEndPoint).Port;
 			new Thread(ReceiveLoop) { IsBackground = true }.Start();
-			m_timer = new Timer(_ => { foreach (var c in m_connections) c.Resend(); }, null, 100, 100);
+			m_timer = new Timer(_ =>
+			{
+				lock (m_handshakes) foreach (var h in new List<NetConnection>(m_handshakes.Values)) h.Handshake();
+				foreach (var c in m_connections) c.Heartbeat();
+			}, null, 100, 100);
 		}
 
 		// Not used by the game (its client never stops); closes the socket and stops the threads.
@@ -67,16 +72,16 @@ namespace Lidgren.Network
 
 		public virtual NetConnection Connect(IPEndPoint remoteEndPoint, NetOutgoingMessage hailMessage)
 		{
+			var p = new NetOutgoingMessage();
+			p.Write(m_config.AppIdentifier);
+			p.Write(hailMessage.Data.ToArray());
 			NetConnection c;
 			lock (m_handshakes) // one connection per endpoint: hand back the one there is
 			{
 				if ((c = Find(remoteEndPoint)) != null || m_handshakes.TryGetValue(remoteEndPoint, out c)) return c;
-				m_handshakes[remoteEndPoint] = c = new NetConnection(this, remoteEndPoint);
+				m_handshakes[remoteEndPoint] = c = new NetConnection(this, remoteEndPoint) { Hail = p.Data.ToArray() };
+				c.Handshake();
 			}
-			var p = new NetOutgoingMessage();
-			p.Write(m_config.AppIdentifier);
-			p.Write(hailMessage.Data.ToArray());
-			SendRaw(remoteEndPoint, PConnect, 0, p.Data.ToArray());
 			return c;
 		}
 
@@ -136,6 +141,7 @@ namespace Lidgren.Network
 				if (!m_handshakes.Remove(c.RemoteEndPoint) && Find(c.RemoteEndPoint) != null) return;
 				m_connections = new List<NetConnection>(m_connections) { c };
 			}
+			c.Heard();
 			Status(c, NetConnectionStatus.Connected, NetOutgoingMessage.Str("Connected"));
 		}
 
@@ -173,6 +179,7 @@ namespace Lidgren.Network
 				var payload = new byte[n - 5];
 				Array.Copy(buf, 5, payload, 0, payload.Length);
 				NetConnection c = Find(ep);
+				if (c != null) c.Heard(); // any packet (a ping is nothing more)
 				switch (buf[0])
 				{
 					case PConnect:
