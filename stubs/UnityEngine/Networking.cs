@@ -120,7 +120,7 @@ namespace UnityEngine
 			{
 				if (!peers.Remove(p)) return;
 				if (isServer) Notify("OnPlayerDisconnected", p.player);
-				else { Close(); Notify("OnDisconnectedFromServer", null); }
+				else Disconnect();
 			}
 			else if ((string)m[0] == "hello")
 			{
