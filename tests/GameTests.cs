@@ -174,7 +174,8 @@ public class GameTests : HostTest
 		Assert.Equal(1f, Time.timeScale);
 	}
 
-	// Quit from the pause menu while a hint holds the game (time stopped): the next game runs at normal speed.
+	// Quit from the pause menu while a hint holds the game (time stopped): the next game runs at normal speed and shows
+	// its hints.
 	[Fact]
 	public void J21_QuitWhileAHintHoldsTheGameThenTheNextGameRuns()
 	{
@@ -186,6 +187,22 @@ public class GameTests : HostTest
 		Run("click UI Root/Menu/btn_single", "click UI Root/MapSingle/btn_next", "wait 0.1", "click UI Root/AvatarSingle/Seat2/btn_add_computer",
 			"click UI Root/AvatarSingle/btn_start");
 		RollForStart(10);
+		WaitFor("tutor_PlyGoal(Clone)/bubble/lbl_tutor \"", 10);
+	}
+
+	// Quit from the pause menu under the government's New Policy message (its tweens held by slowed time): the next
+	// game's first walk ends.
+	[Fact]
+	public void J21_QuitUnderANewPolicyMessageThenTheNextGameWalks()
+	{
+		StartGame(false, false, false);
+		PlayUntil(s => s.Contains("UI Root ingame/Confirmation/Root/lbl_title \"New Policy\""), 600);
+		Run("key Escape", "click UI Root ingame/GameMenu/btn_quit", "wait 2");
+		Run("click UI Root/Menu/btn_single", "click UI Root/MapSingle/btn_next", "wait 0.1", "click UI Root/AvatarSingle/Seat2/btn_add_computer",
+			"click UI Root/AvatarSingle/btn_start");
+		RollForStart(10);
+		bool walking = false;
+		PlayUntil(s => (walking |= Board.boardState == BoardManager.BoardState.PLAYER_WALKING) && Board.boardState != BoardManager.BoardState.PLAYER_WALKING, 60);
 	}
 
 	[Fact]

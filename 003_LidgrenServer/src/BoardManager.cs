@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using LidgrenServer;
+using DG.Tweening;
 
 //Manage board's state, what happens when player press end turn button etc.
 public class BoardManager : MonoBehaviour
@@ -302,6 +303,7 @@ public class BoardManager : MonoBehaviour
     void OnDestroy()
     {
         _instance = null;
+        DOTween.KillAll();
     }
 
     public void Pause()

@@ -844,6 +844,7 @@ public class TutorialManager : MonoBehaviour
 		if (Application.loadedLevelName == "Main Menu")
 		{            
             isOnline = false;
+            isHasActiveTutor = false;
 		}
 		else if (Application.loadedLevelName == "Demo")
 		{

@@ -180,6 +180,15 @@ namespace DG.Tweening
 			return DOTweenComponent.Instance;
 		}
 
+		// Kills every tween without completing it; returns how many were killed.
+		public static int KillAll()
+		{
+			int killed = DOTweenComponent.tweens.Count;
+			foreach (Tween t in DOTweenComponent.tweens) t.isPlaying = false; // none moves again, even in a pass under way
+			DOTweenComponent.tweens.Clear();
+			return killed;
+		}
+
 		public static Sequence Sequence()
 		{
 			return Add(new Sequence(), defaultAutoPlay == AutoPlay.All || defaultAutoPlay == AutoPlay.AutoPlaySequences);
