@@ -664,12 +664,18 @@ public static partial class Scenes
 		list.calculatePolicyEffect = policyEffect;
 		list.isMultipleSelection = multiple;
 		list.showElementAditionalStatus = true;
+		DListGrid(list);
+		return list;
+	}
+
+	// A list's scroll view and the grid, one card a line, that its elements are built into.
+	static void DListGrid(GUIPatchList list)
+	{
 		list.scrollView = list.gameObject.AddComponent<UIScrollView>();
 		list.grid = Add<UIGrid>("Grid", list.gameObject);
 		list.grid.maxPerLine = 1;
 		list.grid.arrangement = UIGrid.Arrangement.Vertical;
 		list.elementPrefab = Prefab("element", DElement);
-		return list;
 	}
 
 	static void DElement(GameObject go)
@@ -906,11 +912,7 @@ public static partial class Scenes
 		list.widget = list.gameObject.AddComponent<UIWidget>();
 		list.anchor = Add<UIWidget>("anchor", list.gameObject);
 		list.patchPreviewType = PatchPreviewType.INVEST;
-		list.scrollView = list.gameObject.AddComponent<UIScrollView>();
-		list.grid = Add<UIGrid>("Grid", list.gameObject);
-		list.grid.maxPerLine = 1;
-		list.grid.arrangement = UIGrid.Arrangement.Vertical;
-		list.elementPrefab = Prefab("element", DElement);
+		DListGrid(list);
 		return list;
 	}
 
