@@ -306,4 +306,25 @@ public class EconomyTests : HostTest
 		Assert.True(Board.forcedEndGame);
 		PlayUntil(s => Application.loadedLevelName == "Result Screen", 100);
 	}
+
+	[Fact]
+	public void J14_ComputerBelowZeroAuctionsOnlyWhatCoversTheDebt()
+	{
+		UnityEngine.Random.seed = 1;
+		StartGame(false, false);
+		Player ai = Board.players.First(p => p.isAI && p.isJoinGame);
+
+		// Owning two patches or more, the computer starts its turns below zero: first by 120, which it loans; then by
+		// less than its first patch's mortgage, which that patch alone covers, so only that one is auctioned.
+		Patch[] owned = null;
+		PlayUntil(s =>
+		{
+			if (Board.currentPlayer == ai && Board.boardState == BoardManager.BoardState.PLAYER_INGAME && ai.wallet.cash >= 0 && ai.ownedPatch.Count > 1)
+				ai.wallet.PayToBank(ai.wallet.cash + (ai.wallet.loanTaken < 100 ? 120 : ai.ownedPatch[0].asset.mortage - 1));
+			if (s.Contains("UI Root auction/lbl_price")) owned = ai.ownedPatch.ToArray();
+			return owned != null;
+		}, 5000);
+		Assert.True(owned.Length > 1); // more than the one auctioned
+		Assert.Equal(new[] { owned[0] }, Board.moduleSellInvestment.guiAuction.uiPatchList.patches);
+	}
 }

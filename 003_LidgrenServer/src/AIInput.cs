@@ -111,10 +111,10 @@ public class AIInput : BasePlayerInput
 			int len = player.ownedPatch.Count;
 			// Assets are taken in owned order until their mortgage values would cover the debt.
 			// The loop stops once target goes below zero or every owned patch is chosen. With cash
-			// -150 and mortgages 100 and 80, target goes 150, 250, 330, so both get picked.
+			// -150 and mortgages 100 and 80, target goes 150, 50, -30, so both get picked.
 			while(selectedAssets.Count != len && target >= 0) {
 				selectedAssets.Add(i);
-				target += player.ownedPatch[i].asset.mortage;
+				target -= player.ownedPatch[i].asset.mortage;
 				i ++;
 			}
 
@@ -455,7 +455,7 @@ public class AIInput : BasePlayerInput
 			}
 
 			if(loggingCount >= 5) {
-				rankRule4[loggingIndex] = -1;
+				rankRule4[loggingIndex] = 1;
 			}
 		}
 
@@ -492,7 +492,7 @@ public class AIInput : BasePlayerInput
 			}
 
 			if(acaciaCount >= 5) {
-				rankRule5[acaciaIndex] = -1;
+				rankRule5[acaciaIndex] = 1;
 			}
 		}
 
@@ -520,7 +520,7 @@ public class AIInput : BasePlayerInput
 			}
 
 			if(palmOilCount >= 5) {
-				rankRule5[palmOilIndex] = -1;
+				rankRule5[palmOilIndex] = 1;
 			}
 		}
 
@@ -831,8 +831,8 @@ public class AIInput : BasePlayerInput
 			ruleWeight.Add(4);
 			ruleWeight.Add(2);
 			ruleWeight.Add((player.wallet.cash <= 40)? 4 : 2);
-			// Negative weights make a marked rank count against an asset. Rules 4 and 5 store -1
-			// and rule 6 stores 1, and every other entry stays 0.
+			// Negative weights make a marked rank count against an asset. Rules 4, 5 and 6 store 1
+			// for a marked asset, and every other entry stays 0.
 			ruleWeight.Add(-5);
 			ruleWeight.Add(-5);
 			ruleWeight.Add(-6);
