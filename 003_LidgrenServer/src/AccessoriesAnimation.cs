@@ -65,7 +65,7 @@ public class AccessoriesAnimation : MonoBehaviour {
 
 	void OnDisable() {
 		if(!isDestroyed){
-			iTween.StopByName("AnimationFlying");
+			iTween.StopByName(gameObject, "AnimationFlying");
 		}
 	}
 

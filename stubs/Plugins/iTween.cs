@@ -1,5 +1,5 @@
 // Stand-in for iTween: MoveTo (to a position, to "x"/"y"/"z", or along a "path" as a polyline) as a component on the target
-// that moves it over game time (real time with "ignoretimescale"), linear or easeOutExpo, once or looping; StopByName ends tweens by "name".
+// that moves it over game time (real time with "ignoretimescale"), linear or easeOutExpo, once or looping; StopByName ends a target's tweens by "name".
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,8 +9,6 @@ public class iTween : MonoBehaviour
 {
 	public enum EaseType { easeOutExpo, linear }
 	public enum LoopType { none, loop }
-
-	static readonly List<iTween> tweens = new List<iTween>();
 
 	Hashtable args;
 	string tweenName;
@@ -41,12 +39,11 @@ public class iTween : MonoBehaviour
 		t.orientToPath = Flag(args, "orienttopath");
 		if (args.Contains("easetype")) t.easeType = (EaseType)args["easetype"];
 		if (args.Contains("looptype")) t.loopType = (LoopType)args["looptype"];
-		tweens.Add(t);
 	}
 
-	public static void StopByName(string name)
+	public static void StopByName(GameObject target, string name)
 	{
-		foreach (iTween t in tweens.ToArray())
+		foreach (iTween t in target.GetComponents<iTween>())
 			if (t.tweenName == name) t.Stop();
 	}
 
@@ -54,12 +51,9 @@ public class iTween : MonoBehaviour
 
 	void Stop()
 	{
-		tweens.Remove(this);
 		enabled = false;
 		Destroy(this);
 	}
-
-	void OnDestroy() { tweens.Remove(this); }
 
 	void Begin()
 	{
