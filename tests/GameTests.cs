@@ -51,17 +51,20 @@ public class GameTests : HostTest
 
 		bool lastTurn = false, hint = false;
 		int govTurns = 0;
+		HashSet<int> govRounds = new HashSet<int>();
 		PlayUntil(shown =>
 		{
 			if (Application.loadedLevelName != "Demo") return true;
 			lastTurn |= shown.Contains(Hud + "lbl_turn \"Last Turn\"");
 			hint |= shown.Contains("tutor_");
 			if (Board.isGovernmentTurn && Board.boardState == BoardManager.BoardState.PLAYER_INGAME) govTurns++;
+			if (Board.isGovernmentTurn) govRounds.Add(Board.gameTurn);
 			return false;
 		}, 6000, true);
 		Assert.True(lastTurn);
 		Assert.False(hint);
 		Assert.True(govTurns > 0);
+		Assert.Contains(gm.gameTurn, govRounds); // the government's turn after the last seat of the final round is played too
 
 		// Results: a row per player with its score, the winner, and the government's goal grades.
 		Assert.Equal("Result Screen", Application.loadedLevelName);

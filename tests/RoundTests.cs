@@ -104,6 +104,23 @@ public class RoundTests : HostTest
 			Assert.Contains("UI Root ingame/Awards/lbl_claimed \"Claimed\"", shown);
 			Assert.Equal("ico_award_claimed", Board.moduleAward.items.Single(i => i.label.text == award.Item1).icoTrophy.spriteName);
 		}
+
+		// A tie: in the government's turn before round 7 the computer hands patches to the player (as an auction does) until
+		// the player, first in seat order, owns more, and their landscape values are made equal. The tie-break gives Food
+		// Provider to the player, who owns more.
+		Player ai = Board.players.Single(p => p.isJoinGame && p.isAI);
+		Assert.True(Array.IndexOf(Board.players, me) < Array.IndexOf(Board.players, ai));
+		PlayUntil(s =>
+		{
+			if (Board.isGovernmentTurn && Board.gameTurn == 6)
+			{
+				while (me.ownedPatch.Count <= ai.ownedPatch.Count) ai.TransferOwnedPatch(me, ai.ownedPatch[0]);
+				ai.landscapeInfluenceData.SetData(me.landscapeInfluenceData);
+			}
+			return Board.gameTurn == 7;
+		});
+		Assert.Equal("Food Provider", funds.fundTurns[2].title);
+		Assert.Same(me, funds.fundTurnTakers[2]);
 	}
 
 	[Fact]

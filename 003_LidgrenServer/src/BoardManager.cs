@@ -1144,9 +1144,8 @@ public class BoardManager : MonoBehaviour
                                         }
 
                                         // A tie list is cleared when someone beats the current
-                                        // best. It holds only the later equal players; the leader
-                                        // found before the tie is kept in winplayerId and is not
-                                        // added to the list.
+                                        // best. It holds the current leader and every later equal
+                                        // player.
                                         if (val == value)
                                         {
                                             needVillage = true;
@@ -1156,6 +1155,7 @@ public class BoardManager : MonoBehaviour
                                         {
                                             needVillage = false;
                                             playerVillages.Clear();
+                                            playerVillages.Add(k);
 
                                             winplayerId = k;
                                             value = val;
@@ -1277,9 +1277,10 @@ public class BoardManager : MonoBehaviour
             }
             else
             {
-                // When the government turn falls on or after the configured final round, it is
-                // played as the last turn. The next StartTurn call then goes to GameEnd.
-                if (isGovernmentTakeOver && gameTurn >= GameManager.instance.gameTurn)
+                // When the government turn after the last seat falls on or after the configured
+                // final round, it is played as the last turn. The next StartTurn call then goes to
+                // GameEnd.
+                if (isGovernmentTurn && playerIdx == GameManager.instance.playerNumber - 1 && gameTurn >= GameManager.instance.gameTurn)
                 {
                     lastTurn = true;
                     ChangeState(BoardState.PLAYER_PREPARE_START);
@@ -1454,8 +1455,8 @@ public class BoardManager : MonoBehaviour
             List<int> status = new List<int>();
             for (int i = 0; i < LidgrenNetworkManager.instance.currentRoom.GetMembersSize(); i++ )
             {
-                // best is a colour index, compared here with member positions in the room.
-                if (i == best)
+                // best is a colour index, compared here with each member's colour index.
+                if (LidgrenNetworkManager.instance.currentRoom.Members[i].colorIndex == best)
                 {
                     status.Add(1);
                 }
