@@ -121,18 +121,18 @@ public class BuyModule : MonoBehaviour {
     }
 
     /// <summary>
-    /// The clamped idx is not used; focus goes to activeIdx as read back by Refresh.
+    /// Focus goes to the clamped idx; activeIdx is then read back by Refresh.
     /// </summary>
     public void SetFocus(int idx) {
         if (idx < 0) {
             idx = 0;
         }
-        else if (idx >= currentCards.Length) {
-            idx = currentCards.Length - 1;
+        else if (idx >= availableAssets.Length) {
+            idx = availableAssets.Length - 1;
         }
 
+        uiPatchList.SetFocus(idx);
         Refresh();
-        uiPatchList.SetFocus(activeIdx);
     }
 
     public void SetFocusNext() {
