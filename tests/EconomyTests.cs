@@ -257,11 +257,14 @@ public class EconomyTests : HostTest
 		Assert.DoesNotContain(seat(ai) + "btn_", shown);
 		Assert.Contains(seat(ai) + "baloon/lbl_info \"Skip\"", shown);
 
-		// One skips, the other raises by a tenth; the raiser gets the patches and pays the seller.
+		// One raises by a tenth: the computer skips again, yet the auction waits for the other, who then skips;
+		// the raiser gets the patches and pays the seller.
 		int price = mortgages + Math.Max(mortgages / 10, 1), raiserCash = raiser.wallet.cash, skipperCash = skipper.wallet.cash;
-		shown = Run("click " + seat(skipper) + "btn_skip", "click " + seat(raiser) + "btn_raise", "wait 1.5", "show");
+		shown = Run("click " + seat(raiser) + "btn_raise", "wait 1.5", "show");
 		Assert.Contains("UI Root auction/lbl_price \"" + price + "\"", shown);
 		Assert.Contains("UI Root auction/lbl_last_raiser \"" + raiser.playerName + "\"", shown);
+		Assert.Contains(seat(skipper) + "btn_raise [button]", shown);
+		Run("click " + seat(skipper) + "btn_skip");
 		shown = PlayUntil(s => s.Contains("Confirmation/Root/lbl_title \"Auction Closed\""), 20);
 		Assert.Contains("Confirmation/Root/lbl_message \"Sold to " + raiser.playerName + " for þ" + price + ".\"", shown);
 		Assert.Equal(cash + price, seller.wallet.cash);
@@ -276,6 +279,28 @@ public class EconomyTests : HostTest
 			"click UI Root asset/tab_player" + (raiser.playerIndex + 1), "show");
 		Assert.Equal(BoardManager.BoardState.PLAYER_LANDING, Board.boardState);
 		foreach (Patch p in sold) Assert.Matches("UI Root asset/List/Grid/patch element \\d+/lbl_patch \"" + (p.index + 1) + "\"", shown); // numbered from 1
+	}
+
+	[Fact]
+	public void J14_AuctionBidderShortOfGoldCountsOnce()
+	{
+		UnityEngine.Random.seed = 1;
+		StartGame(true, true, true, true);
+		Player seller = Board.players[0], first = Board.players[1], second = Board.players[2], poor = Board.players[3];
+		// Four players; the first builds an asset that is not released on the way.
+		PlayUntil(s => { if (Board.currentPlayer == seller) Buy(s, x => x.reinvestCount > 1); return seller.ownedPatch.Count > 0; }, 5000);
+
+		// Below zero, he auctions his patch; one bidder has just the price after one raise.
+		int mortgage = seller.ownedPatch[0].asset.mortage;
+		GoNegative(seller, mortgage);
+		poor.wallet.PayToBank(poor.wallet.cash - (int)(mortgage + Mathf.Max(mortgage / 10f, 1)));
+		Func<Player, string> seat = p => "UI Root auction/Player" + (p.playerIndex + 1) + "/";
+		Run("click " + Action + "btn_right", "wait 0.1", "click UI Root sell/List/Grid/patch element 0", "click UI Root sell/btn_auction");
+
+		// Two others raise in turn: after the first he is short of gold, which counts once, so the first may still raise.
+		string shown = Run("click " + seat(first) + "btn_raise", "wait 1.5", "click " + seat(second) + "btn_raise", "wait 1.5", "show");
+		Assert.Contains("UI Root auction/lbl_last_raiser \"" + second.playerName + "\"", shown);
+		Assert.Contains(seat(first) + "btn_raise [button]", shown);
 	}
 
 	[Fact]

@@ -400,6 +400,7 @@ public class GUIAuction : MonoBehaviour
       if (BoardManager.instance.players[i].isJoinGame &&
         !BoardManager.instance.players[i].isBankrupt &&
         !auctionStatus[i].isSkip && 
+        !auctionStatus[i].isInsufficientGold &&
         i != player.playerIndex && 
         i != raiserPlayerIdx && 
         BoardManager.instance.players[i].wallet.cash < Mathf.FloorToInt(currPrice + raisePrice)) {
@@ -491,6 +492,9 @@ public class GUIAuction : MonoBehaviour
   /// Applies a skip locally. The SkipPlayerN button handlers also broadcast it when playing online.
   /// </summary>
   public void SkipPlayer (int idx) {
+    if (auctionStatus[idx].isSkip) {
+      return;
+    }
     auctionStatus[idx].isSkip = true;
 
     btnAuctions[idx].btnRaise.isEnabled = false;
@@ -504,6 +508,9 @@ public class GUIAuction : MonoBehaviour
     btnAuctions[idx].baloonInfo.SetActive(true);
     StartCoroutine(IEHideBaloonInfo(idx));
 
+    if (auctionStatus[idx].isInsufficientGold) {
+      totSkipPlayer--;
+    }
     CheckEndFromSkip();
   }
   public void SkipPlayer1()
@@ -549,6 +556,9 @@ public class GUIAuction : MonoBehaviour
   public void RaisePlayer(int idx, float time)
   {
     Debug.Log("RaisePlayer " + idx + " " + time);
+    if (isAuctionClosed) {
+      return;
+    }
     // A raise stamped more than 1 second before the current time is dropped. Otherwise the
     // earliest timestamp becomes the pending winner.
     if(time - Time.timeSinceLevelLoad < -1)
