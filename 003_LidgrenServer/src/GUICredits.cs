@@ -56,8 +56,8 @@ public class GUICredits : MonoBehaviour {
 			temp -= arrLblTitle[0].height;
 			temp -= 10;
 			
-			for (int j = 0; j < creditsContent[i].values.Length; j++) {
-				// Throws if a section has titles but no contents element, since values and
+			for (int j = 0; creditsContent[i].values != null && j < creditsContent[i].values.Length; j++) {
+				// Skipped when a section has no contents element, since values and
 				// isImages are only created when contents is present.
 				if(creditsContent[i].isImages[j]) {
 					GameObject goLblImage = (GameObject)Instantiate(lblImage);
