@@ -63,7 +63,7 @@ public class GUIGovGoal : MonoBehaviour
         // see it.
         if (BoardManager.instance.isGovernmentTurn && !gov.isAI && !gov.isNetwork)
         {
-            StartCoroutine(DelayedShow());
+            BoardManager.instance.StartCoroutine(DelayedShow());
         }
         else ui.SetActive(false);
         Refresh();
