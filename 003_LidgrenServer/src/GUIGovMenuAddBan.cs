@@ -48,8 +48,10 @@ public class GUIGovMenuAddBan : MonoBehaviour {
     }
 
     public void DurationSub() {
-        // Duration has no lower bound here.
-        duration--;
+        // Duration never goes below one turn.
+        if (duration > 1) {
+            duration--;
+        }
 
         Refresh();
     }
