@@ -205,11 +205,6 @@ public class GUIGovMenuAddPolicy : MonoBehaviour
                 }
             }
             
-            if ( GameManager.instance.isOnlinePlay )
-            {
-                LidgrenNetworkManager.instance.SendGovAction(-1,policy);
-            }
-
             if (GameManager.instance == null || BoardManager.instance == null)
             {
                 Debug.LogWarning("GUIGovMenuAddPolicy - Error cannot find GameManager and BoardManager; This should not shown if used on the actual game");
