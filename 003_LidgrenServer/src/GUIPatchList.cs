@@ -476,7 +476,7 @@ public class GUIPatchList : MonoBehaviour
 	{
         if(elements.Length > 0 && assets != null && assets.Length > 0)
         {
-            if (index >= 0 && index < elements.Length)
+            if (index >= 0 && index < elements.Length && index < assets.Length)
             {
                 if (isMultipleSelection)
                 {
@@ -534,8 +534,9 @@ public class GUIPatchList : MonoBehaviour
 
                     if (!changeFocus)
                     {
-                        if (activeElement != null)
-                            activeElement.SetFocus(true, true);
+                        if (activeElement == null)
+                            activeElement = elements[index];
+                        activeElement.SetFocus(true, true);
                     }
                     else
                     {
