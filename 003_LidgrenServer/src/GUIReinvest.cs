@@ -83,10 +83,13 @@ public class GUIReinvest : MonoBehaviour
 		if(GameManager.instance.isOnlinePlay)
 		{
 			countdown = 15;
-			releaseLabel = buttonRelease.GetComponentInChildren<UILabel>();
-			// The button's original caption is saved once per Initialize so the countdown suffix
-			// is not stacked.
-			releaseText = releaseLabel.text;
+			if(releaseLabel == null)
+			{
+				releaseLabel = buttonRelease.GetComponentInChildren<UILabel>();
+				// The button's original caption is saved once, on the first Initialize, so the
+				// countdown suffix is not stacked.
+				releaseText = releaseLabel.text;
+			}
 		}
 	}
 }
