@@ -138,7 +138,7 @@ public class GUISellInvestment : MonoBehaviour {
 
 		while(selectedIdxs.Count != len && cost >= 0){
 			selectedIdxs.Add(i);
-			cost += player.ownedPatch[i].asset.mortage;
+			cost -= player.ownedPatch[i].asset.mortage;
 			i++;
 		}
 
