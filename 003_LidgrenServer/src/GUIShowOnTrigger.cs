@@ -38,9 +38,9 @@ public class GUIShowOnTrigger : MonoBehaviour {
 		for(int i = 0; i < actions.Length; i++){
 			Action action = actions[i];
 
-			// Only actions matching the current board state apply. With a player-type constraint,
+			// Only ENTERING actions matching the current board state apply. With a player-type constraint,
 			// isPlayer true fires on player turns and false on government turns.
-			if(action.state == BoardManager.instance.boardState){
+			if(action.statePhase == BoardManager.StatePhase.ENTERING && action.state == BoardManager.instance.boardState){
 				if(action.isConstrainPlayerType){
 					if(BoardManager.instance.isGovernmentTurn == !action.isPlayer){
 						Trigger(action.isActionShow);
@@ -54,14 +54,14 @@ public class GUIShowOnTrigger : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Uses the same matching as OnEnter. Either handler applies every action for the current
-	/// state, whichever phase that action registered for.
+	/// Uses the same matching as OnEnter. Each handler applies only the actions for the current
+	/// state that registered for its own phase.
 	/// </summary>
 	public void OnExit(){
 		for(int i = 0; i < actions.Length; i++){
 			Action action = actions[i];
 
-			if(action.state == BoardManager.instance.boardState){
+			if(action.statePhase == BoardManager.StatePhase.EXITING && action.state == BoardManager.instance.boardState){
 				if(action.isConstrainPlayerType){
 					if(BoardManager.instance.isGovernmentTurn == !action.isPlayer){
 						Trigger(action.isActionShow);
