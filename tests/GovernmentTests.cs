@@ -165,6 +165,21 @@ public class GovernmentTests : HostTest
 		string shown = Run("wait 1.5", "show");
 		for (int i = 0; i < Active.Count; i++)
 			Assert.Contains(Hud + "ActivePolicy/List/item " + (i + 1) + "/lbl_asset \"" + AssetData.GetAssetTypeName(Active[i].assetType) + "\"", shown);
+
+		// Food security below 20 with biodiversity above 20 on every patch (set again while the seats play, as their
+		// investments recount the landscape): rule 5 subsidises one more food crop each turn, not all five at once.
+		Landscape.LandscapeData land = Board.landscape.data;
+		for (int turn = 1; turn <= 2; turn++)
+		{
+			PlayUntil(s =>
+			{
+				for (int i = 0; i < land.dataCount; i++) land.AddData(i, 0, 50 - land.arrBiodiff[i], 10 - land.arrFood[i], 0, 0);
+				return Board.isGovernmentTurn;
+			}, 3000);
+			PlayUntil(s => !Board.isGovernmentTurn, 3000);
+			GovernmentPolicy[] food = { ai.rule5PolicyA1, ai.rule5PolicyA2, ai.rule5PolicyA3, ai.rule5PolicyA4, ai.rule5PolicyA5 };
+			Assert.Equal(turn, food.Count(p => p != null && Active.Contains(p)));
+		}
 	}
 
 	[Fact]

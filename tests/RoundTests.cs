@@ -126,7 +126,7 @@ public class RoundTests : HostTest
 	[Fact]
 	public void J16_DisasterPenaltyPopupAndSpreading()
 	{
-		Player me = StartGame(5, 3);
+		Player me = StartGame(9, 3);
 
 		// Once the spreading has marked patches, the player lands on a disaster: its popup and penalty, paid at once.
 		Landscape land = Board.landscape;

@@ -371,7 +371,8 @@ public class GovAIInput : BaseGovInput {
 			}
 
 		}else {
-			this.rule4Count = 1;
+			if (BoardManager.instance.landscape.data.biodifersity > 20)
+				this.rule4Count = 1;
 			if (this.rule4PolicyA1 != null) {
 				int index = PolicyManager.Instance.activePolicies.IndexOf (this.rule4PolicyA1);
 				if (index != -1) {
@@ -432,7 +433,7 @@ public class GovAIInput : BaseGovInput {
 				}
 			}
 
-			if (count >= 2 && this.rule4PolicyB2 == null || PolicyManager.Instance.activePolicies.IndexOf (this.rule4PolicyB2) == -1) {
+			if (count >= 2 && (this.rule4PolicyB2 == null || PolicyManager.Instance.activePolicies.IndexOf (this.rule4PolicyB2) == -1)) {
 				
 				GovernmentPolicy data = new GovernmentPolicy ();
 				data.assetType = AssetData.AssetType.MAIZE;
@@ -452,7 +453,7 @@ public class GovAIInput : BaseGovInput {
 				}
 			}
 
-			if (count >= 3 && this.rule4PolicyB3 == null || PolicyManager.Instance.activePolicies.IndexOf (this.rule4PolicyB3) == -1) {
+			if (count >= 3 && (this.rule4PolicyB3 == null || PolicyManager.Instance.activePolicies.IndexOf (this.rule4PolicyB3) == -1)) {
 				
 				GovernmentPolicy data = new GovernmentPolicy ();
 				data.assetType = AssetData.AssetType.SOYBEAN;
@@ -547,7 +548,7 @@ public class GovAIInput : BaseGovInput {
 					}
 				}
 				
-				if (count >= 2 && this.rule5PolicyA2 == null || PolicyManager.Instance.activePolicies.IndexOf (this.rule5PolicyA2) == -1) {
+				if (count >= 2 && (this.rule5PolicyA2 == null || PolicyManager.Instance.activePolicies.IndexOf (this.rule5PolicyA2) == -1)) {
 					
 					GovernmentPolicy data = new GovernmentPolicy ();
 					data.assetType = AssetData.AssetType.MAIZE;
@@ -567,7 +568,7 @@ public class GovAIInput : BaseGovInput {
 					}
 				}
 				
-				if (count >= 3 && this.rule5PolicyA3 == null || PolicyManager.Instance.activePolicies.IndexOf (this.rule5PolicyA3) == -1) {
+				if (count >= 3 && (this.rule5PolicyA3 == null || PolicyManager.Instance.activePolicies.IndexOf (this.rule5PolicyA3) == -1)) {
 					
 					GovernmentPolicy data = new GovernmentPolicy ();
 					data.assetType = AssetData.AssetType.SOYBEAN;
@@ -587,7 +588,7 @@ public class GovAIInput : BaseGovInput {
 					}
 				}
 				
-				if (count >= 4 && this.rule5PolicyA4 == null || PolicyManager.Instance.activePolicies.IndexOf (this.rule5PolicyA4) == -1) {
+				if (count >= 4 && (this.rule5PolicyA4 == null || PolicyManager.Instance.activePolicies.IndexOf (this.rule5PolicyA4) == -1)) {
 					
 					GovernmentPolicy data = new GovernmentPolicy ();
 					data.assetType = AssetData.AssetType.CATTLE;
@@ -607,7 +608,7 @@ public class GovAIInput : BaseGovInput {
 					}
 				}
 				
-				if (count >= 5 && this.rule5PolicyA5 == null || PolicyManager.Instance.activePolicies.IndexOf (this.rule5PolicyA5) == -1) {
+				if (count >= 5 && (this.rule5PolicyA5 == null || PolicyManager.Instance.activePolicies.IndexOf (this.rule5PolicyA5) == -1)) {
 					
 					GovernmentPolicy data = new GovernmentPolicy ();
 					data.assetType = AssetData.AssetType.POULTRY;
