@@ -409,7 +409,7 @@ public class Government : MonoBehaviour
 
             bool confirmationResult = confirmation.GetResult(messageId);
 
-            if (confirmationResult)
+            if (confirmationResult && richPlayer != null)
             {
                 // The percentage multiplies cash directly, so the units of
                 // csrOnTheRichesPercentage are set by ApplyCSRFund.
