@@ -3,6 +3,14 @@ using UnityEngine;
 
 public class HumanInput : BasePlayerInput
 {
+    IEnumerator landingTimeout;
+
+    void StopLandingTimeout()
+    {
+        if (landingTimeout != null) StopCoroutine(landingTimeout);
+        landingTimeout = null;
+    }
+
     void Start()
     {
     }
@@ -19,6 +27,7 @@ public class HumanInput : BasePlayerInput
     public override void StartTurn()
     {
         base.StartTurn();
+        StopLandingTimeout();
         BoardManager.instance.dice.ShowUI();
         BoardManager.instance.dice.canRoll = true;
         StartCoroutine(TimeOutRollDice());
@@ -99,7 +108,9 @@ public class HumanInput : BasePlayerInput
                 TutorialManager.Instance.StartTutorial(TutorialManager.TutorType.PLY_INVEST_1);
         }
 
-        StartCoroutine(TimeOutLanding());
+        StopLandingTimeout();
+        landingTimeout = TimeOutLanding();
+        StartCoroutine(landingTimeout);
     }
 
     IEnumerator TimeOutLanding()
@@ -177,7 +188,9 @@ public class HumanInput : BasePlayerInput
     {
         base.OnDisaster();
         BoardManager.instance.moduleDisaster.Pay();
-        StartCoroutine(TimeOutLanding());
+        StopLandingTimeout();
+        landingTimeout = TimeOutLanding();
+        StartCoroutine(landingTimeout);
     }
 
     public override void OnFundCard()
@@ -193,6 +206,7 @@ public class HumanInput : BasePlayerInput
 
     public override void OnFinishTurn()
     {
+        StopLandingTimeout();
         if (GameManager.instance.isOnlinePlay)
         {
             LidgrenNetworkManager.instance.SendEndTurn(player);
