@@ -46,6 +46,8 @@ public class ComponentTests : HostTest
 		Assert.NotNull(welcome.leftAnchor.target);
 		Assert.Null(Find<UISprite>("UI Root/Menu/lbl_welcome/bg").leftAnchor.target);
 		Run("wait 3");
+		Assert.Equal("W", welcome.text); // a character every 10 s of real time
+		Run("wait 70");
 		Assert.Contains("UI Root/Menu/lbl_welcome \"Welcome!\"", Run("show"));
 		Assert.Null(welcome.leftAnchor.target);
 

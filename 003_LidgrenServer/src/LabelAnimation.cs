@@ -70,8 +70,8 @@ public class LabelAnimation : MonoBehaviour {
             lbl.text += charsLbl[idx];
 
             while (tick < timeLimit) {
-                deltaTime = Time.realtimeSinceStartup - deltaTime;
-                tick += deltaTime;
+                tick += Time.realtimeSinceStartup - deltaTime;
+                deltaTime = Time.realtimeSinceStartup;
                 yield return null;
             }
             // Any time over the limit carries into the next character's wait.
