@@ -164,6 +164,15 @@ public class RoundTests : HostTest
 		shown = Run("click UI Root ingame/Disaster/btn_ok", "show");
 		Assert.DoesNotContain("UI Root ingame/Disaster/", shown);
 		WaitFor(Hud + "btn_end_turn [button]", 60);
+
+		// No free land left: every patch cools down and the landscape falls below every bound, so the level rises beyond
+		// what can be marked. The spreading marks nothing more and returns (a search that never ends fails after 10 s).
+		int marked = land.disasterPatches.Count;
+		foreach (Patch p in land.patches) p.isCooldown = true;
+		foreach (Landscape.LandscapeData b in DisasterDataManager.instance.disasterBoundData) b.SetData(1000, 1000, 1000, 0, 0);
+		Assert.True(System.Threading.Tasks.Task.Run(land.RecalculateLandscapeData).Wait(10000), "the spreading never returned");
+		Assert.Equal(marked, land.disasterPatches.Count);
+		Assert.Equal(land.currentDisasterLevel, land.disasterPatches.Count);
 	}
 
 	[Fact]

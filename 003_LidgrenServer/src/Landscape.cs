@@ -461,8 +461,9 @@ public class Landscape : MonoBehaviour
 		{
 			Patch patch = null;
 			// Loops until a land patch of an allowed type is found that is not overridden or
-			// cooling down; if none exists this never ends.
-			while(patch == null)
+			// cooling down, trying each entry of the shared table once; if none is found, no
+			// disaster is added this time.
+			for(int tries = 0; patch == null && tries < randomValues.Length; tries++)
 			{
 				// Indices come from the shared table, so all clients pick the same patches as long
 				// as they call in the same order. The modulo assumes at least 100 patches.
@@ -480,6 +481,8 @@ public class Landscape : MonoBehaviour
 				   && patch.type != Patch.PatchType.HCVF))
 					patch = null;
 			}
+			if(patch == null)
+				break;
 
 			disasterPatches.Add(patch);
 			patch.MarkAsDisaster();
