@@ -365,8 +365,7 @@ public class LandscapeGenerator : MonoBehaviour
 				if((_tiles[x][z].type == TypeTile.TILE_FOREST_CORE 
 				   || _tiles[x][z].type == TypeTile.TILE_FOREST_EDGE 
 				   || _tiles[x][z].type == TypeTile.TILE_HCVA)
-				   && (_tiles[x][z].idxCluster < (_totalClusterForest - 1)
-				    || _tiles[x][z].idxCluster < 0))
+				   && _tiles[x][z].idxCluster < 0)
 				{
 					CheckClusterForestBorderDown(x, z);
 					CheckClusterForestBorderUp(x, z);
