@@ -234,11 +234,16 @@ public class EconomyTests : HostTest
 		Player seller = humans[0], skipper = humans[1], raiser = humans[2], ai = Board.players.First(p => p.isAI && p.isJoinGame);
 		// He builds two assets that can be reinvested more than once (so they are not released on the way).
 		PlayUntil(s => { if (Board.currentPlayer == seller) Buy(s, x => x.reinvestCount > 1); return seller.ownedPatch.Count > 1; }, 5000);
+		// His assets panel: the second patch selected, the details show that patch.
+		string shown = Run("click " + Hud + "UI_Player/btn_assets", "wait 0.5", "click UI Root asset/List/Grid/patch element 1", "show");
+		Assert.Equal("" + seller.ownedPatch[1].index, Label(shown, "UI Root asset/lbl_patch"));
+		Assert.Equal(seller.ownedPatch[1].asset.name, Label(shown, "UI Root asset/lbl_name"));
+		Run("click UI Root asset/btn_close");
 
 		// Below zero, he offers all his patches but the last; the sale at their mortgage value would just cover the debt.
 		Patch[] sold = seller.ownedPatch.Take(seller.ownedPatch.Count - 1).ToArray();
 		int mortgages = sold.Sum(p => p.asset.mortage);
-		string shown = GoNegative(seller, mortgages);
+		shown = GoNegative(seller, mortgages);
 		int cash = seller.wallet.cash;
 		shown = Run("click " + Action + "btn_right", "wait 0.1", "show"); // the first one comes selected
 		for (int i = 0; i < sold.Length; i++)

@@ -135,8 +135,7 @@ public class MortageModule : MonoBehaviour {
   public void UpdateUI() {
     if (player != null) {
       activeIdx = uiPatchList.activeIndex;
-      // The list's active index is overwritten, so the details always show the first owned patch.
-      activeIdx = 0;
+      if (activeIdx < 0 || activeIdx >= player.ownedPatch.Count) activeIdx = 0;
 
       if (player.ownedPatch.Count > 0) {
         if (textPatchIdx != null) {
@@ -184,15 +183,15 @@ public class MortageModule : MonoBehaviour {
       return;
     }
 
-    // The clamped idx is not used further; focus goes to activeIdx.
+    // The idx is clamped to the owned patches before focus moves to it.
     if (idx < 0) {
       idx = 0;
-    } else if (idx >= currentCards.Length) {
-      idx = currentCards.Length - 1;
+    } else if (idx >= player.ownedPatch.Count) {
+      idx = player.ownedPatch.Count - 1;
     }
 
+    uiPatchList.SetFocus(idx);
     UpdateUI();
-    uiPatchList.SetFocus(activeIdx);
   }
 
   public void SetFocusNext() {
