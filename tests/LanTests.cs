@@ -43,6 +43,17 @@ public class LanTests : HostTest
 				Until(y, () => shown("lbl_slot1") == x);
 				Assert.Equal("Connected to Room 101...", shown("lbl_status"));
 
+				// X leaves and creates the room again: its seats are free, and Y, dropped, finds the new room and joins it.
+				Run("click " + Lobby + "btn_back", "click UI Root/Menu/btn_lan", "click " + Lobby + "btn_create");
+				Assert.Equal("Room Room 101 registered. Waiting for player", Text("lbl_status"));
+				Assert.Equal("-Available-", Text("lbl_slot1"));
+				y.Run("click " + Lobby + "btn_search");
+				Until(y, () => shown("lbl_slot1") == "-Available-");
+				Assert.Equal("Connected to Room 101...", shown("lbl_status"));
+				x = GameManager.instance.onlineName; // opening the lobby again gave X a new name
+				Run("click " + Lobby + "btn_p1");
+				Until(y, () => shown("lbl_slot1") == x);
+
 				// Y takes seat 2: both show its name; seat 1 is X's and stays so.
 				y.Run("click " + Lobby + "btn_p2");
 				Until(y, () => Text("lbl_slot2") != "-Available-" && shown("lbl_slot2") == Text("lbl_slot2"));
@@ -52,6 +63,10 @@ public class LanTests : HostTest
 				Assert.Equal(x, Text("lbl_slot1"));
 				Assert.NotEqual(x, Text("lbl_slot2"));
 				Assert.Equal("-Available-", shown("lbl_gov"));
+
+				// Y watches instead: its seat is free again on both.
+				y.Run("click " + Lobby + "btn_spectator");
+				Until(y, () => Text("lbl_slot2") == "-Available-" && shown("lbl_slot2") == "-Available-");
 
 				Run("click " + Lobby + "btn_start");
 				Until(y, () => y.Run("show").StartsWith("scene: Demo"));

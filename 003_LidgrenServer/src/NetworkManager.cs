@@ -63,6 +63,8 @@ public class NetworkManager : MonoBehaviour {
 		if (isHost) {
 			UpdateServerStatusLabel("Deleting room " + roomName + " ...");
 			MasterServer.UnregisterHost();	
+			Network.Disconnect();
+			initialize();
 			UpdateServerStatusLabel("Room " + roomName + " deleted");
 		} else {
 			Network.Disconnect();
@@ -110,6 +112,7 @@ public class NetworkManager : MonoBehaviour {
 		for ( int i = 0; i < connected; i++){
 			connectedClientGuid[i] = Network.connections[i].guid;
 		}
+		SetOnlineSlot(-1, player);
 		UnregisterName(player);
 	}
 
@@ -190,7 +193,9 @@ public class NetworkManager : MonoBehaviour {
 			GameManager.instance.onlinePlayerIndex = slot;
 			SetOnlineSlot(slot, Network.player);
 		} else {
-			SetSlotName(name+"(P)", slot);
+			if (slot >= 0) {
+				SetSlotName(name+"(P)", slot);
+			}
 			networkView.RPC("RequestOnlineSlot", RPCMode.Server, slot);
 		}
 	}
