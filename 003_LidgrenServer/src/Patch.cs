@@ -676,6 +676,10 @@ public class Patch : MonoBehaviour
             if (this.asset.meshCooldown != null)
             {
                 GameObject buildingAsset = this.asset.meshCooldown;
+                if (this.buildingObject != null)
+                {
+                    Destroy(this.buildingObject);
+                }
                 this.buildingObject = (GameObject)Instantiate(buildingAsset, transform.position, transform.rotation * buildingAsset.transform.rotation * offsetRotation);
                 this.buildingObject.transform.parent = this.transform;
 
