@@ -73,7 +73,7 @@ public class Player : MonoBehaviour
 		if (avatar == null)
 		{
 			Debug.LogWarning("Avatar variable on player " + name + " not been set yet");
-			Renderer avatarRenderer = GetComponentInChildren<Renderer>();
+			avatarRenderer = GetComponentInChildren<Renderer>();
 			if (avatarRenderer == null) Debug.LogError("Cannot find avatar on " + name);
 			else avatar = avatarRenderer.gameObject;
 		}
