@@ -133,7 +133,7 @@ public class ResultManager : MonoBehaviour {
             }
         }
 
-        for (int i = 0; i < labelWinner.Length; i++) {
+        for (int i = 0; winnerIndex >= 0 && i < labelWinner.Length; i++) {
             labelWinner[i].text = names[winnerIndex] + " WIN!";
             elements[winnerIndex].labelTotal.fontSize += 6;
         }
