@@ -54,8 +54,8 @@ public class UIUtility : MonoBehaviour {
 
     public void ToggledDisable() {
         if (nextToggle < 0) nextToggle = 0;
-        if (gameObject.activeInHierarchy) nextToggle = 1;
-        else nextToggle = 0;
+        if (gameObject.activeInHierarchy) nextToggle = 0;
+        else nextToggle = 1;
         gameObject.SetActive(nextToggle == 1);
         if (nextToggle == 0) nextToggle = 1;
         else if (nextToggle == 1) nextToggle = 0;
