@@ -55,10 +55,10 @@ public class Government : MonoBehaviour
                 // Each player counts cash above 100 plus assets minus loans; the government's cash
                 // above 200 is added after the loop, so the starting state sums to 0 when players
                 // hold 100 and no assets or loans.
-                value += playerCol[i].wallet.cash - 100 + playerCol[i].assetValue - playerCol[i].wallet.loanTaken;
+                value += playerCol[i].wallet.cash - Wallet.INITIAL_PLAYER_CASH + playerCol[i].assetValue - playerCol[i].wallet.loanTaken;
             }
             
-            return value + this.wallet.cash - 200;
+            return value + this.wallet.cash - Wallet.INITIAL_GOV_CASH;
         }
     }
     public int goalValueWelfare
@@ -186,7 +186,7 @@ public class Government : MonoBehaviour
 
         // The government starts with 200 cash, matching the baseline subtracted in
         // goalValueLivelihood.
-        wallet.SetAmmount(200);
+        wallet.SetAmmount(Wallet.INITIAL_GOV_CASH);
         UpdateInput();
     }
 

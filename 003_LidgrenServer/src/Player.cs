@@ -82,7 +82,7 @@ public class Player : MonoBehaviour
 	private void Start()
 	{
 		avatarRenderer.materials = avatarRenderer.materials;
-		wallet.SetAmmount(100);
+		wallet.SetAmmount(Wallet.INITIAL_PLAYER_CASH);
 
 		ShowScaledUpAvatar();
 	}
