@@ -83,7 +83,7 @@ public class AIInput : BasePlayerInput
 		// Logic for AI behaviour on mortaging
 
 		// if loan is higher than 100 and no more asset to sell: actor declare bancrupt
-		if(player.wallet.loanTaken >= 100 && player.ownedPatch.Count == 0) {
+		if(player.wallet.loanTaken >= LoanModule.MAX_LOAN && player.ownedPatch.Count == 0) {
 			yield return BoardManager.instance.DeclareBancrupt(player);
 
 			yield return null;
@@ -93,7 +93,7 @@ public class AIInput : BasePlayerInput
 		}
 
 		// Try to loan the missing cash
-		else if(player.wallet.loanTaken < 100 && player.wallet.cash < 0) {
+		else if(player.wallet.loanTaken < LoanModule.MAX_LOAN && player.wallet.cash < 0) {
 			BoardManager.instance.moduleLoan.TakeLoan(-player.wallet.cash);
 
 			// Going through BoardManager re-enters the mortgage flow after the loan, so the next

@@ -1853,7 +1853,7 @@ public class BoardManager : MonoBehaviour
             int len = currentPlayer.ownedPatch.Count;
             // Bankruptcy happens only when cash is negative, the loan is already 100 or more, and
             // nothing is left to mortgage. Otherwise the player must mortgage assets.
-            if (currentPlayer.wallet.loanTaken >= 100 && len == 0)
+            if (currentPlayer.wallet.loanTaken >= LoanModule.MAX_LOAN && len == 0)
             {
                 yield return StartCoroutine(DeclareBancrupt(currentPlayer));
                 OnFinishTurn(); // as the inputs do after a bankruptcy; else the turn never ends

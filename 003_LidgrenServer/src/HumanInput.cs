@@ -56,7 +56,7 @@ public class HumanInput : BasePlayerInput
                 "Your cash is dropped below 0! \nYou need to sell some investment you have, or takes a loan", null,
                 "Loan",
                 "Sell Asset", new EventDelegate(ShowLoan),
-                new EventDelegate(ShowSell), player.wallet.loanTaken < 100, player.ownedPatch.Count > 0
+                new EventDelegate(ShowSell), player.wallet.loanTaken < LoanModule.MAX_LOAN, player.ownedPatch.Count > 0
             );
 
         BoardManager.instance.modulePlayerAction.ShowMiddleButton("Declare Bancrupt", new EventDelegate(DeclareBankrupt), true);
