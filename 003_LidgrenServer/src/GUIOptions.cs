@@ -38,9 +38,9 @@ public class GUIOptions : MonoBehaviour
         btnBGMOn.value = !AudioManager.Instance.isMuteBGM;
         btnBGMOff.value = AudioManager.Instance.isMuteBGM;
 
-        btnMoveNormal.value = GameManager.instance.moveSpeed == 0;
-        btnMoveFast.value = GameManager.instance.moveSpeed == 1;
-        btnMoveInstant.value = GameManager.instance.moveSpeed == 2;
+        btnMoveNormal.value = GameManager.instance.moveSpeed == GameManager.MOVE_SPEED.NORMAL;
+        btnMoveFast.value = GameManager.instance.moveSpeed == GameManager.MOVE_SPEED.FAST;
+        btnMoveInstant.value = GameManager.instance.moveSpeed == GameManager.MOVE_SPEED.INSTANT;
     }
 
     public void Close()
@@ -59,8 +59,8 @@ public class GUIOptions : MonoBehaviour
         AudioManager.Instance.isMuteBGM = btnBGMOff.value;
 
         // The first checked speed wins. If none is checked, moveSpeed keeps its old value.
-        if (btnMoveNormal.value) GameManager.instance.moveSpeed = 0;
-        else if (btnMoveFast.value) GameManager.instance.moveSpeed = 1;
-        else if (btnMoveInstant.value) GameManager.instance.moveSpeed = 2;
+        if (btnMoveNormal.value) GameManager.instance.moveSpeed = GameManager.MOVE_SPEED.NORMAL;
+        else if (btnMoveFast.value) GameManager.instance.moveSpeed = GameManager.MOVE_SPEED.FAST;
+        else if (btnMoveInstant.value) GameManager.instance.moveSpeed = GameManager.MOVE_SPEED.INSTANT;
     }
 }
