@@ -18,9 +18,9 @@ public class AvatarAnimation : MonoBehaviour {
     void Update() {
         // Once the queued clip has become the playing one, queue the other clip, so the idles
         // alternate 0,1,0,1.
-        if(idxCurr == 0 && anim.IsPlaying(animClips[0].name)) {
+        if(idxCurr == ANIM_IDLE_01 && anim.IsPlaying(animClips[ANIM_IDLE_01].name)) {
             PlayAnimation(++idxCurr, false, true);
-        } else if(idxCurr == 1 && anim.IsPlaying(animClips[1].name)) {
+        } else if(idxCurr == ANIM_IDLE_02 && anim.IsPlaying(animClips[ANIM_IDLE_02].name)) {
             PlayAnimation(--idxCurr, false, true);
         }
     }
@@ -38,7 +38,7 @@ public class AvatarAnimation : MonoBehaviour {
         // Starts on a random idle at a random time, so several avatars do not move in step.
         idxCurr = UnityEngine.Random.Range(0, 2);
         PlayAnimation(idxCurr, true, false);
-        int nextClip = idxCurr == 0 ? 1 : 0;
+        int nextClip = idxCurr == ANIM_IDLE_01 ? ANIM_IDLE_02 : ANIM_IDLE_01;
         PlayAnimation(nextClip, false, true);
     }
 
