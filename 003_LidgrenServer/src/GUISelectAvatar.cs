@@ -368,7 +368,7 @@ public class GUISelectAvatar : MonoBehaviour{
     /// </summary>
     public void CheckReadyToStart(){
         int nJoin = 0, nHuman = 0;
-        for (int i = 0; i < 4; i++){
+        for (int i = 0; i < MAX_PLAYER; i++){
             if (arrIsJoin[i]){
                 nJoin ++; 
                 if (GameManager.instance.multiplayerHumanConfig[i]) nHuman ++;
@@ -585,7 +585,7 @@ public class GUISelectAvatar : MonoBehaviour{
     public void StartGame(){
         isStart = true;
         
-        for (int i = 0; i < 4; i++){
+        for (int i = 0; i < MAX_PLAYER; i++){
             if (GameManager.instance.isJoinGame[i]){
                 if (GameManager.instance.multiplayerHumanConfig[i]){ 
                     if (type == GUISelectAvatarType.ONLINE){
