@@ -99,8 +99,8 @@ public class UIPatchPreview : MonoBehaviour {
 		int assetCount = AssetDataManager.instance.assetDatas.Length;
 		// These fixed sizes must cover every patch type and asset type value, or indexing goes out
 		// of range. The enum values are used directly as indices.
-		const int patchPreviewTypeCount = 9;
-		const int assetTypeCount = 24;
+		const int patchPreviewTypeCount = (int)Patch.PatchType.COUNT;
+		const int assetTypeCount = (int)AssetData.AssetType.COUNT;
 	
 		patchesPreview = new GameObject[patchPreviewTypeCount][];
 		for(int i=0; i<patchPreviewTypeCount; i++) {
