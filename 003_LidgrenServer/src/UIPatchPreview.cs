@@ -122,7 +122,7 @@ public class UIPatchPreview : MonoBehaviour {
 			patchesPreview[cPatchType][cAssetType].layer = 17;
 			
 			GameObject prefabPatch = patchPrefabs[(int)assetData.patchType];
-			GameObject cObj = (GameObject) GameObject.Instantiate(prefabPatch, Vector3.zero, prefabPatch.transform.rotation) as GameObject;
+			GameObject cObj = (GameObject) GameObject.Instantiate(prefabPatch, Vector3.zero, prefabPatch.transform.rotation);
 			cObj.transform.parent = patchesPreview[cPatchType][cAssetType].transform;
 		
 			if(assetData.meshPrefabs.Count > 0 && assetData.meshPrefabs[0] != null) {
@@ -130,7 +130,7 @@ public class UIPatchPreview : MonoBehaviour {
 				// child is switched on inside the prefab itself.
 				prefabPatch = assetData.meshPrefabs[0].transform.GetChild(1).gameObject;
 				prefabPatch.SetActive(true);
-				cObj = (GameObject) GameObject.Instantiate(prefabPatch, Vector3.zero, prefabPatch.transform.rotation) as GameObject;
+				cObj = (GameObject) GameObject.Instantiate(prefabPatch, Vector3.zero, prefabPatch.transform.rotation);
 				cObj.transform.parent = patchesPreview[cPatchType][cAssetType].transform;
 			}
 			else {
