@@ -269,7 +269,7 @@ public class GUIAuction : MonoBehaviour
 
   private string GetCountDownTimeText () {
     // Rounds up, so 4.2 seconds left reads "00:05".
-    int seconds = (int) (Mathf.CeilToInt(tickCountDown));
+    int seconds = Mathf.CeilToInt(tickCountDown);
 
     return "00:" + (seconds > 9 ? seconds.ToString() : "0" + seconds);
   }
