@@ -446,8 +446,7 @@ public class Player : MonoBehaviour
 
 		if (TutorialManager.Instance.isTutorPlyRollDice)
 		{
-			bool cond = !isAI;
-			if (cond)
+			if (!isAI)
 				TutorialManager.Instance.StartTutorial(TutorialManager.TutorType.PLY_ROLL_DICE);
 		}
 	}
