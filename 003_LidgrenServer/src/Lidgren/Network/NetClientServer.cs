@@ -145,9 +145,7 @@ namespace Lidgren.Network
 
 		public override NetConnection Connect(System.Net.IPEndPoint remoteEndPoint, NetOutgoingMessage hailMessage) {
 			
-			NetConnection nc = base.Connect(remoteEndPoint, hailMessage);
-			
-			return nc;
+			return base.Connect(remoteEndPoint, hailMessage);
 		}
 
 		public void Disconnect(string byeMessage) {
