@@ -907,8 +907,7 @@ public class BoardManager : MonoBehaviour
 				initPosition = true;
                 for (int i = 0; i < 4; i++)
                 {
-                    int r = modulePlacement.posValues[i];
-                    playerInitPos.Add (r);
+                    playerInitPos.Add (modulePlacement.posValues[i]);
                 }
 
                 LidgrenNetworkManager.instance.SendInitPosition(playerInitPos);
