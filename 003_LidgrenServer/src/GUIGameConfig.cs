@@ -84,8 +84,7 @@ public class GUIGameConfig : MonoBehaviour {
 		yield return null;
 
         // The tutorial defaults to on when nothing is saved.
-        int tempTut = PlayerPrefs.GetInt(KEY_TUTORIAL, 1);
-        bool isTutorOn = tempTut == 1 ? true : false;
+        bool isTutorOn = PlayerPrefs.GetInt(KEY_TUTORIAL, 1) == 1;
 
 		switch(gameType) {
 			case GameType.SINGLE:
