@@ -81,15 +81,15 @@ public class BuyModule : MonoBehaviour {
             // The result arrays share one index, which is also the list index of uiPatchList and
             // the index sent over the network.
             if (temp[i].type != AssetData.AssetType.EMPTY && temp[i].patchType == patch.type) {
-                AssetOnPolicy opa = AssetOnPolicy.Calculate(temp[i], player);
+                AssetOnPolicy aop = AssetOnPolicy.Calculate(temp[i], player);
                 available.Add(temp[i]);
-                isAvailableToCommunity.Add(opa.isToCommunity);
-                isAvailableBanned.Add(opa.isBanned);
-                availableInfo.Add(opa.costDelta);
-                availableResult.Add(opa);
-                availableInfoInvestation.Add(opa.investationDelta);
+                isAvailableToCommunity.Add(aop.isToCommunity);
+                isAvailableBanned.Add(aop.isBanned);
+                availableInfo.Add(aop.costDelta);
+                availableResult.Add(aop);
+                availableInfoInvestation.Add(aop.investationDelta);
                 // Affordability includes payOnInvestCost on top of the final cost.
-                if (player.wallet.IsHasMoney(opa.finalCost + opa.payOnInvestCost)) {
+                if (player.wallet.IsHasMoney(aop.finalCost + aop.payOnInvestCost)) {
                     buyable.Add(temp[i]);
                 }
             }
