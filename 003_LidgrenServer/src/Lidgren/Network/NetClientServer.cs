@@ -42,21 +42,21 @@ namespace Lidgren.Network
 				char[] delemiter = { ' ' };
 				char[] delemiter2 = { ':' };
 
-				string[] another_list;
+				string[] hostAndPort;
 				string[] address_and_port;
 				string ip;
 				int port;
 
 				string[] list = remains.Split(delemiter);
 				for (int i = 0; i < list.Length; i++) {
-					another_list = list[i].Split(delemiter2);
-					if (another_list.Length != 2)
+					hostAndPort = list[i].Split(delemiter2);
+					if (hostAndPort.Length != 2)
 						continue;
-					ip = another_list[0];
+					ip = hostAndPort[0];
 					IPAddress address;
 					if (!IPAddress.TryParse(ip, out address))
 						continue;
-					if (!int.TryParse(another_list[1], out port) || port < IPEndPoint.MinPort || port > IPEndPoint.MaxPort)
+					if (!int.TryParse(hostAndPort[1], out port) || port < IPEndPoint.MinPort || port > IPEndPoint.MaxPort)
 						continue;
 
 					// If this peer's ip is 127.0.0.1 and the port is the same then skip this 
@@ -73,8 +73,8 @@ namespace Lidgren.Network
 
 					if (!foundOne) {
 						Console.WriteLine("[" + ip + ":" + port + "]Trying to connect to " + ip + " at port " + port);
-						NetOutgoingMessage nom = this.CreateMessage("This is the hail message");
-						this.Connect(ip, port, nom);
+						NetOutgoingMessage hailMessage = this.CreateMessage("This is the hail message");
+						this.Connect(ip, port, hailMessage);
 					} 
 				}
 				return true;
@@ -122,9 +122,9 @@ namespace Lidgren.Network
 
 				case NetIncomingMessageType.DiscoveryResponse:
 					
-					string t = im.PeekString();
+					string peerType = im.PeekString();
 					
-					if (t == NetClientServerType.Initiator && !InitiatorKnown.Contains(im.SenderEndPoint)) 
+					if (peerType == NetClientServerType.Initiator && !InitiatorKnown.Contains(im.SenderEndPoint)) 
 						InitiatorKnown.Add(im.SenderEndPoint);
 					
 					break;
