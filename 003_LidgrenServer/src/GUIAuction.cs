@@ -303,9 +303,9 @@ public class GUIAuction : MonoBehaviour
   /// <summary>
   /// Client side: applies the raise the host chose, using the host's winner index.
   /// </summary>
-  public void UpdateProcessByNetwork(int lRPI)
+  public void UpdateProcessByNetwork(int lastRaiserIdx)
   {
-    lastRaiserPlayerIdx = lRPI;
+    lastRaiserPlayerIdx = lastRaiserIdx;
     SetCurrPrice();
   }
 
