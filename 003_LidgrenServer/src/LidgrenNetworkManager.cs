@@ -785,8 +785,8 @@ public class LidgrenNetworkManager : MonoBehaviour
 			pd.goesToCommunity = policy.goesToCommunity;
 			pd.turnDuration = policy.turnDuration;
 		}
-		Tuple<int, PolicyData> dummy = new Tuple<int, PolicyData>(deleteIndex, pd);
-		GameDataMessage dc = GameDataMessageUtil.Create<Tuple<int, PolicyData>> (GameDataMessageType.GovAction, (int)LidgrenServer.GameObjectType.GENERAL, dummy, (int)LidgrenServer.GameRole.GOV);
+		Tuple<int, PolicyData> govAction = new Tuple<int, PolicyData>(deleteIndex, pd);
+		GameDataMessage dc = GameDataMessageUtil.Create<Tuple<int, PolicyData>> (GameDataMessageType.GovAction, (int)LidgrenServer.GameObjectType.GENERAL, govAction, (int)LidgrenServer.GameRole.GOV);
 		GameMessageRequest req = GameMessageRequestUtil.Create<GameDataMessage> (GameMessageRequestType.BroadcastRoomRequest, currentUser.Id, dc);
 		NetOutgoingMessage sendMsg = NetHelper.Create (instance.netClient, req);
 		instance.netClient.SendMessage (sendMsg, NetDeliveryMethod.ReliableOrdered);
