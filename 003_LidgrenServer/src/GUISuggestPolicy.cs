@@ -52,9 +52,9 @@ public class GUISuggestPolicy : MonoBehaviour {
         // The tutorial only runs for a human current player, and is started a frame later so this
         // panel finishes enabling first.
         if (TutorialManager.Instance.isTutorPlySuggestPolicy_1) {
-            bool isMultiPlay = BoardManager.instance.currentPlayer.isAI == false;
+            bool isHumanPlayer = BoardManager.instance.currentPlayer.isAI == false;
 
-            if (isMultiPlay) {
+            if (isHumanPlayer) {
                 StartCoroutine(IEStartTutorial());
             }
         }
