@@ -311,26 +311,26 @@ public class MarketManager : MonoBehaviour {
         // within the cap; it stops if only persistent entries remain.
         while (activeMarketDatasAll.Count > maxActiveMarketData && process)
         {
-            int sameTypeFoundIdx = -1;
-            for (int i = 0, iend = activeMarketDatasAll.Count; i < iend && sameTypeFoundIdx == -1; ++i)
+            int oldestRandomIdx = -1;
+            for (int i = 0, iend = activeMarketDatasAll.Count; i < iend && oldestRandomIdx == -1; ++i)
             {
                 if (activeMarketDatasAll[i].isRandom)
                 {
-                    sameTypeFoundIdx = i;
+                    oldestRandomIdx = i;
                 }
             }
 
-            if (sameTypeFoundIdx >= 0)
+            if (oldestRandomIdx >= 0)
             {
-                if (activeMarketDatasAll[sameTypeFoundIdx].isCost)
+                if (activeMarketDatasAll[oldestRandomIdx].isCost)
                 {
-                    activeMarketDatasAll[sameTypeFoundIdx].asset.marketDataReference.DeactivateCost();
+                    activeMarketDatasAll[oldestRandomIdx].asset.marketDataReference.DeactivateCost();
                 }
                 else
                 {
-                    activeMarketDatasAll[sameTypeFoundIdx].asset.marketDataReference.DeactivateInvest();
+                    activeMarketDatasAll[oldestRandomIdx].asset.marketDataReference.DeactivateInvest();
                 }
-                activeMarketDatasAll.RemoveAt(sameTypeFoundIdx);
+                activeMarketDatasAll.RemoveAt(oldestRandomIdx);
             }
             else
             {
@@ -387,7 +387,7 @@ public class MarketManager : MonoBehaviour {
 
         // Keeps the previously shown set; only entries not already in it get a pop-up, so ongoing
         // changes are not announced again.
-        List<ActiveMarketData> active5 = activeMarketDatas;
+        List<ActiveMarketData> prevActiveMarketDatas = activeMarketDatas;
         activeMarketDatas = new List<ActiveMarketData>();
 
         // Fixed at 5 here, separate from maxActiveMarketData.
@@ -395,7 +395,7 @@ public class MarketManager : MonoBehaviour {
         for (int i = 0; i < iterate; ++i)
         {
             activeMarketDatas.Add(activeMarketDatasAll[i]);
-            if (!active5.Contains(activeMarketDatasAll[i]))
+            if (!prevActiveMarketDatas.Contains(activeMarketDatasAll[i]))
             {
                 StartCoroutine(ShowPopup(activeMarketDatasAll[i]));
             }
