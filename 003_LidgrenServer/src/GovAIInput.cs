@@ -93,8 +93,8 @@ public class GovAIInput : BaseGovInput {
 				this.income += p.wallet.cash;
 				this.income += p.assetValue;
 
-				// Here communityWelfare holds only total cash, players' and government's. Line 85
-				// then turns it into a ratio.
+				// Here communityWelfare holds only total cash, players' and government's. After the
+				// loop, dividing CSRfund by it turns it into a ratio.
 				this.communityWelfare += p.wallet.cash;
 				int for_i_Control = p.ownedPatch.Count;
 				for (int i = 0; i < for_i_Control; i++) {
