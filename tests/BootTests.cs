@@ -1,4 +1,4 @@
-// The start's jobs: boot (J1), language (J2), credits (J4), urgent news, analytics and install ping (J27).
+// The start's jobs: boot, language, credits, urgent news, analytics and install ping.
 using System;
 using System.IO;
 using System.Net;
@@ -12,7 +12,7 @@ public class BootTests : HostTest
 	static int Count<T>() { return UnityEngine.Object.FindObjectsOfType(typeof(T)).Length; }
 
 	[Fact]
-	public void J1_BootReachesTheMenuWithDataLoadedOnce()
+	public void BootReachesTheMenuWithDataLoadedOnce()
 	{
 		Assert.Equal("Splash", Application.loadedLevelName);
 		Run("click Splash/btn_continue");
@@ -45,7 +45,7 @@ public class BootTests : HostTest
 	}
 
 	[Fact]
-	public void J2_ChosenLanguageIsUsedAndRemembered()
+	public void ChosenLanguageIsUsedAndRemembered()
 	{
 		Run("click Splash/btn_continue", "click Languages/btn_indonesia", "wait 0.1");
 		Assert.Equal("Indonesia", Localization.language);
@@ -66,7 +66,7 @@ public class BootTests : HostTest
 	}
 
 	[Fact]
-	public void J4_CreditsBuiltFromXmlScrollAndGoBack()
+	public void CreditsBuiltFromXmlScrollAndGoBack()
 	{
 		ToMenu();
 		Run("click UI Root/Menu/btn_credits");
@@ -86,7 +86,7 @@ public class BootTests : HostTest
 	}
 
 	[Fact]
-	public void J27_UrgentNewsAnalyticsAndInstallPing()
+	public void UrgentNewsAnalyticsAndInstallPing()
 	{
 		int port = OnlineTests.FreeTcpPort();
 		HttpListener http = new HttpListener();

@@ -1,4 +1,4 @@
-// Scene components (J30): each does what its code says in the scene that holds it: the main menu's own components, the
+// Scene components: each does what its code says in the scene that holds it: the main menu's own components, the
 // earlier collider-button menu, the game scene's views and animations, and the debug and test objects beside the game.
 using System;
 using System.Linq;
@@ -37,7 +37,7 @@ public class ComponentTests : HostTest
 	}
 
 	[Fact]
-	public void J30_MainMenuComponents()
+	public void MainMenuComponents()
 	{
 		ToMenuJustLoaded();
 		// The welcome line types itself out (LabelAnimation); its anchor is let go after half a second (RemoveNGUIAnchor).
@@ -84,7 +84,7 @@ public class ComponentTests : HostTest
 	}
 
 	[Fact]
-	public void J30_PrototypeColliderMenu()
+	public void PrototypeColliderMenu()
 	{
 		ToMenuJustLoaded();
 		GameManager gm = GameManager.instance;
@@ -129,7 +129,7 @@ public class ComponentTests : HostTest
 	}
 
 	[Fact]
-	public void J30_GameSceneViewsAndAnimations()
+	public void GameSceneViewsAndAnimations()
 	{
 		ToDemo();
 		Assert.Equal("Demo", Application.loadedLevelName);
@@ -182,7 +182,7 @@ public class ComponentTests : HostTest
 	}
 
 	[Fact]
-	public void J30_GameSceneDebugObjects()
+	public void GameSceneDebugObjects()
 	{
 		ToDemo();
 		const string D = "Debug/";

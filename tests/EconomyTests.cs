@@ -1,5 +1,5 @@
-// The economy jobs: investment returns and reinvest (J12), rent and the water company's share (J13),
-// negative cash: loan, sale by auction, bankruptcy (J14).
+// The economy jobs: investment returns and reinvest, rent and the water company's share,
+// negative cash: loan, sale by auction, bankruptcy.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -41,7 +41,7 @@ public class EconomyTests : HostTest
 	}
 
 	[Fact]
-	public void J12_ReturnPaidThenReinvestThenRelease()
+	public void ReturnPaidThenReinvestThenRelease()
 	{
 		UnityEngine.Random.seed = 1;
 		StartGame(false, false);
@@ -116,7 +116,7 @@ public class EconomyTests : HostTest
 	}
 
 	[Fact]
-	public void J13_RentAndWaterShareMoveBetweenWallets()
+	public void RentAndWaterShareMoveBetweenWallets()
 	{
 		UnityEngine.Random.seed = 1;
 		StartGame(false, false);
@@ -169,7 +169,7 @@ public class EconomyTests : HostTest
 	}
 
 	[Fact]
-	public void J14_NegativeCashLoanThenBankruptcyEndsTheSeat()
+	public void NegativeCashLoanThenBankruptcyEndsTheSeat()
 	{
 		UnityEngine.Random.seed = 1;
 		StartGame(false, false, false);
@@ -226,7 +226,7 @@ public class EconomyTests : HostTest
 	}
 
 	[Fact]
-	public void J14_SellAtAuctionOnePlayerSkipsOneRaisesComputerSkips()
+	public void SellAtAuctionOnePlayerSkipsOneRaisesComputerSkips()
 	{
 		UnityEngine.Random.seed = 1;
 		StartGame(true, true, true, false);
@@ -287,7 +287,7 @@ public class EconomyTests : HostTest
 	}
 
 	[Fact]
-	public void J14_AuctionBidderShortOfGoldCountsOnce()
+	public void AuctionBidderShortOfGoldCountsOnce()
 	{
 		UnityEngine.Random.seed = 1;
 		StartGame(true, true, true, true);
@@ -309,7 +309,7 @@ public class EconomyTests : HostTest
 	}
 
 	[Fact]
-	public void J14_ComputerBelowZeroLoansSellsThenGoesBankruptAndTheGameEnds()
+	public void ComputerBelowZeroLoansSellsThenGoesBankruptAndTheGameEnds()
 	{
 		UnityEngine.Random.seed = 1;
 		StartGame(false, false);
@@ -338,7 +338,7 @@ public class EconomyTests : HostTest
 	}
 
 	[Fact]
-	public void J14_ComputerBelowZeroAuctionsOnlyWhatCoversTheDebt()
+	public void ComputerBelowZeroAuctionsOnlyWhatCoversTheDebt()
 	{
 		UnityEngine.Random.seed = 1;
 		StartGame(false, false);

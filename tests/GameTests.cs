@@ -1,5 +1,5 @@
-// The game scene's jobs: a single-player game to the end (J10), a human turn (J11), the pause menu (J21),
-// views and panels (J22), pass-and-play (J23) and the tutorial (J24).
+// The game scene's jobs: a single-player game to the end, a human turn, the pause menu,
+// views and panels, pass-and-play and the tutorial.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -40,7 +40,7 @@ public class GameTests : HostTest
 	}
 
 	[Fact]
-	public void J10_SinglePlayerGameToTheEndThenResults()
+	public void SinglePlayerGameToTheEndThenResults()
 	{
 		StartGame(false, false, false, false);
 		GameManager gm = GameManager.instance;
@@ -89,7 +89,7 @@ public class GameTests : HostTest
 	}
 
 	[Fact]
-	public void J11_HumanTurnRollTripleMoveBuyAndEndTurn()
+	public void HumanTurnRollTripleMoveBuyAndEndTurn()
 	{
 		UnityEngine.Random.seed = 1234;
 		StartGame(false, false, false);
@@ -149,7 +149,7 @@ public class GameTests : HostTest
 	}
 
 	[Fact]
-	public void J21_PauseMenuResumeOptionsQuit()
+	public void PauseMenuResumeOptionsQuit()
 	{
 		StartGame(false, false, false);
 		PlayUntil(s => Button(s, "btn_roll_dice") != null, 300);
@@ -180,7 +180,7 @@ public class GameTests : HostTest
 	// Quit from the pause menu while a hint holds the game (time stopped): the next game runs at normal speed and shows
 	// its hints.
 	[Fact]
-	public void J21_QuitWhileAHintHoldsTheGameThenTheNextGameRuns()
+	public void QuitWhileAHintHoldsTheGameThenTheNextGameRuns()
 	{
 		StartGame(false, true, false);
 		WaitFor("tutor_PlyGoal(Clone)/bubble/lbl_tutor \"", 10);
@@ -196,7 +196,7 @@ public class GameTests : HostTest
 	// Quit from the pause menu under the government's New Policy message (its tweens held by slowed time): the next
 	// game's first walk ends.
 	[Fact]
-	public void J21_QuitUnderANewPolicyMessageThenTheNextGameWalks()
+	public void QuitUnderANewPolicyMessageThenTheNextGameWalks()
 	{
 		StartGame(false, false, false);
 		PlayUntil(s => s.Contains("UI Root ingame/Confirmation/Root/lbl_title \"New Policy\""), 600);
@@ -209,7 +209,7 @@ public class GameTests : HostTest
 	}
 
 	[Fact]
-	public void J22_ViewsPatchFocusPanelsAndNews()
+	public void ViewsPatchFocusPanelsAndNews()
 	{
 		StartGame(false, false, false);
 		string shown = PlayUntil(s => Button(s, "btn_roll_dice") != null && s.Contains(" built "), 300);
@@ -259,7 +259,7 @@ public class GameTests : HostTest
 	}
 
 	[Fact]
-	public void J23_PassAndPlayTwoHumansTakeTurns()
+	public void PassAndPlayTwoHumansTakeTurns()
 	{
 		StartGame(true, false, true);
 		Assert.True(GameManager.instance.isMultiplayer);
@@ -284,7 +284,7 @@ public class GameTests : HostTest
 	}
 
 	[Fact]
-	public void J24_TutorialHintsPauseOnFirstOccasionsOnly()
+	public void TutorialHintsPauseOnFirstOccasionsOnly()
 	{
 		StartGame(false, true, false);
 

@@ -1,4 +1,4 @@
-// The government's jobs: its human turn (J17), its computer turn (J18), and a player's policy suggestion (J20).
+// The government's jobs: its human turn, its computer turn, and a player's policy suggestion.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -57,7 +57,7 @@ public class GovernmentTests : HostTest
 	}
 
 	[Fact]
-	public void J17_HumanGovernmentSetsAndLiftsPoliciesReadsGoalsTakesAdviceEndsTurn()
+	public void HumanGovernmentSetsAndLiftsPoliciesReadsGoalsTakesAdviceEndsTurn()
 	{
 		StartGame(false, true, false, false);
 		Government gov = Board.government;
@@ -132,7 +132,7 @@ public class GovernmentTests : HostTest
 	}
 
 	[Fact]
-	public void J18_ComputerGovernmentAddsAndLiftsPoliciesByItsRules()
+	public void ComputerGovernmentAddsAndLiftsPoliciesByItsRules()
 	{
 		UnityEngine.Random.seed = 7;
 		StartGame(false, false, false, false);
@@ -183,7 +183,7 @@ public class GovernmentTests : HostTest
 	}
 
 	[Fact]
-	public void J20_PlayerSuggestsAPolicyTheGovernmentSeesAndEnactsIt()
+	public void PlayerSuggestsAPolicyTheGovernmentSeesAndEnactsIt()
 	{
 		StartGame(true, true, false);
 		Player me = Board.players.First(p => p.isJoinGame && !p.isAI);
@@ -225,7 +225,7 @@ public class GovernmentTests : HostTest
 	// Each new policy is announced once, when the next round starts, even after an older, announced one was lifted
 	// (the new flags must follow the removal).
 	[Fact]
-	public void J17_ANewPolicyIsAnnouncedOnceAfterAnOlderOneIsLifted()
+	public void ANewPolicyIsAnnouncedOnceAfterAnOlderOneIsLifted()
 	{
 		StartGame(false, true, false, false);
 		List<string> announced = new List<string>();

@@ -1,4 +1,4 @@
-// J26 the LAN lobby over Unity's legacy networking: this process creates the room; a second run of the host program finds
+// The LAN lobby over Unity's legacy networking: this process creates the room; a second run of the host program finds
 // it through the master server replacement, joins and takes a seat; a taken seat is refused; the host's start loads both.
 using System;
 using System.Threading;
@@ -23,7 +23,7 @@ public class LanTests : HostTest
 	}
 
 	[Fact]
-	public void J26_CreateFindJoinTakeSlotsAndStart()
+	public void CreateFindJoinTakeSlotsAndStart()
 	{
 		LanMasterServer master = new LanMasterServer();
 		master.Start(OnlineTests.FreeTcpPort());

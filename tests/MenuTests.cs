@@ -1,11 +1,11 @@
-// The main menu's jobs: options (J3), encyclopedia (J5), quit (J6), game settings (J7), map (J8), seats and avatars (J9).
+// The main menu's jobs: options, encyclopedia, quit, game settings, map, seats and avatars.
 using UnityEngine;
 using Xunit;
 
 public class MenuTests : HostTest
 {
 	[Fact]
-	public void J3_OptionsTakeEffectAndMutesAreRemembered()
+	public void OptionsTakeEffectAndMutesAreRemembered()
 	{
 		ToMenu();
 		Run("click UI Root/Menu/btn_options", "click UI Root/Options/tgl_music_off", "click UI Root/Options/tgl_sound_off",
@@ -24,7 +24,7 @@ public class MenuTests : HostTest
 	}
 
 	[Fact]
-	public void J5_EncyclopediaListsEntriesAndShowsOne()
+	public void EncyclopediaListsEntriesAndShowsOne()
 	{
 		ToMenu();
 		string shown = Run("click UI Root/Menu/btn_encyclopedia", "wait 0.1", "show");
@@ -36,7 +36,7 @@ public class MenuTests : HostTest
 	}
 
 	[Fact]
-	public void J6_QuitEndsTheProgram()
+	public void QuitEndsTheProgram()
 	{
 		ToMenu();
 		Run("click UI Root/Menu/btn_quit", "click UI Root/Quit/btn_yes");
@@ -44,7 +44,7 @@ public class MenuTests : HostTest
 	}
 
 	[Fact]
-	public void J7_GameSettingsAreSetAndSaved()
+	public void GameSettingsAreSetAndSaved()
 	{
 		ToMenu();
 		Run("click UI Root/Menu/btn_single", "click UI Root/MapSingle/btn_config", "wait 0.1",
@@ -69,7 +69,7 @@ public class MenuTests : HostTest
 	}
 
 	[Fact]
-	public void J8_ChooseRandomOrAListedMap()
+	public void ChooseRandomOrAListedMap()
 	{
 		ToMenu();
 		Run("click UI Root/Menu/btn_single", "wait 0.1");
@@ -87,7 +87,7 @@ public class MenuTests : HostTest
 	}
 
 	[Fact]
-	public void J9_SeatsAvatarsAndNamesSinglePlayer()
+	public void SeatsAvatarsAndNamesSinglePlayer()
 	{
 		ToMenu();
 		Run("click UI Root/Menu/btn_single", "click UI Root/MapSingle/btn_next",
@@ -121,7 +121,7 @@ public class MenuTests : HostTest
 	}
 
 	[Fact]
-	public void J9_PassAndPlaySeatsStartAMultiplayerGame()
+	public void PassAndPlaySeatsStartAMultiplayerGame()
 	{
 		ToMenu();
 		Run("click UI Root/Menu/btn_multi", "click UI Root/MapMulti/btn_next", "click UI Root/AvatarMulti/Seat2/btn_add_player",

@@ -1,4 +1,4 @@
-// J29: NetClientServer peers over loopback: the ^FI^ friends list a peer receives makes it connect to the peers it names.
+// NetClientServer peers over loopback: the ^FI^ friends list a peer receives makes it connect to the peers it names.
 using System;
 using System.Collections.Concurrent;
 using System.Threading;

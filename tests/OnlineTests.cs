@@ -1,4 +1,4 @@
-// J25 online play against the game server stand-in, started in-process: one game client through the host's scenes,
+// Online play against the game server stand-in, started in-process: one game client through the host's scenes,
 // two game clients (this process and a second run of the host program) through lobby, game, vote and host disconnect,
 // and raw clients (the second member, the in-game relay, disconnect and reconnect) on the server's own messages.
 using System.Collections.Generic;
@@ -110,7 +110,7 @@ public class OnlineTests : HostTest, System.IDisposable
 	}
 
 	[Fact]
-	public void J25_GuestCreatesRoomAndSitsInIt()
+	public void GuestCreatesRoomAndSitsInIt()
 	{
 		Run("click Splash/btn_continue", "wait 1", "click Languages/btn_english", "wait 5");
 		Assert.Equal("Main Menu", Application.loadedLevelName);
@@ -131,7 +131,7 @@ public class OnlineTests : HostTest, System.IDisposable
 	}
 
 	[Fact]
-	public void J25_ServerThatDoesNotAnswerIsGivenUpAndTheMenuIsBack()
+	public void ServerThatDoesNotAnswerIsGivenUpAndTheMenuIsBack()
 	{
 		Point(FreeTcpPort().ToString(), "http://127.0.0.1:" + httpPort + "/"); // the status page answers, nothing on that UDP port
 		ToMenu();
@@ -162,7 +162,7 @@ public class OnlineTests : HostTest, System.IDisposable
 	}
 
 	[Fact]
-	public void J25_TwoClientsMeetPlayInStepVoteToEndAndLoseTheHost()
+	public void TwoClientsMeetPlayInStepVoteToEndAndLoseTheHost()
 	{
 		using (Remote remote = new Remote())
 		{
@@ -390,7 +390,7 @@ public class OnlineServerTests
 	}
 
 	[Fact]
-	public void J25_SecondMemberJoinsGameRelaysDisconnectsAndReconnects()
+	public void SecondMemberJoinsGameRelaysDisconnectsAndReconnects()
 	{
 		GameServer server = new GameServer();
 		server.Start(0, OnlineTests.FreeTcpPort());

@@ -1,4 +1,4 @@
-// The round's jobs: fund cards and round awards (J15), disasters (J16), market and policy effects (J19).
+// The round's jobs: fund cards and round awards, disasters, market and policy effects.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -48,7 +48,7 @@ public class RoundTests : HostTest
 	}
 
 	[Fact]
-	public void J15_FundCardAndRoundAwardPaidAndShown()
+	public void FundCardAndRoundAwardPaidAndShown()
 	{
 		Player me = StartGame(3, 1);
 		FundDataManager funds = FundDataManager.instance;
@@ -124,7 +124,7 @@ public class RoundTests : HostTest
 	}
 
 	[Fact]
-	public void J16_DisasterPenaltyPopupAndSpreading()
+	public void DisasterPenaltyPopupAndSpreading()
 	{
 		Player me = StartGame(9, 3);
 
@@ -176,7 +176,7 @@ public class RoundTests : HostTest
 	}
 
 	[Fact]
-	public void J19_MarketAndPolicyChangesShowEachRound()
+	public void MarketAndPolicyChangesShowEachRound()
 	{
 		Player me = StartGame(1, 1);
 		List<GovernmentPolicy> policies = PolicyManager.Instance.activePolicies;
