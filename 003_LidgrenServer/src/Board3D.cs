@@ -69,10 +69,10 @@ public class Board3D : MonoBehaviour {
 		// This uses Time.time, while the quota check uses realtimeSinceStartup, so the first check
 		// compares two different clocks.
 		lastTime	= Time.time;
-		Temp();
+		StartMapGeneration();
 	}
 	
-	private void		Temp () {
+	private void		StartMapGeneration () {
 		StartCoroutine(GenerateMap());
 	}
 	
