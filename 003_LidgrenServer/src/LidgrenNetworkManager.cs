@@ -475,8 +475,8 @@ public class LidgrenNetworkManager : MonoBehaviour
 			break;
 		case GameMessageRespondType.UpdateRoomInfo:
 			currentRoom = gm.GetMessage<Room> ();
-			int idx = currentRoom.Members.Count;
-			for (int i = 0; i < idx; i++)
+			int memberCount = currentRoom.Members.Count;
+			for (int i = 0; i < memberCount; i++)
 			{
 				if (currentRoom.Members[i].Id == currentUser.Id)
 				{
