@@ -371,8 +371,6 @@ public class GovAIInput : BaseGovInput {
 			}
 
 		}else {
-			if (BoardManager.instance.landscape.data.biodifersity > 20)
-				this.rule4Count = 1;
 			if (this.rule4PolicyA1 != null) {
 				int index = PolicyManager.Instance.activePolicies.IndexOf (this.rule4PolicyA1);
 				if (index != -1) {
