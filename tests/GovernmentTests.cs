@@ -112,7 +112,8 @@ public class GovernmentTests : HostTest
 		Assert.DoesNotContain(Menu, shown);
 
 		// From now on the government plays after the last seat of each round, and each of its turns counts the policies
-		// down. In round 4 an advisor is waiting on the whiteboard; his advice becomes a policy once accepted.
+		// down. In round 4 an advisor is waiting on the whiteboard; his advice (here a percentage) becomes a policy once accepted.
+		AdvisorDataManager.instance.welfareSet.data[0].policies[0].isPercentage = true;
 		for (int round = 1; ; round++)
 		{
 			PlayUntil(s => s.Contains(Menu + "btn_whiteboard [button]"), 600);
@@ -126,8 +127,9 @@ public class GovernmentTests : HostTest
 		Assert.Equal("\"Request subsidy for  all Town Park\"", card[1]);
 		shown = Run("click " + card[0], "wait 0.1", "show");
 		Assert.Contains("UI Root ingame/Confirmation/Root/lbl_title \"Pak Budi\"", shown);
+		Assert.EndsWith(": 5% (3 turns)", Label(shown, "UI Root ingame/Confirmation/Root/lbl_message"));
 		shown = Run("click " + Yes, "wait 0.1", "show");
-		Assert.Contains(Active, p => p.assetType == AssetData.AssetType.TOWN_PARK && p.buyPrice == -5);
+		Assert.Contains(Active, p => p.assetType == AssetData.AssetType.TOWN_PARK && p.buyPrice == -5 && p.isPercentage);
 		Assert.DoesNotContain("\"Pak Budi\"", shown);
 	}
 

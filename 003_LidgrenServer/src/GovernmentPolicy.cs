@@ -119,15 +119,16 @@ public class GovernmentPolicy
     }
 
     /// <summary>
-    /// patchTypeConstraint and isPercentage are not copied here, so the copy has no patch
-    /// constraint and counts as a fixed amount.
+    /// The copy gets its own patch constraint list, so changing it leaves the source unchanged.
     /// </summary>
     public GovernmentPolicy(GovernmentPolicy policy)
     {
         this.assetType = policy.assetType;
         this.isAllAsset = policy.isAllAsset;
+        this.patchTypeConstraint = new List<Patch.PatchType>(policy.patchTypeConstraint);
         this.buyPrice = policy.buyPrice;
         this.returnInvest = policy.returnInvest;
+        this.isPercentage = policy.isPercentage;
         this.goesToCommunity = policy.goesToCommunity;
         this.isBan = policy.isBan;
         this.banProbability = policy.banProbability;
