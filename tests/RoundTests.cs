@@ -210,5 +210,24 @@ public class RoundTests : HostTest
 		string element = "UI Root invest/Invest/List/Grid/patch element " + k + "/";
 		Assert.Equal(0, buy.availableAssetResult[k].payOnInvestCost);
 		Assert.Contains(element + (cost ? "lbl_cost \"" : "lbl_return \"") + (from + sign * amount) + (sign > 0 ? "Ý" : "Ü") + "\"", shown);
+
+		// A change set off by the landscape (on a random-enabled condition) lasts while the condition holds and ends when
+		// it stops; a condition on the landscape's change keeps its percentage when it is checked.
+		float carbon = Board.landscape.data.carbonStock;
+		MarketData held = new MarketData();
+		held.costInc.isOnLandscape = true;
+		held.costInc.isLandscapeAffected = new[] { true, false, false };
+		held.costInc.isLandscapeIncValue[0] = true;
+		held.costInc.landscapeCondition.SetData(carbon - 1, 0, 0, 0, 0);
+		held.Calculate();
+		Assert.Equal(1, held.costStatus);
+		held.costInc.landscapeCondition.SetData(carbon + 1, 0, 0, 0, 0);
+		held.Calculate();
+		Assert.Equal(0, held.costStatus);
+		held.costInc.isDelta = true;
+		held.costInc.landscapeCondition.SetData(5, 0, 0, 0, 0);
+		held.Calculate();
+		held.Calculate();
+		Assert.Equal(5, held.costInc.landscapeCondition.carbonStock);
 	}
 }

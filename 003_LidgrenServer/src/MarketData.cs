@@ -196,14 +196,14 @@ public class MarketData
 		}
 		else if(costStatus == 1)
 		{
-			// A random-started effect ignores the condition and ends only by its timer. Any other
-			// effect ends as soon as the condition turns false.
-			if(!costInc.isRandom && !costInc.IsTriggered())
+			// A random-started effect ignores the condition and ends only by its timer. A triggered
+			// effect, whose timer started at int.MaxValue, ends as soon as the condition turns false.
+			if(costTurn > int.MaxValue / 2 && !costInc.IsTriggered())
 			{
 				costStatus = 0;
 			}
 		}
-		else if(!costDec.isRandom && !costDec.IsTriggered())
+		else if(costTurn > int.MaxValue / 2 && !costDec.IsTriggered())
 		{
 			costStatus = 0;
 		}
@@ -234,12 +234,12 @@ public class MarketData
 		}
 		else if(investStatus == 1)
 		{
-			if(!investInc.isRandom && !investInc.IsTriggered())
+			if(investTurn > int.MaxValue / 2 && !investInc.IsTriggered())
 			{
 				investStatus = 0;
 			}
 		}
-		else if(!investDec.isRandom && !investDec.IsTriggered())
+		else if(investTurn > int.MaxValue / 2 && !investDec.IsTriggered())
 		{
 			investStatus = 0;
 		}
@@ -422,11 +422,10 @@ public class MarketData
 				if(isDelta)
 				{
 					// In delta mode the condition is a percent of the current landscape value. For
-					// example, 5 against a carbon stock of 200 gives a threshold of 10. condition
-					// refers to landscapeCondition itself, so SetData overwrites the stored
-					// percentages.
+					// example, 5 against a carbon stock of 200 gives a threshold of 10. The
+					// thresholds go into a new condition, so the stored percentages stay.
 					landscape = BoardManager.instance.landscape.deltaData;
-					condition = landscapeCondition;
+					condition = new Landscape.LandscapeData();
 
 					float cs = landscapeCondition.carbonStock * (BoardManager.instance.landscape.data.carbonStock / 100.0f);
 					float bi = landscapeCondition.biodifersity * (BoardManager.instance.landscape.data.biodifersity / 100.0f);
