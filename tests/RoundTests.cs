@@ -227,7 +227,6 @@ public class RoundTests : HostTest
 		held.costInc.isDelta = true;
 		held.costInc.landscapeCondition.SetData(5, 0, 0, 0, 0);
 		held.Calculate();
-		held.Calculate();
 		Assert.Equal(5, held.costInc.landscapeCondition.carbonStock);
 	}
 }
